@@ -1,0 +1,104 @@
+using System.Collections.Generic;
+using System.Timers;
+using UnityEngine;
+
+public class BallOutOfScreenIndicator : MonoBehaviour
+{
+    public GameObject ballIndicatorPrefab;
+
+    private float screenHeight;
+    private float screenWidth;
+
+    private float canvasWidth;
+
+    private float maxScale = 1f;
+    private float minScale = 0.5f;
+
+    private IGameController gameController;
+    private List<GameObject> indicators;
+
+    private void Awake()
+    {
+        // World-space size of the view from the orthographic camera.
+        screenHeight = Camera.main.orthographicSize * 2f;
+        screenWidth = screenHeight * Camera.main.aspect;
+
+        canvasWidth = Screen.width;
+
+        indicators = new List<GameObject>();
+    }
+
+    public void Initialize(IGameController gameController)
+    {
+        this.gameController = gameController;
+    }
+
+    private void Update()
+    {
+        if (gameController == null) return;
+
+        List<Ball> ballsOutOfScreen = gameController.BallsManager.GetAllBallsInScene();
+        AdjustIndicatorsAmountToBallsOutOfScreenAmount(ballsOutOfScreen.Count);
+
+        for (int i = 0; i < ballsOutOfScreen.Count; i++)
+        {
+            // Balls within half a unit of the top edge or above it show an indicator.
+            if (ballsOutOfScreen[i].Transform.position.y > screenHeight * 0.5f - 0.5f)
+            {
+                indicators[i].GetComponent<UnityEngine.UI.Image>().enabled = true;
+
+                // Maps world x to screen pixels, with world x 0 at the centre of the screen.
+                float indicatorPosX = ballsOutOfScreen[i].Transform.position.x / screenWidth * canvasWidth + canvasWidth * 0.5f;
+                indicators[i].transform.position = new Vector3(indicatorPosX, indicators[i].transform.position.y, 0f);
+
+                // Despite the name this drives scale: at the top edge it is 0, giving full scale,
+                // and 2 units higher it reaches 1, giving minScale.
+                float indicatorTransparency = (ballsOutOfScreen[i].Transform.position.y - screenHeight * 0.5f) / 2f;
+                indicators[i].transform.localScale = Vector3.one * (minScale + (maxScale - minScale) * (1f - indicatorTransparency));
+            }
+            else
+            {
+                indicators[i].GetComponent<UnityEngine.UI.Image>().enabled = false;
+            }
+        }
+    }
+
+    /// <summary>
+    /// Keeps exactly one indicator per ball, matched by index.
+    /// </summary>
+    private void AdjustIndicatorsAmountToBallsOutOfScreenAmount(int ballsAmount)
+    {
+        if (indicators.Count < ballsAmount)
+        {
+            AddIndicators(ballsAmount - indicators.Count);
+        }
+        else if (indicators.Count > ballsAmount)
+        {
+            RemoveIndicators(indicators.Count - ballsAmount);
+        }
+    }
+
+    private void AddIndicators(int count)
+    {
+        for (int i = 0; i < count; i++)
+        {
+            AddIndicator();
+        }
+    }
+
+    private void AddIndicator()
+    {
+        GameObject indicator = Instantiate(ballIndicatorPrefab, transform);
+        indicators.Add(indicator);
+    }
+
+    private void RemoveIndicators(int count)
+    {
+        for (int i = 0; i < count; i++)
+        {
+            // Removes from the front of the list.
+            Destroy(indicators[0]);
+            indicators.RemoveAt(0);
+        }
+    }
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// Implemented by anything that reacts to the back action.
+/// </summary>
+public interface IBackAction
+{
+    void OnBackAction();
+}

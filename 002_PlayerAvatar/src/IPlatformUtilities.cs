@@ -1,0 +1,7 @@
+/// <summary>
+/// Platform-specific query reporting whether location permission is granted.
+/// </summary>
+public interface IPlatformUtilities
+{
+    bool IsLocationPermissionGranted();
+}

@@ -1,0 +1,14 @@
+using System;
+
+[AttributeUsage ( AttributeTargets.Method, AllowMultiple = false )]
+public class MapAtributeToVariable : Attribute {
+    String atributeName;
+
+    public MapAtributeToVariable ( String atributeName ) {
+        this.atributeName = atributeName;
+    }
+
+    public String GetAtributeName () {
+        return (atributeName);
+    }
+}

@@ -1,0 +1,3 @@
+public class NetworkError {
+    public int result;
+}

@@ -1,0 +1,3 @@
+public class NetworkServerTime {
+    public string server_time;
+}

@@ -1,0 +1,4 @@
+public class NetworkSetFacebookId : NetworkJson
+{
+	public string facebook_id;
+}

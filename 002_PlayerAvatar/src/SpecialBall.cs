@@ -1,0 +1,8 @@
+/// <summary>
+/// Kinds of special ball: Set or Match.
+/// </summary>
+public enum SpecialBall
+{
+    Set,
+    Match
+}
