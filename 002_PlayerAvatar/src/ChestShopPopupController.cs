@@ -278,10 +278,10 @@ public class ChestShopPopupController : MonoBehaviour, IBackAction
     public void OnBuyButtonClick(ChestOnSlot chestOnSlot, double timer, int slotId)
     {
         // The portion price depends on the remaining timer and is rounded up, so 12.2 becomes 13;
-        // Money must strictly exceed it, so 13 coins against a price of 13 opens the coin purchase
-        // panel instead.
-        int price = Mathf.CeilToInt(lootBoxesManager.GetMoneyOpenPriceBoxOfTypePortion(chestOnSlot, timer));
-        if (PlayerCurrency.Money > price)
+        // Money must reach it, so 13 coins against a price of 13 open the chest, and a ready chest
+        // (price 0) opens with no coins.
+        int price = Mathf.CeilToInt((float)lootBoxesManager.GetMoneyOpenPriceBoxOfTypePortion(chestOnSlot, timer));
+        if (PlayerCurrency.Money >= price)
         {
             userPreferences.playerData.noFreeLootBoxMessageShown = false; //reset to false so new message will popup more than once, if all loot machines are consumed again
 

@@ -554,9 +554,9 @@ public class GameController : IGameController
     {
         CaluclateCurrentPlayerStatistics calculation = new CaluclateCurrentPlayerStatistics();
 
-        PlayerBaseStatistics playerBaseStatistics = Singleton<PlayerBaseStatisticsManager>.instance.GetStatistics();
+        PlayerStatistics playerBaseStatistics = Singleton<PlayerBaseStatisticsManager>.instance.GetStatistics();
 
-        PlayerSkillsInfo playerSkillsInfo = Singleton<SkillsInfoManager>.instance.GetSkillsInfo();
+        SkillsInfo playerSkillsInfo = Singleton<SkillsInfoManager>.instance.GetSkillsInfo();
 
         return calculation.Calulate(playerBaseStatistics, skills, playerSkillsInfo);
     }

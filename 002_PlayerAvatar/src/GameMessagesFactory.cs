@@ -1,6 +1,5 @@
 using UnityEngine;
 
-public enum SpecialBall { Set, Match }
 
 public class GameMessagesFactory : MonoBehaviour
 {

@@ -1,4 +1,3 @@
-using LevelConstruction;
 using UnityEngine;
 
 

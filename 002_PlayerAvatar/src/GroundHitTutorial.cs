@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using CustomAnalytics;
 using PlayerAvatar;
-using UI.TutorialsEndPanels;
 using UnityEngine;
 
 /// <summary>

@@ -169,7 +169,7 @@ public class LootBoxSlot : MonoBehaviour, IPointerDownHandler, IPointerUpHandler
                 // screen.
                 GetComponent<ConnectionProblemManager>().CreateConnectionProblemPopUp(responseResult, OnNetworkError);
             },
-            canceledRequestId: -1
+            slotId: -1
         );
     }
 
@@ -245,7 +245,7 @@ public class LootBoxSlot : MonoBehaviour, IPointerDownHandler, IPointerUpHandler
                 SetSlotAsCountingTime();
                 chestEquipmentController.UpdateSlots();
 
-                float timeToOpenBoxOfType = LootBoxesManager.instance.GetTimeToOpenBoxOfType(chestOnSlot);
+                float timeToOpenBoxOfType = (float)LootBoxesManager.instance.GetTimeToOpenBoxOfType(chestOnSlot);
                 // roundTime is never used.
                 int roundTime = Mathf.RoundToInt(timeToOpenBoxOfType);
             },
@@ -354,7 +354,7 @@ public class LootBoxSlot : MonoBehaviour, IPointerDownHandler, IPointerUpHandler
                 {
                     GetComponent<ConnectionProblemManager>().CreateConnectionProblemPopUp(responseResult, OnNetworkError);
                 },
-                canceledRequestId: -1
+                slotId: -1
             );
         }
 
@@ -397,7 +397,7 @@ public class LootBoxSlot : MonoBehaviour, IPointerDownHandler, IPointerUpHandler
         lootboxUnlockTimer.gameObject.SetActive(true);
         lootboxUnlockTimer.Title = LanguageController.instance.GetStringWithNewLinesAndSpaces("ChestsEquipment_Label_UnlockChest");
         // Full unlock time sets the label's start; seconds already spent are then subtracted.
-        timer = LootBoxesManager.instance.GetTimeToOpenBoxOfType(chestOnSlot);
+        timer = (float)LootBoxesManager.instance.GetTimeToOpenBoxOfType(chestOnSlot);
         lootboxUnlockTimer.SetInitialTime((int)timer);
         // Value assumes the manager holds a seconds count for this slot.
         timer -= (float)LootBoxesManager.instance.GetSecondsOnLootBox(slotId).Value;

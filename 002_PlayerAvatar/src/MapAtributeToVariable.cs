@@ -1,6 +1,6 @@
 using System;
 
-[AttributeUsage ( AttributeTargets.Method, AllowMultiple = false )]
+[AttributeUsage ( AttributeTargets.Field, AllowMultiple = false )]
 public class MapAtributeToVariable : Attribute {
     String atributeName;
 

@@ -92,7 +92,7 @@ public class NewLevelPopUp : MonoBehaviour, IBackAction
         Globals.instance.backManager.UnregisterObject(this);
 
         if (MainMenuController._instance != null)
-            MainMenuController._instance.ShowVideoIcon(hideAfter: 0);
+            MainMenuController._instance.ShowVideoIcon(dalay: 0);
     }
 
     //Public methods

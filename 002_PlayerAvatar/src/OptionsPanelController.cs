@@ -7,10 +7,7 @@
  * panel hides the ad video icon, and disabling it may show the icon again.
  */
 using UnityEngine;
-using Assets.SimpleAndroidNotifications;
 using System;
-using Assets.Scripts.CustomAnalytic;
-using Assets.Scripts.AdUnion;
 using CustomAnalytics;
 
 public class OptionsPanelController : MonoBehaviour, IBackAction
@@ -75,7 +72,7 @@ public class OptionsPanelController : MonoBehaviour, IBackAction
     {
         // The video icon comes back only when the main menu exists and its isInCareer flag is set.
         if (MainMenuController._instance != null && MainMenuController._instance.isInCareer)
-            MainMenuController._instance.ShowVideoIcon(hideAfter: 0);
+            MainMenuController._instance.ShowVideoIcon(dalay: 0);
     }
 
     public void SoundOnOff()

@@ -13,16 +13,16 @@ public class PlayersFactory : MonoBehaviour
         { CourtSide.Left, new KeyboardKeysMap(
               left: KeyCode.A /*a*/ , 
               right: KeyCode.D /*d*/,
-              delaySmash: KeyCode.K /*k*/, 
-              delayVolley: KeyCode.J /*j*/,
-              superpower: KeyCode.I /*i*/)
+              hit: KeyCode.K /*k*/, 
+              jump: KeyCode.J /*j*/,
+              superPower: KeyCode.I /*i*/)
         },
         { CourtSide.Right, new KeyboardKeysMap(
               left: KeyCode.Y /*y*/ , 
               right: KeyCode.U /*u*/,
-              delaySmash: KeyCode.RightBracket /*]*/, 
-              delayVolley: KeyCode.LeftBracket /*[*/,
-              superpower: KeyCode.Keypad9)
+              hit: KeyCode.RightBracket /*]*/, 
+              jump: KeyCode.LeftBracket /*[*/,
+              superPower: KeyCode.Keypad9)
         },
     };
 

@@ -1,7 +1,6 @@
 using System.Collections;
 using CustomAnalytics;
 using PlayerAvatar;
-using UI.TutorialsEndPanels;
 using UnityEngine;
 
 /// <summary>

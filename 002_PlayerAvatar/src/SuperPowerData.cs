@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System;
 using System.Linq;
 using System.Reflection;
+using SuperPowers;
 
 /// <summary>
 /// Holds one power's per-level settings plus the shared unlock level, artwork and translation tags;

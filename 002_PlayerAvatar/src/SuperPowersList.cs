@@ -1,5 +1,6 @@
 using System;
 using UnityEngine;
+using SuperPowers;
 
 [Serializable]
 public class FireballDataList : SuperPowerDataList<FireballData>

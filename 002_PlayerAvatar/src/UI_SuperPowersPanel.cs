@@ -25,7 +25,7 @@ public class UI_SuperPowersPanel : MonoBehaviour, IBackAction
         if (!Singleton<UserPreferences>.instance.playerData.showSuperPowerTutorial)
             Singleton<Globals>.instance.backManager.RegisterObject(this);
         else
-            Singleton<UserPreferences>.instance.playerData.playerSuperPowers.SetInUseSuperPower(SuperPowers.SuperPower.Non);
+            Singleton<UserPreferences>.instance.playerData.playerSuperPowers.SetInUseSuperPower(SuperPowers.SuperPower.None);
 
         _panelAnimation = GetComponent<CanvasPanelAnimation>();
         InitializePanel();

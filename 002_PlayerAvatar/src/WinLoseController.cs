@@ -9,7 +9,6 @@
  * the money prize and refreshes the panel.
  */
 using System.Collections;
-using Adunion;
 using PlayerAvatar;
 using UnityEngine;
 using UnityEngine.Events;
@@ -71,9 +70,9 @@ public class WinLoseController : MonoBehaviour
 	IEnumerator PlayerLostEventsController()
 	{
 		winLoseCanvas.menuButton.EnableButton ();
-		winLoseCanvas.menuButton.AppearButtonTween ();
+		winLoseCanvas.menuButton.AppearButtonTween (0f);
 		winLoseCanvas.restartButton.EnableButton ();
-		winLoseCanvas.restartButton.AppearButtonTween ();
+		winLoseCanvas.restartButton.AppearButtonTween (0f);
 
 		yield return new WaitForSeconds (1f);
 
@@ -118,11 +117,11 @@ public class WinLoseController : MonoBehaviour
 		bool canShowAd = CanShowAd();
 
 		winLoseCanvas.continueButton.EnableButton ();
-		winLoseCanvas.continueButton.AppearButtonTween ();
+		winLoseCanvas.continueButton.AppearButtonTween (0f);
 		if (canShowAd)
 		{
 			winLoseCanvas.watchAdButton.EnableButton ();
-			winLoseCanvas.watchAdButton.AppearButtonTween ();
+			winLoseCanvas.watchAdButton.AppearButtonTween (0f);
 		}
 
 		yield return new WaitForSeconds (1f);

@@ -184,7 +184,7 @@ public class PlayerXpDataLoader
             switch (ints[i])
             {
                 case (int)LootBoxType.COMMON:
-                case (int)LootBoxType.RARE:
+                case (int)LootBoxType.EPIC:
                 case (int)LootBoxType.LEGENDARY:
                     lootBoxesTypeList.Add((LootBoxType)ints[i]);
                     break;

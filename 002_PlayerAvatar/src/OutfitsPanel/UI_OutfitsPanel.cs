@@ -34,13 +34,13 @@ namespace OutfitsPanel
 
         private void Start()
         {
-            var normalSkins = Singleton<SkinsManager>.instance.GetAllSkinsWithFilter(SkinType.NORMAL);
+            var normalSkins = Singleton<SkinsManager>.instance.GetAllSkinsWithFilter(SkinType.NORMAL, false);
             InitializeSkinsGrid(normalSkins, _normalOutfitsGrid);
 
-            var specialSkins = Singleton<SkinsManager>.instance.GetAllSkinsWithFilter(SkinType.SPECIAL);
+            var specialSkins = Singleton<SkinsManager>.instance.GetAllSkinsWithFilter(SkinType.SPECIAL, false);
             InitializeSkinsGrid(specialSkins, _specialOutfitsGrid);
 
-            var legendarySkins = Singleton<SkinsManager>.instance.GetAllSkinsWithFilter(SkinType.LEGENDARY);
+            var legendarySkins = Singleton<SkinsManager>.instance.GetAllSkinsWithFilter(SkinType.LEGENDARY, false);
             InitializeSkinsGrid(legendarySkins, _legendaryOutfitsGrid);
 
             // Raised after all the grids are built so every tile hears which skin is worn and

@@ -125,7 +125,7 @@ namespace PlayerAvatar
             
             Vector2 hitPosition = HitPosition(ball.Transform.position);
             Vector2 hitTargetPoint = Player.Court.NetCenter.ToVector2() + Vector2.up * 0.5f;
-            Vector2 hitVelocity = hitComputer.CalculateHitVelocity(hitPosition, hitTargetPoint, -Physics2D.gravity.y, ball.Transform.position, HitDirection);
+            Vector2 hitVelocity = hitComputer.CalculateHitVelocity(hitPosition, hitTargetPoint, -Physics2D.gravity.y, ball.Transform.position, HitDirection, scaledHitProgress);
             // A negativeInfinity result is treated as no hit: the contact is dropped and
             // attackFinished stays false, so a later contact can still strike.
             if (hitVelocity.Equals(Vector2.negativeInfinity)) return;

@@ -14,7 +14,7 @@ namespace SuperPowers
 
         public SuperPower PowerType
         {
-            get { return SuperPower.Non; }
+            get { return SuperPower.None; }
         }
 
         public bool Expired

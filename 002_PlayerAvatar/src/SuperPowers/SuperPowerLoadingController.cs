@@ -1,6 +1,5 @@
 using UnityEngine;
 using PlayerAvatar;
-using Referee;
 
 namespace SuperPowers
 {

@@ -1,0 +1,7 @@
+public static class BoolExtension
+{
+    public static int ToInt(this bool value)
+    {
+        return value ? 1 : 0;
+    }
+}

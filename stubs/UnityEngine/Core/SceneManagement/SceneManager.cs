@@ -1,0 +1,69 @@
+// Stand-in for UnityEngine.SceneManagement.SceneManager (Unity engine); written from the game's calls.
+// Scenes hold no authored content here: loading one destroys the old scene's roots (not those kept by
+// DontDestroyOnLoad), makes the new, empty scene active and raises activeSceneChanged, then sceneLoaded.
+// LoadScene called inside a frame takes effect at that frame's end (as in Unity); outside a frame, at once.
+// LoadSceneAsync takes effect at the start of the next frame.
+using System.Collections.Generic;
+using StandIn;
+using UnityEngine.Events;
+
+namespace UnityEngine.SceneManagement
+{
+	public static class SceneManager
+	{
+		internal static SceneData activeScene = new SceneData("LoadingScene");
+		internal static readonly SceneData dontDestroyScene = new SceneData("DontDestroyOnLoad");
+		static readonly List<(string name, AsyncOperation op)> pending = new List<(string, AsyncOperation)>();
+
+		public static event UnityAction<Scene, LoadSceneMode> sceneLoaded;
+		public static event UnityAction<Scene, Scene> activeSceneChanged;
+
+		public static Scene GetActiveScene() => new Scene(activeScene);
+
+		public static void LoadScene(string sceneName)
+		{
+			if (Host.inFrame) pending.Add((sceneName, null));
+			else Load(sceneName);
+		}
+
+		public static AsyncOperation LoadSceneAsync(string sceneName)
+		{
+			AsyncOperation op = new AsyncOperation();
+			pending.Add((sceneName, op));
+			return op;
+		}
+
+		// At a frame's start the async loads asked before it; at its end the plain loads asked during it.
+		internal static void ActivatePending(bool endOfFrame)
+		{
+			foreach (var p in pending.ToArray())
+				if ((p.op == null) == endOfFrame)
+				{
+					pending.Remove(p);
+					Load(p.name);
+					if (p.op != null) p.op.isDone = true;
+				}
+		}
+
+		static void Load(string sceneName)
+		{
+			Scene old = GetActiveScene();
+			foreach (GameObject root in old.GetRootGameObjects()) Host.DestroyNow(root);
+			activeScene = new SceneData(sceneName);
+			Scene loaded = GetActiveScene();
+			Debug.Log("[StandIn] Scene loaded: " + sceneName);
+			try { activeSceneChanged?.Invoke(old, loaded); }
+			catch (System.Exception e) { Host.Report(e); }
+			try { sceneLoaded?.Invoke(loaded, LoadSceneMode.Single); }
+			catch (System.Exception e) { Host.Report(e); }
+		}
+
+		internal static void Reset(string sceneName)
+		{
+			pending.Clear();
+			activeScene = new SceneData(sceneName);
+			sceneLoaded = null;
+			activeSceneChanged = null;
+		}
+	}
+}

@@ -1,0 +1,14 @@
+// Stand-in for UnityEngine.WaitUntil (Unity engine); written from the game's calls.
+using System;
+
+namespace UnityEngine
+{
+	public sealed class WaitUntil : CustomYieldInstruction
+	{
+		readonly Func<bool> predicate;
+
+		public WaitUntil(Func<bool> predicate) { this.predicate = predicate; }
+
+		public override bool keepWaiting => !predicate();
+	}
+}
