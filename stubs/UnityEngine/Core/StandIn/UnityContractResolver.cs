@@ -57,7 +57,10 @@ namespace StandIn
 		{
 			JsonObjectContract c = base.CreateObjectContract(objectType);
 			if (!objectType.IsValueType && objectType.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) == null)
+			{
 				c.OverrideCreator = _ => RuntimeHelpers.GetUninitializedObject(objectType);
+				c.CreatorParameters.Clear();
+			}
 			return c;
 		}
 
