@@ -34,6 +34,7 @@ public class TestSelectPower : MonoBehaviour {
 
 	void OnDropDownValueChanged(int value)
 	{
+		_powersController.PowerType = (SuperPower)Enum.GetValues(typeof(SuperPower)).GetValue(value);
 	}
 	
 }

@@ -20,7 +20,7 @@ namespace UnityEngine.UI
 		{
 		}
 
-		List<OptionData> options = new List<OptionData>();
+		public List<OptionData> options { get; } = new List<OptionData>();
 		public DropdownEvent onValueChanged = new DropdownEvent();
 
 		public void ClearOptions() => options.Clear();
