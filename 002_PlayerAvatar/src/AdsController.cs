@@ -114,10 +114,14 @@ public class AdsController : Singleton<AdsController>
 
 	public void ShowInterstitialAd()
 	{
+		if(InterstitialAdLoaded)
+			AATKitBinding.ShowPlacement(interstitialPlacement);
 	}
 
 	public void ShowRewardedAd()
 	{
+		if(RewarededAdLoaded)
+			AATKitBinding.ShowPlacement(rewardedPlacement);
 	}
 
 	public void OnHaveAd(string placementName)

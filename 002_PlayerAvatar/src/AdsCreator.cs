@@ -8,6 +8,8 @@ public class AdsCreator
 {
   public static void CreateAdFromJson(AdJson adJson)
   {
+    if (adJson.ShowType == AdShowType.FullScreen)
+      CreateFullScreenAd(adJson);
   }
   private static void CreateFullScreenAd(AdJson adJson)
   {

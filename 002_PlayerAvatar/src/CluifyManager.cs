@@ -43,12 +43,17 @@ public class CluifyManager {
 
     public static void StartCluify()
     {
-       
+        new AndroidJavaClass("com.cluify.sdk.Cluify").CallStatic("start", GetActivity());
     }
 
     public static void RequestCluifyPermissions()
     {
-       
+        // The SDK works from the device location, so the permission is asked for before it starts.
+        if (!PlatformUtilities.IsLocationPermissionGranted())
+        {
+            GetActivity().Call("requestPermissions", new string[] { "android.permission.ACCESS_FINE_LOCATION" }, 0);
+        }
+        StartCluify();
     }
 
     public static AndroidJavaObject GetActivity()

@@ -90,6 +90,11 @@ public class IAPController : MonoBehaviour, IStoreListener
     protected void InitializePurchasing()
     {
         InitializeProducts();
+
+        var builder = ConfigurationBuilder.Instance(StandardPurchasingModule.Instance());
+        foreach (var product in _products)
+            builder.AddProduct(product.ID, product.ProductType);
+        UnityPurchasing.Initialize(this, builder);
     }
 
     protected void InitializeProducts()

@@ -80,6 +80,7 @@ public class MainMenuController : MonoBehaviour,  IBackAction
         // already covering the screen.
         CreateSuperPowerTutorial(newLevelPopUpExists);
         Singleton<AudioController>.instance.PlayBackgroundsMusicsInLoop(-1);
+        RODO.TryOpenRODOPanel();
     }
 
 

@@ -1,6 +1,7 @@
 /*
  * Options panel whose buttons play a click sound and then toggle sound or music, open the store
- * page to rate the app, or load the nickname or tutorial scene. Awake caches Globals, the panel
+ * page to rate the app, the privacy policy, our games or our Facebook page, or load the nickname
+ * or tutorial scene. Awake caches Globals, the panel
  * animation and the deep child holding the social button, then hides that button and the privacy
  * button depending on the device language. FadeIn registers the panel with the back manager and
  * OnBackAction unregisters it before fading out, so the two bracket each showing. Enabling the
@@ -90,6 +91,7 @@ public class OptionsPanelController : MonoBehaviour, IBackAction
     public void OnPrivatePolicyButton()
     {
         PlayButtonSound();
+        Application.OpenURL(globals.privacyPolicyLink);
     }
 
     private static void PlayButtonSound()
@@ -100,6 +102,11 @@ public class OptionsPanelController : MonoBehaviour, IBackAction
     public void OnOurFacebookButton()
     {
         AudioController.instance.Play("snd_button", null, true, false);
+        // The page opens in the Facebook app when it is installed, else in the browser.
+        if (Application.platform == RuntimePlatform.Android && checkPackageAppIsPresent("com.facebook.katana"))
+            Application.OpenURL(globals.fbFanpageApplication);
+        else
+            Application.OpenURL(globals.fbFanpageLink);
     }
 
     public void OnRateAppButton()
@@ -116,6 +123,7 @@ public class OptionsPanelController : MonoBehaviour, IBackAction
     public void OurGamesButton()
     {
         PlayButtonSound();
+        Application.OpenURL(globals.ourGamesLink);
     }
 
     public void OnChangeNickButton()

@@ -29,6 +29,7 @@ public class RODOCancelConsentSucessfully : MonoBehaviour, IOnEndAnimation, IBac
         // Saved at once so the withdrawal holds even if the app closes during the wait.
         userPreferences.playerData.RODOAccepted = false;
         userPreferences.Save();
+        Globals.instance.OnRodoConsentWithhold();
 
         yield return new WaitForSeconds(waitSeconds);
 

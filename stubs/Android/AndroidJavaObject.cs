@@ -23,6 +23,11 @@ namespace UnityEngine
 			get { return java; }
 		}
 
+		public void Call(string methodName, params object[] args)
+		{
+			Invoke(methodName, args);
+		}
+
 		public T Call<T>(string methodName, params object[] args)
 		{
 			return Answer<T>(Invoke(methodName, args));

@@ -1,5 +1,5 @@
 // Stand-in for com.unity3d.player.UnityPlayer (the Java side of the Unity player): currentActivity,
-// a plain activity, and UnitySendMessage, which delivers a message by name on the next frame.
+// the Activity stand-in, and UnitySendMessage, which delivers a message by name on the next frame.
 using System.Collections;
 using UnityEngine;
 
@@ -7,7 +7,7 @@ namespace StandIn.Android
 {
 	public class UnityPlayer : JavaObject
 	{
-		readonly AndroidJavaObject currentActivity = new AndroidJavaObject("android.app.Activity", new JavaObject());
+		readonly AndroidJavaObject currentActivity = new AndroidJavaObject("android.app.Activity", new Activity());
 
 		public override object Get(string field)
 		{

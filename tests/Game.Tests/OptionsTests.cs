@@ -1,0 +1,154 @@
+// The options panel (opened by UI_OptionsButton), the sound and music switches there and on the
+// pause panel, and the rate-app panel.
+using System;
+using StandIn.Android;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+using Xunit;
+
+public class OptionsTests : GameTest
+{
+	public OptionsTests() : base("MainMenu")
+	{
+	}
+
+	static GameObject OpenOptions()
+	{
+		var button = new GameObject("UI_OptionsButton").AddComponent<UI_OptionsButton>();
+		AdsStoreConsentTests.SetField(button, "optionsPanelPrefab", Resources.Load<GameObject>("Scenes/MainMenu/UI_OptionsPanel"));
+		button.OpenOptionsPanel();
+		Frames(30);
+		return UnityEngine.Object.FindObjectOfType<OptionsPanelController>().gameObject;
+	}
+
+	static PlayerData Saved()
+	{
+		Singleton<UserPreferences>.instance.Load();
+		return Player;
+	}
+
+	static string SpriteName(GameObject panel, string child)
+	{
+		return panel.transform.FindDeepChild(child).FindDeepChild("Switch").GetComponent<Image>().sprite.name;
+	}
+
+	[Fact]
+	public void OptionsSwitchesFlipSaveAndAudioFollows()
+	{
+		var panel = OpenOptions();
+		Assert.Equal(1f, panel.GetComponent<CanvasGroup>().alpha);
+		Assert.EndsWith("sound_on", SpriteName(panel, "Button_Sound"));
+
+		AdsStoreConsentTests.Click(panel, "Button_Sound");
+		Assert.False(Saved().sound);
+		Assert.EndsWith("sound_off", SpriteName(panel, "Button_Sound"));
+		Assert.Null(Singleton<AudioController>.instance.Play("snd_button"));
+
+		AdsStoreConsentTests.Click(panel, "Button_Music");
+		Assert.False(Saved().music);
+		Assert.True(Singleton<AudioController>.instance.background.mute);
+
+		AdsStoreConsentTests.Click(panel, "Button_Sound");
+		AdsStoreConsentTests.Click(panel, "Button_Music");
+		Assert.True(Saved().sound && Saved().music);
+		Assert.NotNull(Singleton<AudioController>.instance.Play("snd_button"));
+		Assert.False(Singleton<AudioController>.instance.background.mute);
+		Assert.Empty(StandIn.Host.Exceptions);
+	}
+
+	[Fact]
+	public void PausePanelSwitchesFlipSaveAndAudioFollow()
+	{
+		var soundObject = new GameObject("PauseSound");
+		var sound = soundObject.AddComponent<PausePanelSoundButton>();
+		var music = new GameObject("PauseMusic").AddComponent<PausePanelMusicButton>();
+		Assert.True(sound.State && music.State);
+
+		var playing = Singleton<AudioController>.instance.Play("snd_button").GetComponent<AudioSource>();
+		sound.ChangeState();
+		music.ChangeState();
+		Assert.False(Saved().sound || Saved().music);
+		Assert.False(playing.isPlaying);
+		Assert.True(Singleton<AudioController>.instance.background.mute);
+
+		music.ChangeState();
+		Assert.True(Saved().music);
+		Assert.False(Singleton<AudioController>.instance.background.mute);
+	}
+
+	[Fact]
+	public void OptionsLinksOpenTheirPages()
+	{
+		Environment.SetEnvironmentVariable("GAME_LANGUAGE", "Polish");
+		var panel = OpenOptions();
+		var globals = Globals.instance;
+		Assert.True(panel.transform.FindDeepChild("Button_OurFacebook").gameObject.activeSelf);
+
+		AdsStoreConsentTests.Click(panel, "Button_RateApp");
+		AdsStoreConsentTests.Click(panel, "Button_Privacy");
+		AdsStoreConsentTests.Click(panel, "Button_OurGames");
+		AdsStoreConsentTests.Click(panel, "Button_OurFacebook");
+		PackageManager.InstalledPackages.Add("com.facebook.katana");
+		try
+		{
+			AdsStoreConsentTests.Click(panel, "Button_OurFacebook");
+		}
+		finally
+		{
+			PackageManager.InstalledPackages.Remove("com.facebook.katana");
+		}
+
+		Assert.Equal(new[] { globals.rateAppLink_Android, globals.privacyPolicyLink, globals.ourGamesLink_Android, globals.fbFanpageLink, globals.fbFanpageApplication }, Application.openedUrls);
+	}
+
+	[Fact]
+	public void OptionsFacebookButtonIsHiddenOutsidePolish()
+	{
+		var panel = OpenOptions();
+		Assert.False(panel.transform.FindDeepChild("Button_OurFacebook").gameObject.activeSelf);
+	}
+
+	[Fact]
+	public void OptionsChangeNickAndTutorialLoadTheirScenesAndBackCloses()
+	{
+		AdsStoreConsentTests.Click(OpenOptions(), "Button_ChangeNick");
+		RunUntil(() => ActiveScene == "SelectAvatarAndNicknameScene");
+
+		AdsStoreConsentTests.Click(OpenOptions(), "Button_Tutorial");
+		Assert.True(Globals.instance.tutorialFromOptionsButton);
+		Assert.Contains(UnityEngine.Analytics.Analytics.RecordedEvents, e => e.Name == "Start Tutorial" && (string)e.Parameters["TutorialType"] == "TutorialType_TutorialFromOptions");
+		RunUntil(() => ActiveScene == "TutorialBasics");
+
+		AdsStoreConsentTests.Click(OpenOptions(), "Button_Back");
+		Frames(30);
+		Assert.Null(Find<OptionsPanelController>());
+	}
+
+	static void Press(GameObject panel, string button)
+	{
+		var rateButton = panel.transform.FindDeepChild(button).GetComponent<RateAppButton>();
+		rateButton.OnPointerDown(null);
+		rateButton.OnPointerUp(null);
+	}
+
+	[Fact]
+	public void RateAppPanelRatesOrCancels()
+	{
+		var panel = Spawn("RateAppPanel");
+		Frames(30);
+		Press(panel, "Button_Cancel");
+		Frames(30);
+		Assert.True(panel == null);
+		Assert.False(Saved().gameRated);
+		Assert.Empty(Application.openedUrls);
+
+		panel = Spawn("RateAppPanel");
+		Frames(30);
+		Press(panel, "Button_RateUs");
+		Assert.True(Saved().gameRated);
+		Assert.Equal(new[] { Globals.instance.rateAppLink_Android }, Application.openedUrls);
+		Frames(30);
+		Assert.True(panel == null);
+	}
+}
