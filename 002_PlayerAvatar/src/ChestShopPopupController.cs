@@ -304,9 +304,9 @@ public class ChestShopPopupController : MonoBehaviour, IBackAction
     public void OnBuyButtonClick(ChestOnSlot chestOnSlot, int slotId)
     {
         // The full price for an unopened chest is rounded to the nearest integer rather than up,
-        // so 12.4 costs 12 and 12.6 costs 13; the same strict Money check applies.
+        // so 12.4 costs 12 and 12.6 costs 13; Money must reach it, as above.
         int price = Mathf.RoundToInt(lootBoxesManager.GetMoneyOpenPriceBoxOfType(chestOnSlot));
-        if (PlayerCurrency.Money > price)
+        if (PlayerCurrency.Money >= price)
         {
             userPreferences.playerData.noFreeLootBoxMessageShown = false; //reset to false so new message will popup more than once, if all loot machines are consumed again
 
