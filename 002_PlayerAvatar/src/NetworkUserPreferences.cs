@@ -15,7 +15,7 @@ public class NetworkUserPreferences {
     public PlayerData playerData;
 
     public void DecryptPreferences () {
-        preferences = DES.DecryptFromBase64 (preferences, "XXXXXXXX");
+        preferences = DES.DecryptFromBase64 (preferences, "KEY_HERE");
         playerData = JsonDecoder.FromJson<PlayerData> (preferences);
     }
 }

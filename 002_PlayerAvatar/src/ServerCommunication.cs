@@ -63,7 +63,7 @@ public class ServerCommunication : MonoBehaviour, INetworkReciver
 			OnLoginDataReceived();
 		}
 
-		Singleton<Globals>.instance.isUserPrefenecesNetworkSync = true;
+		Singleton<Globals>.instance.serverLoggedIn = true;
 	}
 
 	private void OnLoginError()
