@@ -1,7 +1,7 @@
 // Stand-in for iTween (tweening library); written from the game's calls. Each tween is a component
 // on the tweened GameObject: ValueTo sends the eased float to "onupdate" by name each frame, MoveTo
 // moves the transform; "oncomplete" is sent by name at the end (and at each turn of a pingPong).
-// Keys are case-insensitive. Defaults as the library's: time 1, delay 0, easetype easeOutExpo.
+// Keys are case-insensitive. Defaults: time 1, delay 0, easetype easeOutExpo; a tween ends on its exact end value.
 using System;
 using System.Collections;
 using UnityEngine;
@@ -103,8 +103,8 @@ public class iTween : MonoBehaviour
 		Destroy(this);
 	}
 
-	// As the library does: apply the value for the time reached, then advance the clock; the end
-	// value is applied on the frame after the time is up.
+	// Applies the value for the time reached, then advances the clock; the exact end value is
+	// applied on the frame after the time is up.
 	void Update()
 	{
 		if (stopped)
@@ -124,7 +124,7 @@ public class iTween : MonoBehaviour
 			elapsed += deltaTime;
 			return;
 		}
-		Apply(reverse ? 0 : 1);
+		Set(reverse ? from : to);
 		if (loopType == LoopType.none)
 			Dispose();
 		else
@@ -139,7 +139,11 @@ public class iTween : MonoBehaviour
 
 	void Apply(float percentage)
 	{
-		var value = new Vector3(Ease(from.x, to.x, percentage), Ease(from.y, to.y, percentage), Ease(from.z, to.z, percentage));
+		Set(new Vector3(Ease(from.x, to.x, percentage), Ease(from.y, to.y, percentage), Ease(from.z, to.z, percentage)));
+	}
+
+	void Set(Vector3 value)
+	{
 		if (!isMove)
 		{
 			if (onUpdate != null)

@@ -84,6 +84,7 @@ namespace OutfitsPanel
             {
                 _buySkinButton.Hide();
                 Singleton<UserPreferences>.instance.playerData.skins.SetSkin(skinId);
+                Singleton<UserPreferences>.instance.Save();
                 OutfitObservers.OnSkinSelected.Rise(skinId);
                 return;
             }
