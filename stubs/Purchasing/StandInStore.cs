@@ -1,5 +1,5 @@
 // Stand-in for the store behind Unity IAP (its controller and extensions). Prices come from a small
-// catalogue; every purchase is declined and a restore finds nothing: nothing here ever pays.
+// catalogue; a restore finds nothing: nothing here ever pays.
 using System;
 using System.Collections.Generic;
 
@@ -9,11 +9,8 @@ namespace UnityEngine.Purchasing
 	{
 		static readonly string[] tierPrices = { "0,99 €", "1,99 €", "4,99 €", "9,99 €" };
 
-		readonly IStoreListener listener;
-
-		public StandInStore(IStoreListener listener, IEnumerable<ProductDefinition> definitions)
+		public StandInStore(IEnumerable<ProductDefinition> definitions)
 		{
-			this.listener = listener;
 			foreach (ProductDefinition definition in definitions)
 				products.Add(new Product(definition, new ProductMetadata(Price(definition.id))));
 		}
@@ -30,15 +27,6 @@ namespace UnityEngine.Purchasing
 			if (id.Contains("vip"))
 				return "9,99 €";
 			return "1,00 €";
-		}
-
-		public void InitiatePurchase(string productId)
-		{
-			Product product = products.WithID(productId);
-			if (product == null)
-				Debug.Log("Unable to purchase unknown product with id: " + productId);
-			else
-				listener.OnPurchaseFailed(product, PurchaseFailureReason.PaymentDeclined);
 		}
 
 		public T GetExtension<T>()

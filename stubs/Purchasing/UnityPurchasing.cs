@@ -5,7 +5,7 @@ namespace UnityEngine.Purchasing
 	{
 		public static void Initialize(IStoreListener listener, ConfigurationBuilder builder)
 		{
-			var store = new StandInStore(listener, builder.products);
+			var store = new StandInStore(builder.products);
 			listener.OnInitialized(store, store);
 		}
 	}
