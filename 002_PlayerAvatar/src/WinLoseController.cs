@@ -318,8 +318,8 @@ public class WinLoseController : MonoBehaviour
 
     private bool CanShowAd()
 	{
-        // This readiness result alone decides whether the watch-ad button is shown after a win.
-        return Adunion4Unity.Instance.IsVideoReadyPlay();
+        // Shown after a win when a video is ready, unless a tutorial forced the button off.
+        return !disableShowAdButton && Adunion4Unity.Instance.IsVideoReadyPlay();
 	}
 
     public void ForceDisableShowAdButton()

@@ -73,8 +73,7 @@ namespace PlayerAvatar
 
         public void EnableCollider(bool enable, TriggerType bodyPart)
         {
-            // The lookup always uses RightHand, whatever bodyPart is passed in.
-            BodyPartTracker BodyPartTracker = GetBodyPartTracker(TriggerType.RightHand);
+            BodyPartTracker BodyPartTracker = GetBodyPartTracker(bodyPart);
             if (!enable)
             {
                 // Disabling also drops every listener, so they must be registered again after

@@ -1,6 +1,7 @@
 // Part of the Unity engine stand-in: Object.Instantiate. Copies a GameObject tree component by component, field by field:
 // references into the copied tree point at the copies; [Serializable] objects, lists and arrays are copied deep;
-// delegates, and values of other classes (dictionaries, ...), keep the new component's own initial value.
+// delegates, and values of other classes (dictionaries, ...), keep the new component's own initial value; inside a
+// copied [Serializable] object they (and types) are shared with the original.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -84,12 +85,13 @@ namespace StandIn
 					if (!f.IsInitOnly && !f.IsDefined(typeof(NonSerializedAttribute))) yield return f;
 		}
 
-		static void CopyFields(object source, object target, Dictionary<object, object> map)
+		static void CopyFields(object source, object target, Dictionary<object, object> map, bool share = false)
 		{
 			foreach (FieldInfo f in Fields(source.GetType()))
 			{
 				object v = Copy(f.GetValue(source), map);
 				if (v != Keep) f.SetValue(target, v);
+				else if (share) f.SetValue(target, f.GetValue(source));
 			}
 		}
 
@@ -126,7 +128,7 @@ namespace StandIn
 			object obj = type.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null
 				? Activator.CreateInstance(type, true) : RuntimeHelpers.GetUninitializedObject(type);
 			map[v] = obj;
-			CopyFields(v, obj, map);
+			CopyFields(v, obj, map, true);
 			return obj;
 		}
 	}
