@@ -223,7 +223,7 @@ public class ServerTests : GameTest, IClassFixture<GameServer>, INetworkReciver,
 			NetworkStream stream = client.GetStream();
 			StreamReader reader = new StreamReader(stream, Encoding.ASCII);
 			int length = 0;
-			for (string line = reader.ReadLine(); line != ""; line = reader.ReadLine())
+			for (string line = reader.ReadLine(); !string.IsNullOrEmpty(line); line = reader.ReadLine())
 				if (line.StartsWith("Content-Length:", StringComparison.OrdinalIgnoreCase)) length = int.Parse(line.Substring(15));
 			reader.ReadBlock(new char[length], 0, length);
 			if (answer)
