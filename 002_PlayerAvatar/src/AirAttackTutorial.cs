@@ -206,7 +206,6 @@ public class AirAttackTutorial
 		afterAirAttack = false;
 		var player = TutorialController.GetAIPlayer();
 		player.SetServeState(TutorialController.Court.ServePosition(player.CourtSide));
-		PlayerObservers.OnPlayerPositionSetToServe.Rise(player);
 		PlayerObservers.OnPlayerStateChanged.Register(OnAIStateChanged);
 	    // After a missed rally the next serve is stopped at the air hit position, giving the
 	    // learner an easier retry.

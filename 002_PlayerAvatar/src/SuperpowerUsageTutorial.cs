@@ -61,7 +61,7 @@ public class SuperpowerUsageTutorial : MonoBehaviour
         tutorialBall.SetGravitationModifier(0);
         tutorialBall.SetVelocity(Vector3.zero);
         tutorialBall.gameObject.AddComponent<BallBouncing>().Initialize(TutorialController.references.ballGlow);
-        tutorialBall.Transform.position = TutorialController.references.groundHitBallPosition.position;
+        tutorialBall.Transform.position = TutorialController.references.useSuperpowerBallPosition.position;
     }
 
     private void OnPlayerFirstBallHit(Player player, Ball ball)
