@@ -5,15 +5,19 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-public class MainMenuTests : GameTest
+/// <summary>Tests that start on the main menu, with a player who has given the data consent (its panel stays away).</summary>
+public abstract class MenuTest : GameTest
 {
-	public MainMenuTests() : base("MainMenu")
+	protected MenuTest() : base("MainMenu")
 	{
 		MainMenuController.isOpenBox = false;
 		MainMenuController.isGuide = false;
-		// A player who has given the data consent: its panel stays away.
 		Player.RODOAccepted = true;
 	}
+}
+
+public class MainMenuTests : MenuTest
+{
 
 	static GameObject StartScene(string prefab)
 	{

@@ -6,16 +6,8 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-public class ProgressionTests : GameTest
+public class ProgressionTests : MenuTest
 {
-	public ProgressionTests() : base("MainMenu")
-	{
-		MainMenuController.isOpenBox = false;
-		MainMenuController.isGuide = false;
-		// A player who has given the data consent: its panel stays away.
-		Player.RODOAccepted = true;
-	}
-
 	/// <summary>A new start on the same device: every object goes, the saved files stay.</summary>
 	static void Restart(string scene)
 	{
