@@ -27,6 +27,7 @@ public class HouseAdTests : GameTest, IClassFixture<GameServer>
 		GameServer.FramesUntil(() => Find<FullScreenAd>() != null);
 		var ad = Find<FullScreenAd>().gameObject;
 		GameServer.FramesUntil(() => ad.GetComponent<Animator>().GetCurrentAnimatorStateInfo(0).IsName("AdApear"));
+		Assert.True(ad.GetComponent<Canvas>().enabled);
 		Assert.Equal(2000, ad.GetComponent<Canvas>().sortingOrder);
 		Assert.NotNull(ad.transform.FindDeepChild("FullScreenAdImage").GetComponent<Image>().sprite);
 		StandIn.Host.Run(0.6f);

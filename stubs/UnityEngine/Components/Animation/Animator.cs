@@ -11,6 +11,8 @@
 //   "events" sent by name to the Animator's GameObject (SendMessage, DontRequireReceiver) "after"
 //            seconds in the state, with "arg" (a string, optional) as the argument. Entering a
 //            state drops the events still due from the layer's previous state.
+//   "enable" lists components of the Animator's GameObject (by type name) that the state's clip
+//            switches on, e.g. [ "Canvas" ].
 //   "bools" (on the Animator) lists the bools that start true.
 // A trigger with no entry is dropped at once, so ResetTrigger has nothing to clear. Time is
 // Time.deltaTime, or Time.unscaledDeltaTime when updateMode is UnscaledTime; it runs only while
@@ -61,6 +63,8 @@ namespace UnityEngine
 			due.RemoveAll(d => d.layer == t.layer);
 			foreach (AnimatorEvent e in t.events)
 				due.Add((t.layer, clock + e.after, e));
+			foreach (Behaviour b in GetComponents<Behaviour>().Where(b => t.enable.Contains(b.GetType().Name)))
+				b.enabled = true;
 		}
 
 		void OnEnable()

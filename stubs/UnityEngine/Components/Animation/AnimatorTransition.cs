@@ -1,5 +1,6 @@
 // Stand-in data for UnityEngine.Animator (Unity engine): one state the Animator enters, on which
-// trigger or bool change, and the animation events its clip raises. See Animator.cs.
+// trigger or bool change, the animation events its clip raises and the components it switches on.
+// See Animator.cs.
 using System;
 using System.Collections.Generic;
 
@@ -12,5 +13,6 @@ namespace StandIn
 		public string state = "";
 		public int layer;
 		public List<AnimatorEvent> events = new List<AnimatorEvent>();
+		public List<string> enable = new List<string>();
 	}
 }
