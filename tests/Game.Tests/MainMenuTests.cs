@@ -14,6 +14,15 @@ public abstract class MenuTest : GameTest
 		MainMenuController.isGuide = false;
 		Player.RODOAccepted = true;
 	}
+
+	/// <summary>The device's back key, pressed and released.</summary>
+	protected static void Back()
+	{
+		Input.PressKey(KeyCode.Escape);
+		Frames(1);
+		Input.ReleaseKey(KeyCode.Escape);
+		StandIn.Host.Run(0.5f);
+	}
 }
 
 public class MainMenuTests : MenuTest
@@ -44,14 +53,6 @@ public class MainMenuTests : MenuTest
 	static OverlayButtonAnimator Tab(GameObject menu, string name)
 	{
 		return menu.transform.FindDeepChild(name).GetComponent<OverlayButtonAnimator>();
-	}
-
-	static void Back()
-	{
-		Input.PressKey(KeyCode.Escape);
-		Frames(1);
-		Input.ReleaseKey(KeyCode.Escape);
-		StandIn.Host.Run(0.5f);
 	}
 
 	[Fact]

@@ -207,14 +207,6 @@ public class ProgressionTests : MenuTest
 		return tile.GetComponent<Image>().sprite?.name;
 	}
 
-	static void Back()
-	{
-		Input.PressKey(KeyCode.Escape);
-		Frames(1);
-		Input.ReleaseKey(KeyCode.Escape);
-		StandIn.Host.Run(0.5f);
-	}
-
 	[Fact]
 	public void OutfitsAreWornBoughtWithCardsOrShowTheMissingCards()
 	{
