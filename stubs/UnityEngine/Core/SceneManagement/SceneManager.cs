@@ -1,6 +1,8 @@
 // Stand-in for UnityEngine.SceneManagement.SceneManager (Unity engine); written from the game's calls.
-// Scenes hold no authored content here: loading one destroys the old scene's roots (not those kept by
-// DontDestroyOnLoad), makes the new, empty scene active and raises activeSceneChanged, then sceneLoaded.
+// Loading a scene destroys the old scene's roots (not those kept by DontDestroyOnLoad), makes the new scene active,
+// creates the objects the scene holds and raises activeSceneChanged, then sceneLoaded. What a scene holds ships as one
+// prefab, Resources/Scenes/<Scene>/Scene.prefab.json: its children (with their inspector values and the links between
+// them, "#Child/...") become the scene's root objects, each woken (Awake, OnEnable) as a root, as Unity does.
 // LoadScene called inside a frame takes effect at that frame's end (as in Unity); outside a frame, at once.
 // LoadSceneAsync takes effect at the start of the next frame.
 using System.Collections.Generic;
@@ -51,11 +53,31 @@ namespace UnityEngine.SceneManagement
 			foreach (GameObject root in old.GetRootGameObjects()) Host.DestroyNow(root);
 			activeScene = new SceneData(sceneName);
 			Scene loaded = GetActiveScene();
+			CreateObjects(sceneName);
 			Debug.Log("[StandIn] Scene loaded: " + sceneName);
 			try { activeSceneChanged?.Invoke(old, loaded); }
 			catch (System.Exception e) { Host.Report(e); }
 			try { sceneLoaded?.Invoke(loaded, LoadSceneMode.Single); }
 			catch (System.Exception e) { Host.Report(e); }
+		}
+
+		static void CreateObjects(string sceneName)
+		{
+			GameObject held = Resources.Load<GameObject>("Scenes/" + sceneName + "/Scene");
+			if (held == null) return;
+			bool active = held.activeSelf;
+			held.activeSelf = false;
+			GameObject holder = (GameObject)Object.Instantiate(held);
+			held.activeSelf = active;
+			var roots = new List<(GameObject go, bool active)>();
+			foreach (Transform child in holder.transform.children.ToArray())
+			{
+				roots.Add((child.gameObject, child.gameObject.activeSelf));
+				child.gameObject.activeSelf = false;
+				child.SetParent(null, false);
+			}
+			Host.DestroyNow(holder);
+			foreach (var root in roots) root.go.SetActive(root.active);
 		}
 
 		internal static void Reset(string sceneName)
