@@ -1,6 +1,6 @@
-// The start: does the host's part (Unity's) and no more. It sets the engine stand-in up, creates
-// the first scene's object (a GameObject with LoadingSceneController), runs frames until the game
-// has left the loading scene, and prints where it went and the player's saved data.
+// The start: does the host's part (Unity's) and no more. It sets the engine stand-in up, loads
+// the first scene (LoadingScene, whose objects come up with it), runs frames until the game has
+// left the loading scene, and prints where it went and the player's saved data.
 using System;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -9,8 +9,8 @@ public static class Program
 {
     public static int Main()
     {
-        StandIn.Host.Reset("LoadingScene");
-        new GameObject("LoadingSceneController").AddComponent<LoadingSceneController>();
+        StandIn.Host.Reset();
+        SceneManager.LoadScene("LoadingScene");
         bool left = StandIn.Host.RunUntil(() => SceneManager.GetActiveScene().name != "LoadingScene", 30f);
         StandIn.Host.Run(2f);
 

@@ -31,9 +31,7 @@ namespace StandIn
 				copy.name = original.name + "(Clone)";
 				return copy;
 			}
-			GameObject root = CopyTree(source, map);
-			foreach (var pair in map.ToArray())
-				if (pair.Key is Component c && !(c is Transform)) CopyFields(c, pair.Value, map);
+			GameObject root = CopyTemplate(source, map);
 			root.name = source.name + "(Clone)";
 			if (position.HasValue)
 			{
@@ -51,6 +49,16 @@ namespace StandIn
 			if (parent == null) root.sceneData = SceneManager.activeScene;
 			Host.Refresh(root);
 			return (Object)map[original];
+		}
+
+		// A copy of the tree that is still a template: nothing registered, nothing woken (a prefab inside a prefab).
+		internal static GameObject CopyTemplate(GameObject source, Dictionary<object, object> map = null)
+		{
+			map = map ?? new Dictionary<object, object>(ReferenceEqualityComparer.Instance);
+			GameObject root = CopyTree(source, map);
+			foreach (var pair in map.ToArray())
+				if (pair.Key is Component c && !(c is Transform)) CopyFields(c, pair.Value, map);
+			return root;
 		}
 
 		static GameObject CopyTree(GameObject source, Dictionary<object, object> map)

@@ -10,6 +10,9 @@
 //   "components": [ { "type": "Image", "enabled": true, "fields": { "sprite": "@Sprites/Ball", ... } } ],
 //   "children": [ node, ... ]
 // }
+// A node with "prefab": "Some/Path" is a copy of that prefab (a prefab instance, as a scene holds one); its own "name",
+// "active", "tag", "layer", "position", ... override the prefab's, a "components" entry sets fields of the prefab's
+// component of that type (or adds one), and "children" are added to the prefab's.
 // "type": a simple or full type name from any loaded assembly (the game's too). A "RectTransform" entry gives the node
 // a RectTransform and sets its values ("sizeDelta", "anchoredPosition", "pivot", "anchorMin", ...); "Transform" sets the
 // plain one. "fields": fields (public or private, inherited too) or settable properties, by name. Values: JSON converted
@@ -69,8 +72,11 @@ namespace StandIn
 		static GameObject Build(JObject node, string name, List<(object, JObject)> pending)
 		{
 			JObject[] components = (node["components"] as JArray)?.Cast<JObject>().ToArray() ?? new JObject[0];
-			GameObject go = new GameObject((string)node["name"] ?? name, true, components.Any(c => ((string)c["type"]).EndsWith("RectTransform")));
-			go.activeSelf = (bool?)node["active"] ?? true;
+			GameObject go = node["prefab"] is JToken nested
+				? Cloner.CopyTemplate(Resources.Load<GameObject>((string)nested) ?? throw new InvalidDataException("no prefab " + nested))
+				: new GameObject(name, true, components.Any(c => ((string)c["type"]).EndsWith("RectTransform")));
+			go.name = (string)node["name"] ?? go.name;
+			go.activeSelf = (bool?)node["active"] ?? go.activeSelf;
 			go.tag = (string)node["tag"] ?? go.tag;
 			if (node["layer"] != null) go.layer = node["layer"].Type == JTokenType.String ? LayerMask.NameToLayer((string)node["layer"]) : (int)node["layer"];
 			Transform t = go.transform;
