@@ -1,5 +1,5 @@
 // Stand-in for Spine.AnimationState (Spine runtime); written from the game's calls. Clips carry no
-// keys here, only a length: ClipLengths by animation name, else DefaultClipLength (both > 0).
+// keys here, only a length: DefaultClipLength.
 using System;
 using System.Collections.Generic;
 
@@ -9,8 +9,7 @@ namespace Spine
 	{
 		public delegate void TrackEntryDelegate(TrackEntry trackEntry);
 
-		public static readonly Dictionary<string, float> ClipLengths = new Dictionary<string, float>();
-		public static float DefaultClipLength = 0.5f;
+		const float DefaultClipLength = 0.5f;
 
 		readonly List<TrackEntry> tracks = new List<TrackEntry>();
 
@@ -51,8 +50,7 @@ namespace Spine
 
 		static TrackEntry NewEntry(string animationName, bool loop)
 		{
-			float length;
-			return new TrackEntry(new Animation(animationName, ClipLengths.TryGetValue(animationName, out length) ? length : DefaultClipLength), loop);
+			return new TrackEntry(new Animation(animationName, DefaultClipLength), loop);
 		}
 
 		public void Update(float delta)

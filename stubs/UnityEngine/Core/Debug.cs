@@ -1,16 +1,13 @@
-// Stand-in for UnityEngine.Debug (Unity engine); written from the game's calls. Writes to the console unless Silent.
+// Stand-in for UnityEngine.Debug (Unity engine); written from the game's calls. Writes to the console.
 using System;
 
 namespace UnityEngine
 {
 	public static class Debug
 	{
-		/// <summary>Set by a test or the host to stop all output.</summary>
-		public static bool Silent;
-
 		static void Write(string prefix, object message)
 		{
-			if (!Silent) Console.WriteLine(prefix + (message ?? "Null"));
+			Console.WriteLine(prefix + (message ?? "Null"));
 		}
 
 		public static void Log(object message) => Write("", message);
