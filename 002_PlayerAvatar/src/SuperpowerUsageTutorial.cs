@@ -217,6 +217,13 @@ public class SuperpowerUsageTutorial : MonoBehaviour
         TutorialController.screenInput.SetAlpha(value);
     }
 
+    // Leaving the scene mid-tutorial (the pause panel's menu or restart) drops the static observers too.
+    private void OnDestroy()
+    {
+        UnregisterEvents();
+        GameFlowObservers.OnBallHitFloor.Unregister(OnBallHitGround);
+    }
+
     private void UnregisterEvents()
     {
         PlayerObservers.OnPlayerGroundBallHit.Unregister(OnPlayerFirstBallHit);

@@ -1,14 +1,13 @@
 // The tutorials: the basic tutorial's three steps in the scene TutorialBasics (ground hit, air
 // attack, serve) and its end, the superpower panel's tutorial in the menu, the superpower usage
-// tutorial in the scene TutorialSuperpowerUsage, and the tutorial helpers. The test does the
-// scene's part (TutorialScene) and plays through the on-screen controls; the bot is the game's AI.
+// tutorial in the scene TutorialSuperpowerUsage, and the tutorial helpers. The test loads the
+// scene and plays through the on-screen controls; the bot is the game's AI.
 using System.Collections.Generic;
 using System.Linq;
 using PlayerAvatar;
 using StandIn;
 using SuperPowers;
 using UnityEngine;
-using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
 
@@ -39,14 +38,16 @@ public class TutorialTests : GameTest
 
 	BasicTutorialGameController LoadBasics()
 	{
-		BasicTutorialGameController basics = TutorialScene.LoadBasics();
+		LoadScene("TutorialBasics");
+		BasicTutorialGameController basics = Find<BasicTutorialGameController>();
 		Use(basics, basics.screenInput, basics.references, basics.scoreBoard);
 		return basics;
 	}
 
 	SuperpowerUsageTutorialGameController LoadSuperpowerUsage()
 	{
-		SuperpowerUsageTutorialGameController usage = TutorialScene.LoadSuperpowerUsage();
+		LoadScene("TutorialSuperpowerUsage");
+		SuperpowerUsageTutorialGameController usage = Find<SuperpowerUsageTutorialGameController>();
 		Use(usage, usage.screenInput, usage.references, usage.scoreBoard);
 		return usage;
 	}
@@ -62,16 +63,6 @@ public class TutorialTests : GameTest
 	Player Local => controller.GetOpponent(2);
 	Player Bot => controller.GetOpponent(1);
 	Ball FirstBall => controller.BallsManager.GetAllBallsInScene().FirstOrDefault();
-
-	// The on-screen controls, pressed and released as a finger does.
-	void Pointer<T>(string child, System.Action<T, PointerEventData> action)
-	{
-		action(screenInput.transform.FindDeepChild(child).GetComponent<T>(), new PointerEventData(Find<EventSystem>()));
-	}
-
-	void Press(string child) => Pointer(child, (IPointerDownHandler h, PointerEventData d) => h.OnPointerDown(d));
-
-	void Release(string child) => Pointer(child, (IPointerUpHandler h, PointerEventData d) => h.OnPointerUp(d));
 
 	void Hold(string arrow)
 	{
@@ -173,12 +164,6 @@ public class TutorialTests : GameTest
 	static bool Failed(string tutorial) => UnityEngine.Analytics.Analytics.RecordedEvents.Any(e => e.Name == "Tutorial Failed" && (string)e.Parameters["TutorialType"] == "TutorialType_" + tutorial);
 
 	static GameObject Child(Component root, string name) => root.transform.FindDeepChild(name).gameObject;
-
-	static PlayerData Saved()
-	{
-		Singleton<UserPreferences>.instance.Load();
-		return Player;
-	}
 
 	void PlayGroundStep() => Play(PlayGround, () => Points("LeftGameSetPoints") == "1", 60f);
 
@@ -294,12 +279,19 @@ public class TutorialTests : GameTest
 		Assert.Empty(Host.Exceptions);
 	}
 
-	[Fact]
-	public void Serve_ThreeServesOnTheBotsSideEndTheTutorialWithItsRewardsOnce()
+	// The first play gives its rewards once and goes on to the menu; a replay from the options shows
+	// the pause button, gives nothing and goes on to the superpower tutorial.
+	[Theory]
+	[InlineData(false)]
+	[InlineData(true)]
+	public void Serve_ThreeServesOnTheBotsSideEndTheTutorialWithItsRewardsOnlyOnTheFirstPlay(bool replay)
 	{
 		Player.xp.SetCurrentLevel(1);
-		int money = Player.money;
+		Player.showBasicTutorial = !replay;
+		Singleton<Globals>.instance.tutorialFromOptionsButton = replay;
+		int money = Player.money, xp = Player.xp.GetXp();
 		LoadBasics();
+		Assert.Equal(replay, Child(Find<GameUserInterface>(), "PauseButton").activeSelf);
 		PlayGroundStep();
 		PlayAirStep();
 		Frames(20);
@@ -312,42 +304,28 @@ public class TutorialTests : GameTest
 		PlayServeStep();
 		WinLoseCanvas canvas = ResultScreen();
 		Assert.Equal("2", Points("LeftSmallPoints"));
-		PlayerXpData level2 = Singleton<PlayerXpManager>.instance.GetPlayerXpData(2);
-		int exp = level2.exp;
-		Assert.Equal(money + 500 + level2.money, Saved().money);
-		Assert.Equal(2, Player.xp.GetCurrentLevel());
-		Assert.False(Player.showBasicTutorial);
-		Assert.True(Player.showSuperPowerTutorial);
 		Assert.Equal("2:0", Child(canvas, "ScoreText").GetComponent<Text>().text);
-		Assert.Equal(new[] { "500", exp.ToString() }, canvas.rewardsTransform.GetComponentsInChildren<Text>().Select(t => t.text));
-		Assert.False(Child(canvas, "WatchAdButton").activeSelf);
-		Assert.True(Started("TutorialServe") && Started("TutorialEnableSuperPower"));
+		Assert.False(Player.showBasicTutorial);
+		Assert.Equal(!replay, Player.showSuperPowerTutorial);
+		if (replay)
+		{
+			Assert.Equal(money, Saved().money);
+			Assert.Equal(xp, Player.xp.GetXp());
+			Assert.Empty(canvas.rewardsTransform.GetComponentsInChildren<Text>());
+			Assert.DoesNotContain(UnityEngine.Analytics.Analytics.RecordedEvents, e => e.Name == "Start Tutorial" || e.Name == "Tutorial Failed");
+		}
+		else
+		{
+			PlayerXpData level2 = Singleton<PlayerXpManager>.instance.GetPlayerXpData(2);
+			Assert.Equal(money + 500 + level2.money, Saved().money);
+			Assert.Equal(2, Player.xp.GetCurrentLevel());
+			Assert.Equal(new[] { "500", level2.exp.ToString() }, canvas.rewardsTransform.GetComponentsInChildren<Text>().Select(t => t.text));
+			Assert.False(Child(canvas, "WatchAdButton").activeSelf);
+			Assert.True(Started("TutorialServe") && Started("TutorialEnableSuperPower"));
+		}
 
-		Child(canvas, "ContinueButton").GetComponent<Button>().onClick.Invoke();
-		RunUntil(() => ActiveScene == "MainMenu", 5f);
-		Assert.Empty(Host.Exceptions);
-	}
-
-	[Fact]
-	public void Serve_AReplayFromTheOptionsGivesNothingAndGoesOnToTheSuperpowerTutorial()
-	{
-		Player.showBasicTutorial = false;
-		int money = Player.money, xp = Player.xp.GetXp();
-		Singleton<Globals>.instance.tutorialFromOptionsButton = true;
-		LoadBasics();
-		Assert.True(Child(Find<GameUserInterface>(), "PauseButton").activeSelf);
-		PlayGroundStep();
-		PlayAirStep();
-		PlayServeStep();
-		WinLoseCanvas canvas = ResultScreen();
-		Assert.Equal(money, Saved().money);
-		Assert.Equal(xp, Player.xp.GetXp());
-		Assert.False(Player.showSuperPowerTutorial);
-		Assert.Empty(canvas.rewardsTransform.GetComponentsInChildren<Text>());
-		Assert.DoesNotContain(UnityEngine.Analytics.Analytics.RecordedEvents, e => e.Name == "Start Tutorial" || e.Name == "Tutorial Failed");
-
-		Child(canvas, "ContinueButton").GetComponent<Button>().onClick.Invoke();
-		RunUntil(() => ActiveScene == "TutorialSuperpowerUsage", 5f);
+		Click(canvas, "ContinueButton");
+		RunUntil(() => ActiveScene == (replay ? "TutorialSuperpowerUsage" : "MainMenu"), 5f);
 		Assert.Empty(Host.Exceptions);
 	}
 
@@ -382,13 +360,13 @@ public class TutorialTests : GameTest
 		Frames(30);
 		Assert.True(preview != null);
 
-		Child(preview, "UpgradeButton").GetComponent<Button>().onClick.Invoke();
+		Click(preview, "UpgradeButton");
 		Frames();
 		Assert.Equal(1, Saved().playerSuperPowers.GetPlayerSuperPower(SuperPower.FireBall).currentLevel);
 		Assert.Equal(money - 150, Player.money);
 		Assert.True(Child(preview, "SelectButton").activeSelf);
 
-		Child(preview, "SelectButton").GetComponent<Button>().onClick.Invoke();
+		Click(preview, "SelectButton");
 		RunUntil(() => ActiveScene == "TutorialSuperpowerUsage", 5f);
 		Assert.Equal(SuperPower.FireBall, Saved().playerSuperPowers.GetInUseSuperPower());
 		Assert.Empty(Host.Exceptions);
@@ -396,7 +374,7 @@ public class TutorialTests : GameTest
 
 	void ActivatePower()
 	{
-		screenInput.SuperPowerButton.transform.Find("Button").GetComponent<Button>().onClick.Invoke();
+		Click(screenInput.SuperPowerButton, "Button");
 		Frames(20);
 	}
 

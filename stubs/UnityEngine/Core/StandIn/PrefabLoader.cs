@@ -12,7 +12,8 @@
 // }
 // A node with "prefab": "Some/Path" is a copy of that prefab (a prefab instance, as a scene holds one); its own "name",
 // "active", "tag", "layer", "position", ... override the prefab's, a "components" entry sets fields of the prefab's
-// component of that type (or adds one), and "children" are added to the prefab's.
+// component of that type (or adds one), and "children" are added to the prefab's; a child node named as one of the
+// prefab's own children (with no "prefab") overrides that child instead, the same way.
 // "type": a simple or full type name from any loaded assembly (the game's too). A "RectTransform" entry gives the node
 // a RectTransform and sets its values ("sizeDelta", "anchoredPosition", "pivot", "anchorMin", ...); "Transform" sets the
 // plain one. "fields": fields (public or private, inherited too) or settable properties, by name. Values: JSON converted
@@ -69,12 +70,12 @@ namespace StandIn
 			return types[(name, baseType)] = candidates.FirstOrDefault(t => t.FullName == name) ?? candidates.FirstOrDefault();
 		}
 
-		static GameObject Build(JObject node, string name, List<(object, JObject)> pending)
+		static GameObject Build(JObject node, string name, List<(object, JObject)> pending, GameObject existing = null)
 		{
 			JObject[] components = (node["components"] as JArray)?.Cast<JObject>().ToArray() ?? new JObject[0];
-			GameObject go = node["prefab"] is JToken nested
+			GameObject go = existing ?? (node["prefab"] is JToken nested
 				? Cloner.CopyTemplate(Resources.Load<GameObject>((string)nested) ?? throw new InvalidDataException("no prefab " + nested))
-				: new GameObject(name, true, components.Any(c => ((string)c["type"]).EndsWith("RectTransform")));
+				: new GameObject(name, true, components.Any(c => ((string)c["type"]).EndsWith("RectTransform"))));
 			go.name = (string)node["name"] ?? go.name;
 			go.activeSelf = (bool?)node["active"] ?? go.activeSelf;
 			go.tag = (string)node["tag"] ?? go.tag;
@@ -96,6 +97,12 @@ namespace StandIn
 			}
 			foreach (JObject child in (node["children"] as JArray)?.Cast<JObject>() ?? new JObject[0])
 			{
+				Transform own = (existing != null || node["prefab"] != null) && child["prefab"] == null ? t.Find((string)child["name"] ?? "") : null;
+				if (own != null)
+				{
+					Build(child, null, pending, own.gameObject);
+					continue;
+				}
 				Transform ct = Build(child, "GameObject", pending).transform;
 				ct.parentTf = t;
 				t.children.Add(ct);
