@@ -47,6 +47,11 @@ public class TutorialTests : GameTest
 	SuperpowerUsageTutorialGameController LoadSuperpowerUsage()
 	{
 		LoadScene("TutorialSuperpowerUsage");
+		return UseSuperpowerUsage();
+	}
+
+	SuperpowerUsageTutorialGameController UseSuperpowerUsage()
+	{
 		SuperpowerUsageTutorialGameController usage = Find<SuperpowerUsageTutorialGameController>();
 		Use(usage, usage.screenInput, usage.references, usage.scoreBoard);
 		return usage;
@@ -434,17 +439,23 @@ public class TutorialTests : GameTest
 	}
 
 	[Fact]
-	public void SuperpowerUsage_AReplayFromTheOptionsWinsNoRewards()
+	public void SuperpowerUsage_AReplayFromTheOptionsRestartedFromItsPausePanelWinsNoRewards()
 	{
 		Singleton<Globals>.instance.tutorialFromOptionsButton = true;
 		int money = Player.money, xp = Player.xp.GetXp();
-		LoadSuperpowerUsage();
+		SuperpowerUsageTutorialGameController first = LoadSuperpowerUsage();
 		Frames(20);
-		Assert.True(Child(Find<GameUserInterface>(), "PauseButton").activeSelf);
+		Click(Find<GameUserInterface>(), "PauseButton");
+		Frames(5);
+		Click(Find<UI_PausePanel>(), "RestartButton");
+		RunUntil(() => Find<SuperpowerUsageTutorialGameController>() is SuperpowerUsageTutorialGameController now && now != first, 5f);
+		UseSuperpowerUsage();
+		Frames(20);
 		ActivatePower();
 		Ball ball = FirstBall;
 		Play(PlayGround, () => ball.GetVelocity() != Vector3.zero, 3f);
 		WinLoseCanvas canvas = ResultScreen();
+		Assert.Single(Object.FindObjectsOfType<WinLoseCanvas>());
 		Assert.Equal(money, Saved().money);
 		Assert.Equal(xp, Player.xp.GetXp());
 		Assert.Empty(canvas.rewardsTransform.GetComponentsInChildren<Text>());
