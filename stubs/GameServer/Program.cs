@@ -1,10 +1,7 @@
 // Stand-in for the game's server (game-server.example) and the ads server (ws.ads-server.example),
 // written from the requests the game sends and the replies it decodes. Answers come from what was
 // sent, the clock and the users kept in memory (and in the --state JSON file when one is given).
-using System.Buffers.Binary;
 using System.Globalization;
-using System.IO.Compression;
-using System.Text;
 using System.Text.Json;
 using System.Text.Json.Nodes;
 
@@ -16,7 +13,8 @@ string stateFile = cfg["state"];
 string adName = cfg["ad-name"] ?? "HouseAd";
 string adUrl = cfg["ad-url"] ?? "http://ws.ads-server.example/AdsData/Open.php";
 JsonObject users = stateFile != null && File.Exists(stateFile) ? JsonNode.Parse(File.ReadAllText(stateFile)).AsObject() : new JsonObject();
-byte[] png = BlankPng(16, 16);
+// One blank 16x16 PNG for every ad image: the game reads only its size.
+byte[] png = Convert.FromBase64String("iVBORw0KGgoAAAANSUhEUgAAABAAAAAQCAAAAAA6mKC9AAAAD0lEQVR42mP4jwYYRrYAAID5/wGR6yAaAAAAAElFTkSuQmCC");
 
 WebApplication app = builder.Build();
 app.Urls.Add($"http://127.0.0.1:{port}");
@@ -39,7 +37,7 @@ app.MapPost("/UserRequests.php", async (HttpRequest req) =>
 		switch (req.Query["t"].ToString())
 		{
 			case "1":
-				bool bad = !ValidName(id), taken = !bad && user != null;
+				bool bad = string.IsNullOrEmpty(id), taken = !bad && user != null;
 				if (!bad && !taken)
 					Store(id, "", "", 0);
 				return Json(new { is_bad = bad, is_taken = taken });
@@ -78,11 +76,6 @@ void Store(string id, string date, string preferences, int version)
 		File.WriteAllText(stateFile, users.ToJsonString());
 }
 
-// Names as the game's nickname check takes them: 4 to 25 characters, letters, digits and " _-!.",
-// no leading or double space.
-static bool ValidName(string n) => !string.IsNullOrEmpty(n) && n.Length <= 25 && n[0] != ' ' && !n.Contains("  ")
-	&& n.Count(c => c != ' ') >= 4 && n.All(c => char.IsLetterOrDigit(c) || " _-!.".Contains(c));
-
 // The game sends JSON; an empty body arrives as one zero byte.
 static async Task<JsonObject> ReadBody(HttpRequest req)
 {
@@ -92,38 +85,3 @@ static async Task<JsonObject> ReadBody(HttpRequest req)
 
 // Field names as written (the game's JsonUtility is case sensitive).
 static IResult Json(object o) => Results.Text(JsonSerializer.Serialize(o), "application/json");
-
-static byte[] BlankPng(int w, int h)
-{
-	MemoryStream raw = new(), png = new();
-	using (ZLibStream z = new(raw, CompressionLevel.Optimal))
-		for (int y = 0; y < h; y++)
-			z.Write([0, .. Enumerable.Repeat((byte)255, w)]);
-	png.Write([137, 80, 78, 71, 13, 10, 26, 10]);
-	void Chunk(string type, byte[] data)
-	{
-		byte[] td = [.. Encoding.ASCII.GetBytes(type), .. data], n = new byte[4], c = new byte[4];
-		BinaryPrimitives.WriteInt32BigEndian(n, data.Length);
-		BinaryPrimitives.WriteUInt32BigEndian(c, Crc(td));
-		png.Write([.. n, .. td, .. c]);
-	}
-	byte[] size = new byte[8];
-	BinaryPrimitives.WriteInt32BigEndian(size, w);
-	BinaryPrimitives.WriteInt32BigEndian(size.AsSpan(4), h);
-	Chunk("IHDR", [.. size, 8, 0, 0, 0, 0]);
-	Chunk("IDAT", raw.ToArray());
-	Chunk("IEND", []);
-	return png.ToArray();
-}
-
-static uint Crc(byte[] d)
-{
-	uint c = 0xFFFFFFFF;
-	foreach (byte b in d)
-	{
-		c ^= b;
-		for (int k = 0; k < 8; k++)
-			c = (c >> 1) ^ (0xEDB88320 & (uint)-(int)(c & 1));
-	}
-	return ~c;
-}

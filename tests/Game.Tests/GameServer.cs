@@ -1,8 +1,10 @@
 // Starts the game server stand-in (stubs/GameServer) on a free port of 127.0.0.1 for the tests
 // that talk to the server, points the game's server hosts at it, and stops it afterwards.
 using System;
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Threading;
@@ -11,6 +13,7 @@ using Xunit;
 public sealed class GameServer : IDisposable
 {
 	private Process process;
+	private readonly List<string> requests = new List<string>();
 	public int Port { get; private set; }
 
 	public GameServer()
@@ -33,7 +36,7 @@ public sealed class GameServer : IDisposable
 		}
 		var info = new ProcessStartInfo("dotnet", "\"" + dll + "\" --port " + Port) { RedirectStandardOutput = true, UseShellExecute = false };
 		process = Process.Start(info);
-		process.OutputDataReceived += (s, e) => { };
+		process.OutputDataReceived += (s, e) => { lock (requests) requests.Add(e.Data); };
 		process.BeginOutputReadLine();
 		Environment.SetEnvironmentVariable("GAME_SERVER_PORT", Port.ToString());
 		var until = DateTime.Now.AddSeconds(20);
@@ -49,6 +52,17 @@ public sealed class GameServer : IDisposable
 	{
 		if (process != null && !process.HasExited) { process.Kill(); process.WaitForExit(); }
 		process = null;
+	}
+
+	/// <summary>The user requests' types (UserRequests.php?t=...) the server was sent since it started or forgot them, in order.</summary>
+	public string[] UserRequests()
+	{
+		lock (requests) return requests.Where(r => r != null && r.Contains("/UserRequests.php?t=")).Select(r => r.Substring(r.IndexOf("?t=") + 3)).ToArray();
+	}
+
+	public void ForgetRequests()
+	{
+		lock (requests) requests.Clear();
 	}
 
 	/// <summary>Runs frames until the condition holds; server replies come in real time.</summary>

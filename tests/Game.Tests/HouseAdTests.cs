@@ -1,5 +1,6 @@
-// The house full-screen ad: fetched from the ads server stand-in, shown on the main menu, and
-// once clicked kept in seenads.dat so it is not shown again.
+// The house full-screen ad: the first scene's NetworkAdsManager fetches it from the ads server
+// stand-in, it shows on the main menu, and once clicked it is kept in seenads.dat so it is not
+// shown again.
 using System;
 using System.IO;
 using System.Threading;
@@ -9,21 +10,14 @@ using Xunit;
 
 public class HouseAdTests : GameTest, IClassFixture<GameServer>
 {
-	public HouseAdTests(GameServer server) : base("MainMenu")
+	public HouseAdTests(GameServer server)
 	{
-	}
-
-	static void StartGame()
-	{
-		var camera = new GameObject("Main Camera").AddComponent<Camera>();
-		camera.tag = "MainCamera";
-		new GameObject("NetworkAdsManager").AddComponent<NetworkAdsManager>();
 	}
 
 	[Fact]
 	public void UnseenAdShowsOnMainMenuAndOnceClickedIsNotShownAgain()
 	{
-		StartGame();
+		StartupTests.StartAtMainMenu();
 		GameServer.FramesUntil(() => Find<FullScreenAd>() != null);
 		var ad = Find<FullScreenAd>().gameObject;
 		GameServer.FramesUntil(() => ad.GetComponent<Animator>().GetCurrentAnimatorStateInfo(0).IsName("AdApear"));
@@ -32,15 +26,15 @@ public class HouseAdTests : GameTest, IClassFixture<GameServer>
 		Assert.NotNull(ad.transform.FindDeepChild("FullScreenAdImage").GetComponent<Image>().sprite);
 		StandIn.Host.Run(0.6f);
 
-		AdsStoreConsentTests.Click(ad, "FullScreenAdImage");
+		Click(ad, "FullScreenAdImage");
 		Assert.Equal("http://ws.ads-server.example/AdsData/Open.php", Assert.Single(Application.openedUrls));
 		StandIn.Host.Run(0.6f);
 		Assert.True(ad == null);
 		string seen = File.ReadAllText(Path.Combine(Application.persistentDataPath, "seenads.dat"));
 		Assert.Contains("\"HouseAd_72_1\"", seen);
 
-		StandIn.Host.Reset("MainMenu");
-		StartGame();
+		StandIn.Host.Reset();
+		StartupTests.StartAtMainMenu();
 		var until = DateTime.Now.AddSeconds(2);
 		while (DateTime.Now < until)
 		{

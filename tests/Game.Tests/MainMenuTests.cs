@@ -122,7 +122,8 @@ public class MainMenuTests : MenuTest
 		}
 		RunUntil(() => ActiveScene == "MainMenu", 3f);
 
-		GameObject menu = StartMainMenu();
+		StandIn.Host.Run(0.5f);
+		GameObject menu = Find<MainMenuController>().gameObject;
 		Assert.True(Tab(menu, "UI_ChestsButton").IsActive);
 		Assert.NotNull(Find<UI_LootboxMenu>());
 		Assert.False(Singleton<Globals>.instance.returnedFromOpeningChest);

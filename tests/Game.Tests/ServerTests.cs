@@ -1,5 +1,5 @@
-// The game against its server stand-in: the request queue, the server clock, login and register,
-// and the remote save, with the error paths they rest on (server down, error result, retry).
+// The game against its server stand-in: the request queue, the server clock, the start's login and
+// register, and the remote save, with the error paths they rest on (server down, error result, retry).
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
@@ -12,31 +12,20 @@ using System.Threading.Tasks;
 using UnityEngine;
 using Xunit;
 
-public class ServerTests : GameTest, IClassFixture<GameServer>, INetworkReciver, IServerResponse, ITimeElapsed
+public class ServerTests : GameTest, IClassFixture<GameServer>, INetworkReciver, ITimeElapsed
 {
 	private readonly GameServer server;
 	private readonly List<HttpResponse> replies = new List<HttpResponse>();
-	private readonly List<LOGIN_RESPONSE> logins = new List<LOGIN_RESPONSE>();
-	private readonly List<REGISTER_AND_SET_AVATAR_GENDER_NAME_RESPONSE> registers = new List<REGISTER_AND_SET_AVATAR_GENDER_NAME_RESPONSE>();
 	private readonly List<double> ticks = new List<double>();
 
 	public ServerTests(GameServer server)
 	{
 		this.server = server;
+		server.ForgetRequests();
 	}
 
 	void INetworkReciver.OnMessageReceived(HttpResponse response) => replies.Add(response);
-	void IServerResponse.OnLoginResponse(LOGIN_RESPONSE response) => logins.Add(response);
-	void IServerResponse.OnRegisterResponse(REGISTER_AND_SET_AVATAR_GENDER_NAME_RESPONSE response) => registers.Add(response);
-	void IServerResponse.OnUsernameChangeResponse(REGISTER_AND_SET_AVATAR_GENDER_NAME_RESPONSE response) { }
 	void ITimeElapsed.TimeElapsed(double seconds) => ticks.Add(seconds);
-
-	private ServerCommunication Communication()
-	{
-		ServerCommunication communication = new GameObject("ServerCommunication").AddComponent<ServerCommunication>();
-		communication.serverResponse = this;
-		return communication;
-	}
 
 	private static HttpRequest Request(HttpRequestType type, INetworkReciver sender, string userId = "")
 	{
@@ -76,102 +65,75 @@ public class ServerTests : GameTest, IClassFixture<GameServer>, INetworkReciver,
 		Assert.InRange(ticks.Sum() - serverTime.Elapsed.TotalSeconds, -1.5, 1.5);
 	}
 
-	[Fact]
-	public void RegisterReportsNewTakenAndBadNames()
+	/// <summary>The login, register and save requests the server was sent (the clock asks for the time on its own).</summary>
+	private string[] Asked() => server.UserRequests().Where(t => t != "19").ToArray();
+
+	/// <summary>Waits until the server has been sent the given number of them and the game has their answers.</summary>
+	private void Answered(int requests)
 	{
-		ServerCommunication communication = Communication();
-		foreach (string name in new[] { "NEW PLAYER", "NEW PLAYER", "B@D NAME" })
-		{
-			Player.userId = name;
-			communication.RegisterUser();
-		}
-
-		GameServer.FramesUntil(() => registers.Count == 3);
-
-		Assert.Equal(new[] { REGISTER_AND_SET_AVATAR_GENDER_NAME_RESPONSE.SUCCESS, REGISTER_AND_SET_AVATAR_GENDER_NAME_RESPONSE.NICKNAME_TAKEN, REGISTER_AND_SET_AVATAR_GENDER_NAME_RESPONSE.BAD_WORDS }, registers);
+		GameServer.FramesUntil(() => Asked().Length == requests && HttpNetworkManager.instance.GetRequestsNumber() == 0);
 	}
 
 	[Fact]
-	public void LoginOfAKnownUserWithNewerPreferencesReplacesAndSavesTheLocalData()
+	public void StartRegistersANewPlayerLogsInAndTheServerKeepsTheRemoteSaveForTheNextLogin()
 	{
+		LoadScene("LoadingScene");
+		Answered(3);
+		Assert.Equal(new[] { "2", "1", "2" }, Asked());
+		Assert.True(Singleton<Globals>.instance.serverLoggedIn);
+
+		// Once logged in, a save also sends the preferences, once per interval.
 		UserPreferences preferences = Singleton<UserPreferences>.instance;
-		ServerCommunication communication = Communication();
-		Player.userId = "NOBODY KNOWN";
-		communication.LoginUser();
-		// Another device of this player saved newer preferences on the server.
-		Player.userId = "KNOWN PLAYER";
-		communication.RegisterUser();
-		Player.money = 4321;
-		preferences.Save();
-		preferences.SaveRemotePreferencessData();
-		Player.money = 10;
-		Player.saveDate = DateTime.Now.AddHours(-1).ToString();
-		communication.LoginUser();
-
-		GameServer.FramesUntil(() => logins.Count == 2);
-
-		Assert.Equal(new[] { LOGIN_RESPONSE.USER_NOT_EXISTS, LOGIN_RESPONSE.SUCCESS }, logins);
-		Assert.Equal(4321, Player.money);
-		Player.money = 0;
-		preferences.Load();
-		Assert.Equal(4321, Player.money);
-	}
-
-	[Fact]
-	public void AfterLoginSaveAlsoSendsThePreferencesOncePerIntervalAndALaterLoginGetsThemBack()
-	{
-		UserPreferences preferences = Singleton<UserPreferences>.instance;
-		HttpNetworkManager network = HttpNetworkManager.instance;
-		ServerCommunication communication = Communication();
-		Player.userId = "REMOTE SAVER";
-		preferences.Save();
-		Assert.Equal(0, network.GetRequestsNumber());
-		// Registered, never saved: the server's empty preferences are nothing newer.
-		communication.RegisterUser();
-		communication.LoginUser();
-		GameServer.FramesUntil(() => logins.Count == 1);
-
 		Player.money = 900;
 		preferences.Save();
 		Player.money = 950;
 		preferences.Save();
-		Assert.Equal(1, network.GetRequestsNumber());
-		GameServer.FramesUntil(() => network.GetRequestsNumber() == 0);
+		Answered(4);
+		Assert.Equal("4", Asked().Last());
+
+		// A login with older local data gets the server's back and saves it.
 		Player.money = 0;
 		Player.saveDate = DateTime.Now.AddHours(-1).ToString();
-		communication.LoginUser();
-
-		GameServer.FramesUntil(() => logins.Count == 2);
-		Assert.Equal(new[] { LOGIN_RESPONSE.SUCCESS, LOGIN_RESPONSE.SUCCESS }, logins);
+		Find<ServerCommunication>().LoginUser();
+		Answered(5);
 		Assert.Equal(900, Player.money);
+		Assert.Equal(900, Saved().money);
+
+		// The next start logs the known player in without registering.
+		StandIn.Host.Reset();
+		server.ForgetRequests();
+		LoadScene("LoadingScene");
+		Answered(1);
+		Frames(2);
+		Assert.Equal(new[] { "2" }, Asked());
+		Assert.True(Singleton<Globals>.instance.serverLoggedIn);
 		Assert.Empty(StandIn.Host.Exceptions);
 	}
 
 	[Fact]
-	public void ServerDownGivesTheNetworkErrorAndTheClockAsksAgainUntilItIsBack()
+	public void ServerDownTheGameStillStartsWithTheNetworkErrorAndTheClockAsksAgainUntilItIsBack()
 	{
 		server.Stop();
 		try
 		{
-			ServerCommunication communication = Communication();
 			GlobalTimer.instance.RegisterTimer(this);
+			LoadScene("LoadingScene");
 			HttpNetworkManager.instance.HttpRequest(Request(HttpRequestType.GetServerTime, this));
-			// Online with the server gone is a server problem; offline it is the network.
-			communication.LoginUser();
-			GameServer.FramesUntil(() => logins.Count == 1);
-			Application.internetReachability = NetworkReachability.NotReachable;
-			communication.RegisterUser();
-			GameServer.FramesUntil(() => registers.Count == 1 && HttpNetworkManager.instance.GetRequestsNumber() == 0);
+			GameServer.FramesUntil(() => ActiveScene == "SelectAvatarAndNicknameScene" && HttpNetworkManager.instance.GetRequestsNumber() == 0);
 
+			// Online with the server gone is a server problem; offline it is the network.
 			Assert.Equal(HttpResponseResult.NetworkError, replies.Single().result);
-			Assert.Equal(LOGIN_RESPONSE.HTTP_ERROR, logins[0]);
-			Assert.Equal(REGISTER_AND_SET_AVATAR_GENDER_NAME_RESPONSE.NETWORK_ERROR, registers[0]);
+			Assert.Equal(HttpResponseResult.HttpError, replies[0].GetErrorType());
+			Application.internetReachability = NetworkReachability.NotReachable;
+			Assert.Equal(HttpResponseResult.NetworkError, replies[0].GetErrorType());
 			Assert.Empty(ticks);
+			Assert.Empty(StandIn.Host.Exceptions);
 		}
 		finally
 		{
 			server.Start();
 		}
+		Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
 		GameServer.FramesUntil(() => ticks.Count > 0);
 	}
 

@@ -1,19 +1,36 @@
-// The start (LoadingSceneController), saved data, localized strings, scene transitions, the
-// nickname screen, and the data loaders' validation the start rests on.
+// The start (LoadingScene and what it starts: the store), saved data, localized strings, scene
+// transitions, the nickname screen, and the data loaders' validation the start rests on.
 using System;
 using System.IO;
 using System.Linq;
+using StandIn.Android;
 using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.Purchasing;
 using UnityEngine.UI;
 using Xunit;
 
 public class StartupTests : GameTest
 {
-	/// <summary>Does what Unity does with the first scene: creates its LoadingSceneController.</summary>
-	private static void StartGame()
+	/// <summary>Starts the game as Unity does: loads the first scene and runs until the game leaves it.</summary>
+	internal static void StartGame()
 	{
-		new GameObject("LoadingSceneController").AddComponent<LoadingSceneController>();
+		LoadScene("LoadingScene");
 		RunUntil(() => ActiveScene != "LoadingScene");
+	}
+
+	/// <summary>Starts the game for a returning player who has a name, has seen the tutorial and given the data consent.</summary>
+	internal static void StartAtMainMenu()
+	{
+		Player.playerName = "ANNA";
+		Player.showBasicTutorial = false;
+		Player.RODOAccepted = true;
+		Singleton<UserPreferences>.instance.Save();
+		StandIn.Host.Reset();
+		MainMenuController.isOpenBox = false;
+		MainMenuController.isGuide = false;
+		StartGame();
+		RunUntil(() => ActiveScene == "MainMenu");
 	}
 
 	/// <summary>Quits and starts again on the same saved data.</summary>
@@ -34,12 +51,15 @@ public class StartupTests : GameTest
 			typeof(Worlds.WorldsManager), typeof(AudioController), typeof(SkillsInfoManager), typeof(GlobalTimer) })
 			Assert.Single(UnityEngine.Object.FindObjectsOfType(t));
 		Assert.Equal(1, Player.gameRuns);
+		string userId = Saved().userId;
+		Assert.NotEqual("", userId);
 		Assert.Empty(StandIn.Host.Exceptions);
 
 		Player.playerName = "ANNA";
 		Singleton<UserPreferences>.instance.Save();
 		Restart();
 		Assert.Equal("TutorialBasics", ActiveScene);
+		Assert.Equal(userId, Player.userId);
 
 		Player.showBasicTutorial = false;
 		Singleton<UserPreferences>.instance.Save();
@@ -125,34 +145,25 @@ public class StartupTests : GameTest
 		finally { Environment.SetEnvironmentVariable("GAME_RESOURCES", null); }
 	}
 
-	/// <summary>The start loads the nickname scene; the test then creates the objects its code finds by name.</summary>
-	private static PickAvatarAndNicknameSceneController NicknameScene()
+	/// <summary>Types a name into the field and ends the edit, as the on-screen keyboard does.</summary>
+	private static void Type(InputField field, string text)
 	{
-		StartGame();
-		var input = new GameObject("NicknameInputField").AddComponent<InputField>();
-		new GameObject("NicknameMessageBoxText").AddComponent<Text>();
-		new GameObject("BlockInputPanel").AddComponent<Image>();
-		var grid = new GameObject("PickAvatarPanel");
-		grid.AddComponent<ScrollRect>();
-		new GameObject("Viewport").transform.SetParent(grid.transform);
-		grid.AddComponent<PickAvatarPanelScript>();
-		var scene = new GameObject("Canvas");
-		scene.AddComponent<Animator>();
-		scene.AddComponent<ValidateNickname>();
-		var controller = scene.AddComponent<PickAvatarAndNicknameSceneController>();
-		controller.pickAvatarAnimator = scene.GetComponent<Animator>();
-		Frames(2);
-		return controller;
+		field.text = text;
+		field.onEndEdit.Invoke(text);
 	}
 
 	[Fact]
-	public void NicknameScreenRefusesBadNamesAndSavesAGoodOne()
+	public void NicknameScreenRefusesBadNamesAndSavesAGoodOneThenGoesToTheTutorial()
 	{
-		PickAvatarAndNicknameSceneController controller = NicknameScene();
-		InputField input = Find<InputField>();
+		StartGame();
+		Frames(2);
+		InputField input = GameObject.Find("NicknameInputField").GetComponent<InputField>();
 		Text message = GameObject.Find("NicknameMessageBoxText").GetComponent<Text>();
+		var screen = Find<PickAvatarAndNicknameSceneController>();
+		Animator animator = screen.GetComponent<Animator>();
 		Assert.Equal("Player", input.text);
 		Assert.Equal(10, GameObject.Find("Viewport").transform.childCount);
+		Assert.Null(screen.transform.FindDeepChild("Logo").GetComponent<Image>());
 
 		var cases = new[] {
 			("", "NicknameValidation_Empty"), ("AB#", "NicknameValidation_InvalidCharactersListing"),
@@ -161,20 +172,37 @@ public class StartupTests : GameTest
 		LanguageController language = Singleton<LanguageController>.instance;
 		foreach (var (name, key) in cases)
 		{
-			input.text = name;
-			controller.OnReadyButtonClick();
+			Type(input, name);
+			Click(screen, "ReadyButton");
 			Assert.StartsWith(language.GetStringWithNewLinesAndSpaces(key), message.text);
-			Assert.Equal("", Player.playerName);
+			Assert.True(animator.GetCurrentAnimatorStateInfo(1).IsName("ShowMessageBox"));
+			Assert.Equal("", Saved().playerName);
+			input.GetComponent<EventTrigger>().OnPointerClick(new PointerEventData(null));
+			Assert.True(animator.GetCurrentAnimatorStateInfo(1).IsName("HideMessageBox"));
 		}
 
-		input.text = "jan kowalski";
-		controller.OnInputEnd();
+		Type(input, "jan kowalski");
 		Assert.Equal("JAN KOWALSKI", input.text);
-		controller.OnReadyButtonClick();
-		Frames(2);
+		Click(screen, "ReadyButton");
 		RunUntil(() => ActiveScene == "TutorialBasics");
-		StandIn.Host.Reset();
-		Assert.Equal("JAN KOWALSKI", Player.playerName);
+		Assert.Equal("JAN KOWALSKI", Saved().playerName);
+		Assert.Empty(StandIn.Host.Exceptions);
+	}
+
+	[Fact]
+	public void TheFirstSceneStartsTheStoreThatShowsItsPricesAndAnswersUnpaid()
+	{
+		StartAtMainMenu();
+		int money = Player.money;
+		Click(Find<MainMenuController>(), "UI_CurrencyButton");
+		Frames(30);
+		Transform coins = Find<UI_IAPPanel>().transform.FindDeepChild("Coins2");
+		Assert.Equal(StandInStore.Price("volleyball_coins2"), coins.FindDeepChild("Price").GetComponent<Text>().text);
+
+		Click(Find<UI_IAPPanel>(), "Coins2");
+		Frames(3);
+		Assert.Single(JavaRegistry.Calls, c => c.Method == "doCharge" && (string)c.Args[1] == "volleyball_coins2");
+		Assert.Equal(money, Saved().money);
 	}
 
 	/// <summary>Puts a data file where the INI parser looks before the shipped one.</summary>

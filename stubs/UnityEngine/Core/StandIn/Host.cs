@@ -75,6 +75,8 @@ namespace StandIn
 				pendingDestroys.RemoveAll(d => d.due <= Time.scaledTime + 1e-6);
 				foreach (Object obj in due) DestroyNow(obj);
 				SceneManager.ActivatePending(true);
+				// As on a device, the application's first frame ends with OnApplicationPause(false).
+				if (Time.frameCount == 1) Pause(false);
 				Input.EndFrame();
 			}
 			finally { inFrame = false; }
