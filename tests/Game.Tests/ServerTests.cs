@@ -56,9 +56,13 @@ public class ServerTests : GameTest, IClassFixture<GameServer>, INetworkReciver,
 		Stopwatch serverTime = Stopwatch.StartNew();
 		Assert.Equal(1f / 60f, ticks[0], 5);
 
-		// The game clock runs 30 s ahead of the server's; on resume the timer asks again.
+		// The game clock runs 30 s ahead of the server's; the first real pause stops it (the start's
+		// resume was the call ignored), and on resume the timer asks again.
 		StandIn.Host.Run(30f);
 		StandIn.Host.Pause(true);
+		int ticked = ticks.Count;
+		Frames(3);
+		Assert.Equal(ticked, ticks.Count);
 		StandIn.Host.Pause(false);
 		GameServer.FramesUntil(() => ticks.Any(t => t < -25));
 
