@@ -186,6 +186,10 @@ public class StartupTests : GameTest
 		Click(screen, "ReadyButton");
 		RunUntil(() => ActiveScene == "TutorialBasics");
 		Assert.Equal("JAN KOWALSKI", Saved().playerName);
+		// The tutorial's first step: the ball hangs where the ground hit is taught.
+		var tutorial = Find<BasicTutorialGameController>();
+		RunUntil(() => tutorial.BallsManager.GetAllBallsInScene().Count == 1);
+		Assert.Equal(tutorial.references.groundHitBallPosition.position, tutorial.BallsManager.GetAllBallsInScene()[0].Transform.position);
 		Assert.Empty(StandIn.Host.Exceptions);
 	}
 
