@@ -1,6 +1,5 @@
-// The host's part of the scene "GameRoomSinglePlayer": the main camera, an EventSystem, the game
-// data a world panel leaves, and the GameController whose prefabsManager holds the scene's prefabs
-// (all under Resources/Scenes/GameRoomSinglePlayer/).
+// Left only for TutorialScene.cs (to be deleted with it): the match now loads its own scene
+// (Resources/Scenes/GameRoomSinglePlayer/Scene.prefab.json).
 using UnityEngine;
 using UnityEngine.EventSystems;
 
@@ -20,12 +19,5 @@ public static class MatchScene
 		new GameObject("EventSystem").AddComponent<EventSystem>();
 		Singleton<Globals>.instance.gameDataDTO = new GameDataDTO(worldId);
 		return camera;
-	}
-
-	/// <summary>Prepare, then the scene's GameController (its Awake runs at once, Start on the next frame).</summary>
-	public static GameController Load(int worldId = 1)
-	{
-		Prepare(worldId);
-		return Object.Instantiate(Resources.Load<GameController>(Folder + "GameController"));
 	}
 }

@@ -1,12 +1,12 @@
-// A match against the AI in the scene GameRoomSinglePlayer, from setup to the result screen: the
-// test does the scene's part (MatchScene), runs frames and presses the on-screen controls.
+// A match against the AI in the scene GameRoomSinglePlayer, from setup to the result screen (the AI's
+// play, the serves, the HUD, the top bar, the pause panel): the test loads the scene as a world
+// panel leaves it, runs frames and presses the on-screen controls.
 using System.Collections.Generic;
 using System.Linq;
 using PlayerAvatar;
 using Spine.Unity;
 using StandIn;
 using UnityEngine;
-using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
 
@@ -14,9 +14,10 @@ public class MatchTests : GameTest
 {
 	GameController controller;
 	readonly Dictionary<Player, AvatarStateType> states = new Dictionary<Player, AvatarStateType>();
+	readonly List<(Player player, AvatarStateType state)> history = new List<(Player, AvatarStateType)>();
 	readonly List<Player> servesSet = new List<Player>();
 
-	public MatchTests() : base("GameRoomSinglePlayer")
+	public MatchTests()
 	{
 		PlayerObservers.OnPlayerStateChanged.Register(OnStateChanged);
 		PlayerObservers.OnPlayerPositionSetToServe.Register(OnServePosition);
@@ -29,45 +30,32 @@ public class MatchTests : GameTest
 		base.Dispose();
 	}
 
-	void OnStateChanged(Player player, AvatarStateType type) => states[player] = type;
+	void OnStateChanged(Player player, AvatarStateType type)
+	{
+		states[player] = type;
+		history.Add((player, type));
+	}
+
+	IEnumerable<AvatarStateType> StatesOf(Player player) => history.Where(s => s.player == player).Select(s => s.state);
 
 	void OnServePosition(Player player) => servesSet.Add(player);
 
 	Player Local => controller.GetPlayer(GameController.LOCAL_PLAYER_ID);
 	Player Ai => controller.GetPlayer(GameController.AI_PLAYER_ID);
 	List<Ball> Balls => controller.BallsManager.GetAllBallsInScene();
-	ScreenInputManager ScreenInput => Find<ScreenInputManager>();
 	ScoreBoard Board => Find<ScoreBoard>();
 
-	void Start(int worldId = 1)
+	/// <summary>The match of a world, loaded as the world panel's versus splash loads it; a frame later it is set up.</summary>
+	internal static GameController LoadMatch(int worldId = 1)
 	{
-		controller = MatchScene.Load(worldId);
+		Singleton<Globals>.instance.gameDataDTO = new GameDataDTO(worldId);
+		LoadScene("GameRoomSinglePlayer");
 		Frames(2);
 		Assert.Empty(Host.Exceptions);
+		return Find<GameController>();
 	}
 
-	void Press(string child)
-	{
-		ExecutePointer(child, (IPointerDownHandler h, PointerEventData d) => h.OnPointerDown(d));
-	}
-
-	void Release(string child)
-	{
-		ExecutePointer(child, (IPointerUpHandler h, PointerEventData d) => h.OnPointerUp(d));
-	}
-
-	void ExecutePointer<T>(string child, System.Action<T, PointerEventData> action)
-	{
-		T handler = ScreenInput.transform.FindDeepChild(child).GetComponent<T>();
-		action(handler, new PointerEventData(Find<EventSystem>()));
-	}
-
-	void Tap(string child)
-	{
-		Press(child);
-		Frames(1);
-		Release(child);
-	}
+	void Start(int worldId = 1) => controller = LoadMatch(worldId);
 
 	// A ball dropped just above the floor on one side, as a rally ends there.
 	void Land(float x)
@@ -78,7 +66,7 @@ public class MatchTests : GameTest
 		RunUntil(() => Score(CourtSide.Left) + Score(CourtSide.Right) > before, 2f);
 	}
 
-	int Score(CourtSide side) => int.Parse("0" + PointsText(side == CourtSide.Left ? "LeftSmallPoints" : "RightSmallPoints").text);
+	int Score(CourtSide side) => int.Parse(PointsText(side == CourtSide.Left ? "LeftSmallPoints" : "RightSmallPoints").text);
 
 	Text PointsText(string name) => Board.transform.FindDeepChild(name).GetComponent<Text>();
 
@@ -112,13 +100,16 @@ public class MatchTests : GameTest
 
 	static GameObject Child(Component root, string name) => root.transform.FindDeepChild(name).gameObject;
 
-	static void Click(Component root, string name) => Child(root, name).GetComponent<Button>().onClick.Invoke();
+	AIParameters AiParameters => Ai.GetComponent<PlayerAI>().AIParameters;
 
 	[Fact]
-	public void Setup_LocalPlayerServesOnTheLeftAgainstTheWorldsAi()
+	public void Setup_LocalPlayerServesOnTheLeftAgainstTheWorldsBotMovedByTheAiModifier()
 	{
 		Player.skins.UnlockSkin(3);
 		Player.skins.SetSkin(3);
+		// World 1's bots order is 1|1|2|2|2|3|...: after five levels bot 3, one weaker by the modifier.
+		Singleton<Progress.WorldsProgress>.instance.GetWorldProgress(1).LevelsCompleted = 5;
+		Player.aiStatisticsModifier = -1;
 		Start();
 
 		Assert.Equal(CourtSide.Left, Local.CourtSide);
@@ -130,10 +121,10 @@ public class MatchTests : GameTest
 		Assert.Equal(Player.playerSuperPowers.GetInUseSuperPower(), Local.SuperPowerController.PowerType);
 		Assert.Equal(Singleton<PlayerBaseStatisticsManager>.instance.GetStatistics().maximalStamina.Value, Local.Stamina.MaximalStamina);
 
-		AIStatistics ai = Singleton<AIStatisticsManager>.instance.GetAIStatistics(1, 0);
-		Assert.Same(ai.Parameters, Ai.GetComponent<PlayerAI>().AIParameters);
-		Assert.Equal(ai.SuperPower.superPowerType, Ai.SuperPowerController.PowerType);
-		Assert.Equal("Court_1(Clone)", Find<CourtZonesController>().transform.parent.name);
+		Assert.Same(Resources.Load<AIParameters>("AIParameters/Bot_2"), AiParameters);
+		Assert.Equal(Singleton<AIStatisticsManager>.instance.GetAIStatistics(1, 5).SuperPower.superPowerType, Ai.SuperPowerController.PowerType);
+		Assert.Equal("Court_2(Clone)", Find<CourtZonesController>().transform.parent.name);
+		Assert.Equal(new[] { "0", "0", "0", "0" }, new[] { "LeftGameSetPoints", "LeftSmallPoints", "RightSmallPoints", "RightGameSetPoints" }.Select(n => PointsText(n).text));
 
 		Ball ball = Assert.Single(Balls);
 		Assert.Equal(Local.transform.FindDeepChild("BallInHandOrigin").position, ball.Transform.position);
@@ -160,12 +151,19 @@ public class MatchTests : GameTest
 		Assert.Empty(Host.Exceptions);
 	}
 
+	// The opponent the versus splash names and dresses, as the world panel asks for it.
+	static (string, int) Opponent() => (Singleton<Globals>.instance.aiNamesController.GetAIName(), Singleton<Globals>.instance.aiSkinsPicker.GetSkinIdForAIInWorld(1));
+
 	[Fact]
-	public void WinningSixToNothing_PaysTheWinAndShowsIt()
+	public void WinningSixToNothing_PaysTheWinShowsItAndMeetsANewOpponent()
 	{
+		(string name, int skin) opponent = Opponent();
 		Start();
+		Assert.Equal(PlayerSkinsHelper.IdToSkin(opponent.skin), Ai.GetComponent<SkeletonAnimation>().skeleton.SkinName);
 		int money = Player.money, xp = Player.xp.GetXp();
 		PlayTo(CourtSide.Left);
+		Assert.NotEqual(opponent.name, Opponent().Item1);
+		Assert.NotEqual(opponent.skin, Opponent().Item2);
 
 		Assert.Equal(1, Player.completedGamesNumber);
 		Assert.Equal(1, Player.winGamesNumber);
@@ -191,11 +189,13 @@ public class MatchTests : GameTest
 	}
 
 	[Fact]
-	public void LosingSixToNothing_PaysTheLossAndEasesTheAi()
+	public void LosingSixToNothing_PaysTheLossEasesTheAiAndKeepsTheOpponent()
 	{
+		(string, int) opponent = Opponent();
 		Start();
 		int money = Player.money, xp = Player.xp.GetXp();
 		PlayTo(CourtSide.Right);
+		Assert.Equal(opponent, Opponent());
 
 		WinLoseCanvas canvas = ResultScreen();
 		Assert.Equal(1, Player.completedGamesNumber);
@@ -360,29 +360,17 @@ public class MatchTests : GameTest
 		Assert.Equal(0.80f, Local.Stamina.StaminaPercent, 3);
 	}
 
-	[Fact]
-	public void HitOnTheGround_ReturnsAHighBallWithATopHit()
+	[Theory]
+	[InlineData(-1.2f, AvatarStateType.TopHit, 0.91f)]
+	[InlineData(-2.4f, AvatarStateType.BottomHit, 0.92f)]
+	public void HitOnTheGround_ReturnsTheBallWithATopHitHighAndABottomHitLow(float height, AvatarStateType hit, float stamina)
 	{
 		Start();
 		StandLocal();
-		Ball ball = IncomingBall(-1.2f);
+		Ball ball = IncomingBall(height);
 		Press("HitButton");
-		Assert.Equal(AvatarStateType.TopHit, states[Local]);
-		Assert.Equal(0.91f, Local.Stamina.StaminaPercent, 3);
-		RunUntil(() => ball.GetVelocity().x > 0, 1f);
-		Release("HitButton");
-		RunUntil(() => ball == null || ball.Transform.position.x > 0.5f, 3f);
-		Assert.True(ball != null, "the ball fell before the net");
-	}
-
-	[Fact]
-	public void HitOnTheGround_ReturnsALowBallWithABottomHit()
-	{
-		Start();
-		StandLocal();
-		Ball ball = IncomingBall(-2.4f);
-		Press("HitButton");
-		Assert.Equal(AvatarStateType.BottomHit, states[Local]);
+		Assert.Equal(hit, states[Local]);
+		Assert.Equal(stamina, Local.Stamina.StaminaPercent, 3);
 		RunUntil(() => ball.GetVelocity().x > 0, 1f);
 		Release("HitButton");
 		RunUntil(() => ball == null || ball.Transform.position.x > 0.5f, 3f);
@@ -476,6 +464,85 @@ public class MatchTests : GameTest
 		}
 	}
 
+	// A ball over the net, falling into the AI's reach above its head; the AI's air attacks until it lands.
+	Player BallIntoTheAisReach(float airAttackChance, out Ball ball)
+	{
+		// The match's AI comes from the cached statistics of world 1, level 0.
+		Singleton<AIStatisticsManager>.instance.GetAIStatistics(1, 0).Parameters.airAttackChance = airAttackChance;
+		Start();
+		StandLocal();
+		Player hitter = null;
+		System.Action<Player, Ball> onHit = (p, b) => hitter = p;
+		PlayerObservers.OnPlayerAirAttackBallHit.Register(onHit);
+		try
+		{
+			ball = controller.BallsManager.InstantiateBall();
+			ball.Transform.position = new Vector3(0.5f, 1.5f, 0);
+			ball.SetVelocity(new Vector3(3f, 3f, 0));
+			Host.RunUntil(() => hitter == Ai, 2f);
+			Assert.Empty(Host.Exceptions);
+			return hitter;
+		}
+		finally
+		{
+			PlayerObservers.OnPlayerAirAttackBallHit.Unregister(onHit);
+		}
+	}
+
+	[Fact]
+	public void Ai_JumpsToAttackABallComingIntoReachWhenItsAirAttackChanceIsSure()
+	{
+		Player hitter = BallIntoTheAisReach(1f, out Ball ball);
+		Assert.Same(Ai, hitter);
+		Assert.Equal(new[] { AvatarStateType.Jump, AvatarStateType.AirAttack }, StatesOf(Ai).SkipWhile(s => s != AvatarStateType.Jump).Take(2));
+		Assert.True(ball.GetVelocity().x < 0);
+	}
+
+	[Fact]
+	public void Ai_StaysOnTheGroundWithNoAirAttackChance()
+	{
+		Assert.Null(BallIntoTheAisReach(0f, out _));
+		Assert.DoesNotContain(AvatarStateType.Jump, StatesOf(Ai));
+	}
+
+	[Theory]
+	[InlineData(1, AvatarStateType.FloaterServe, 2.5f)]
+	[InlineData(2, AvatarStateType.JumpServe, 3.4f)]
+	public void FloaterAndJumpServes_ThrowTheBallUpThenJumpAndHitItOverTheNet(int serveTechnique, AvatarStateType serve, float throwHeight)
+	{
+		Player.playerSkills.SetSkillLevel(SkillTypes.ServeTechnique, serveTechnique);
+		Start();
+		Assert.Equal(serve, states[Local]);
+		Ball ball = Balls.Single();
+		Player hitter = null;
+		System.Action<Player, Ball> onHit = (p, b) => hitter = p;
+		PlayerObservers.OnPlayerHitBall.Register(onHit);
+		try
+		{
+			Press("HitButton");
+			Assert.Equal(Mathf.Sqrt(2 * throwHeight * 9.81f), ball.GetVelocity().y, 3);
+			Assert.Equal(0f, ball.GetVelocity().x);
+			Frames(1);
+			Release("HitButton");
+			Frames(15);
+			Press("HitButton");
+			Frames(2);
+			Assert.True(Local.GetVelocity().y > 0);
+			RunUntil(() => hitter == Local, 1f);
+			Assert.True(Local.Position.y > -3f);
+			Frames(6);
+			Release("HitButton");
+			RunUntil(() => ball == null || ball.Transform.position.x > 0.5f, 3f);
+			Assert.True(ball != null, "the serve fell before the net");
+			RunUntil(() => states[Local] == AvatarStateType.Standing, 2f);
+			Assert.Empty(Host.Exceptions);
+		}
+		finally
+		{
+			PlayerObservers.OnPlayerHitBall.Unregister(onHit);
+		}
+	}
+
 	// Set and match rules.
 	static Match Play(Match match, params CourtSide[] points)
 	{
@@ -541,7 +608,7 @@ public class MatchTests : GameTest
 	[Fact]
 	public void EnableCollider_SwitchesTheNamedBodyPart()
 	{
-		GameObject player = Spawn(MatchScene.Folder + "Player");
+		GameObject player = Spawn("Scenes/GameRoomSinglePlayer/Player");
 		BodyParts parts = new BodyParts();
 		parts.ExtractBodyPartTrackersFromObject(player);
 		parts.EnableCollider(false, TriggerType.AirAttack);
@@ -550,8 +617,6 @@ public class MatchTests : GameTest
 	}
 
 	// The AI.
-	AIParameters AiParameters => Ai.GetComponent<PlayerAI>().AIParameters;
-
 	void Serve()
 	{
 		Tap("HitButton");
@@ -651,6 +716,25 @@ public class MatchTests : GameTest
 	}
 
 	[Fact]
+	public void PausePanelSoundAndMusic_SwitchOffAndOnAndAreSaved()
+	{
+		Start();
+		UI_PausePanel panel = Pause();
+		Image sound = Child(panel, "PausePanelSoundButton").GetComponent<Image>();
+		Assert.Same(Resources.Load<Sprite>("UI/GameRoom/SoundOn"), sound.sprite);
+		Click(panel, "PausePanelSoundButton");
+		Click(panel, "PausePanelMusicButton");
+		Assert.False(Saved().sound || Saved().music);
+		Assert.Same(Resources.Load<Sprite>("UI/GameRoom/SoundOff"), sound.sprite);
+		Assert.True(Singleton<AudioController>.instance.background.mute);
+
+		Click(panel, "PausePanelMusicButton");
+		Assert.True(Saved().music);
+		Assert.False(Saved().sound);
+		Assert.False(Singleton<AudioController>.instance.background.mute);
+	}
+
+	[Fact]
 	public void PausePanelMenu_LoadsTheMainMenu()
 	{
 		Start();
@@ -712,6 +796,76 @@ public class MatchTests : GameTest
 		}
 		Assert.NotNull(Find<WinLoseCanvas>());
 		Assert.Equal(1, Player.completedGamesNumber);
+		Assert.Empty(Host.Exceptions);
+	}
+
+	[Fact]
+	public void StaminaHud_DropsOnAJumpTrailsTheYellowBarAndRefillsAsStaminaIsRegained()
+	{
+		Start();
+		StandLocal();
+		Transform hud = Find<GameUserInterface>().transform.FindDeepChild("LeftStaminaIndicator");
+		Image bar = hud.FindDeepChild("StaminaBar").GetComponent<Image>();
+		Image yellow = hud.FindDeepChild("StaminaYellowBar").GetComponent<Image>();
+		Image white = hud.FindDeepChild("StaminaWhiteBar").GetComponent<Image>();
+		Assert.Equal(0.94f, bar.fillAmount, 3);
+		Assert.Equal(0.95f, yellow.fillAmount, 3);
+
+		Tap("JumpButton");
+		Frames(8);
+		float spent = 0.05f + 0.89f * 0.91f;
+		Assert.Equal(spent, bar.fillAmount, 2);
+		Assert.Equal(0.95f, yellow.fillAmount, 3);
+		Assert.Equal(0.95f, white.fillAmount, 3);
+		Host.Run(0.6f);
+		Assert.Equal(bar.fillAmount + 0.01f, yellow.fillAmount, 2);
+
+		RunUntil(() => Local.Stamina.StaminaPercent == 1f, 3f);
+		Frames(2);
+		Assert.Equal(0.94f, bar.fillAmount, 2);
+		Assert.Equal(0.95f, yellow.fillAmount, 2);
+		Assert.Equal(0.94f, Find<GameUserInterface>().transform.FindDeepChild("RightStaminaIndicator").FindDeepChild("StaminaBar").GetComponent<Image>().fillAmount, 3);
+		Assert.Empty(Host.Exceptions);
+	}
+
+	static GameObject TopBarPart(GameObject topBar, string side, string part) => topBar.transform.Find(side + "Avatar/" + part).gameObject;
+
+	[Fact]
+	public void TopBar_ShowsEachPlayersOutfitAndPowerGlowsWhenFullAndLocksTheOpponent()
+	{
+		Player.skins.UnlockSkin(3);
+		Player.skins.SetSkin(3);
+		Player.playerSuperPowers.SetInUseSuperPower(SuperPowers.SuperPower.DisableOpponentPower);
+		Start();
+		GameObject topBar = Find<UI_TopBarAvatar>().transform.parent.gameObject;
+
+		SuperPowerDataManager powers = Singleton<SuperPowerDataManager>.instance;
+		Assert.Same(Resources.Load<Sprite>(Singleton<SkinsManager>.instance.GetSkin(3).shopImage), TopBarPart(topBar, "Left", "Avatar").GetComponent<Image>().sprite);
+		Assert.Same(powers.GetBaseSuperPowerList(SuperPowers.SuperPower.DisableOpponentPower).GetIcon(), TopBarPart(topBar, "Left", "SuperPower").GetComponent<Image>().sprite);
+		Assert.StartsWith("skin", TopBarPart(topBar, "Right", "Avatar").GetComponent<Image>().sprite.name);
+		Assert.Same(powers.GetBaseSuperPowerList(Ai.SuperPowerController.PowerType).GetIcon(), TopBarPart(topBar, "Right", "SuperPower").GetComponent<Image>().sprite);
+		Assert.Same(Resources.Load<Sprite>("UI/GameRoom/TopBarFrameInactive"), TopBarPart(topBar, "Left", "Frame").GetComponent<Image>().sprite);
+		GameObject leftGlow = TopBarPart(topBar, "Left", "Glow");
+		GameObject rightLock = TopBarPart(topBar, "Right", "Locked");
+		Assert.False(leftGlow.activeSelf);
+		Assert.False(rightLock.activeSelf);
+
+		// The serve's throw starts the round; the meter fills and the power is used from the HUD.
+		Tap("HitButton");
+		Local.SuperPowerLoadingController.UpdatePowerProgress(1000);
+		Frames(1);
+		Assert.Same(Resources.Load<Sprite>("UI/GameRoom/TopBarFrameActive"), TopBarPart(topBar, "Left", "Frame").GetComponent<Image>().sprite);
+		Assert.True(leftGlow.activeSelf);
+		Find<SuperPowerButtonController>().superPowerButton.button.onClick.Invoke();
+		Frames(1);
+		Assert.Same(Resources.Load<Sprite>("UI/GameRoom/TopBarFrameInactive"), TopBarPart(topBar, "Left", "Frame").GetComponent<Image>().sprite);
+		Assert.False(leftGlow.activeSelf);
+		Assert.True(rightLock.activeSelf);
+		Assert.False(TopBarPart(topBar, "Left", "Locked").activeSelf);
+
+		// The point ends the round and its powers: the lock goes.
+		RunUntil(() => Find<ScoreBoard>().transform.FindDeepChild("RightSmallPoints").GetComponent<Text>().text == "1", 3f);
+		Assert.False(rightLock.activeSelf);
 		Assert.Empty(Host.Exceptions);
 	}
 }

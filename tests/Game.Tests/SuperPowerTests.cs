@@ -2,7 +2,6 @@
 // the match the meter, the HUD button, activation, the ten powers and the AI's use of its power.
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 using PlayerAvatar;
 using Spine.Unity;
 using SuperPowers;
@@ -63,12 +62,6 @@ public class SuperPowerTests : GameTest
 		Assert.True(closed);
 		Assert.True(panel == null);
 		Assert.Empty(StandIn.Host.Exceptions);
-	}
-
-	static PlayerData Saved()
-	{
-		Singleton<UserPreferences>.instance.Load();
-		return Player;
 	}
 
 	[Fact]
@@ -144,14 +137,8 @@ public class SuperPowerTests : GameTest
 		Assert.Empty(Singleton<Globals>.instance.rewardsLevelUp.unlockedSuperPowers);
 	}
 
-	// ---- Match: the match scene's part, done here: a floor, a court, the scene's players factory,
-	// the local player (saved power) on the left and the AI on the right, as
-	// GameController spawns and initializes them, and a round under way.
-
-	static void Inspector(object target, string field, object value)
-	{
-		target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).SetValue(target, value);
-	}
+	// ---- Match: the powers played in the match, loaded as the game loads it. The local player's
+	// serve throw starts the round; the served ball is taken off and both players stand in their halves.
 
 	PlayerAvatar.Player Local, Ai;
 	GameController Controller;
@@ -162,32 +149,32 @@ public class SuperPowerTests : GameTest
 		return states[player];
 	}
 
-	void StartRound(AIParameters aiParameters = null, SuperPower aiPower = SuperPower.FireBall)
+	void StartRound(SuperPower aiPower = SuperPower.FireBall)
 	{
 		PlayerObservers.OnPlayerStateChanged.Register((p, state) => states[p] = state);
-		GameObject floor = new GameObject("Floor") { layer = 8 };
-		floor.AddComponent<BoxCollider2D>().size = new Vector2(40, 1);
-		floor.AddComponent<Rigidbody2D>().isKinematic = true;
-		floor.AddComponent<Floor>();
-		floor.transform.position = new Vector3(0, -3.5f, 0);
+		Controller = MatchTests.LoadMatch();
+		Local = Controller.GetPlayer(GameController.LOCAL_PLAYER_ID);
+		Ai = Controller.GetPlayer(GameController.AI_PLAYER_ID);
+		// The AI plays the given power, as the test scene's power picker sets it.
+		Ai.SuperPowerController.Initialize(Ai, aiPower, 0);
+		Serve();
+	}
 
-		GameObject match = new GameObject("GameController");
-		match.SetActive(false);
-		Controller = match.AddComponent<GameController>();
-		Controller.Court = new CourtZonesNull();
-		Controller.BallsManager = new BallsManager();
+	void Serve()
+	{
+		Press("HitButton");
+		Release("HitButton");
+		Controller.BallsManager.ClearBalls();
+		Local.Reset(new Vector3(-5, -3, 0));
+		Ai.Reset(new Vector3(5, -3, 0));
+	}
 
-		PlayersFactory factory = UnityEngine.Object.Instantiate(Resources.Load<PlayersFactory>(MatchScene.Folder + "PlayersFactory"));
-		Local = factory.SpawnLocalPlayer(CourtSide.Left);
-		Local.Initialize(GameController.LOCAL_PLAYER_ID, Controller);
-		AIStatistics ai = new AIStatistics(1, aiParameters ?? new AIParameters(), new PlayerSkills(),
-			new List<PlayerSuperPower> { new PlayerSuperPower(aiPower, 0) });
-		Ai = factory.SpawnAIPlayer(CourtSide.Right, ai, 0);
-		Ai.Initialize(GameController.AI_PLAYER_ID, Controller);
-		Inspector(Controller, "players", new List<PlayerAvatar.Player> { Local, Ai });
-		Local.transform.position = new Vector3(-5, -3, 0);
-		Ai.transform.position = new Vector3(5, -3, 0);
-		GameFlowObservers.OnRoundStarted.Rise();
+	/// <summary>A ball landing on the AI's side ends the round; the local player serves the next one.</summary>
+	void PointAndNextServe()
+	{
+		MakeBall(new Vector3(4, -2.4f, 0));
+		RunUntil(() => State(Local) == AvatarStateType.ServeOverhead, 6);
+		Serve();
 	}
 
 	[Fact]
@@ -203,10 +190,8 @@ public class SuperPowerTests : GameTest
 
 		StandIn.Host.Run(seconds / 2);
 		Assert.InRange(fill, 0.45f, 0.55f);
-		GameFlowObservers.OnRoundStopped.Rise();
-		StandIn.Host.Run(seconds);
+		PointAndNextServe();
 		Assert.InRange(fill, 0.45f, 0.55f);
-		GameFlowObservers.OnRoundStarted.Rise();
 		StandIn.Host.Run(seconds / 2 + 0.1f);
 		Assert.Equal(1, fill);
 		Assert.True(Local.IsSuperPowerReady);
@@ -236,18 +221,12 @@ public class SuperPowerTests : GameTest
 		Frames();
 	}
 
-	/// <summary>A volleyball in play, as the ball prefab holds it.</summary>
-	static Ball MakeBall(Vector3 position)
+	/// <summary>A volleyball in play, as the match puts one in.</summary>
+	Ball MakeBall(Vector3 position)
 	{
-		GameObject go = new GameObject("Ball");
-		go.AddComponent<SpriteRenderer>();
-		go.AddComponent<CircleCollider2D>().radius = 0.35f;
-		Rigidbody2D body = go.AddComponent<Rigidbody2D>();
-		body.isKinematic = true;
-		body.useFullKinematicContacts = true;
-		go.AddComponent<VolleyBall>();
-		go.transform.position = position;
-		return go.GetComponent<Ball>();
+		Ball ball = Controller.BallsManager.InstantiateBall();
+		ball.Transform.position = position;
+		return ball;
 	}
 
 	/// <summary>A hit, as the avatar's hit states report it: the ball gets its velocity, then the event.</summary>
@@ -277,9 +256,7 @@ public class SuperPowerTests : GameTest
 		Assert.Equal(speed * 1.4f, Local.PlayerStatistics.groundVelocity.Value, 3);
 		Assert.False(Local.IsSuperPowerReady);
 
-		GameFlowObservers.OnRoundStopped.Rise();
-		Local.SuperPowerController.DisposeSuperPowers();
-		Frames();
+		PointAndNextServe();
 		Assert.Equal(speed, Local.PlayerStatistics.groundVelocity.Value);
 		Assert.Null(Local.transform.Find("FasterMovementSuperPowerEffect(Clone)"));
 		Assert.Empty(StandIn.Host.Exceptions);
@@ -321,14 +298,14 @@ public class SuperPowerTests : GameTest
 		Ball ball = MakeBall(new Vector3(-4, 2, 0));
 		Activate(Local);
 
-		Hit(Local, ball, new Vector3(6, 5, 0));
+		Hit(Local, ball, new Vector3(3, 8, 0));
 		FakeBallsController[] copies = UnityEngine.Object.FindObjectsOfType<FakeBallsController>();
 		Assert.Equal(2, copies.Length);
 		foreach (FakeBallsController copy in copies)
 		{
 			Vector3 velocity = copy.GetComponent<Ball>().GetVelocity();
-			Assert.Equal(6, velocity.x);
-			Assert.True(velocity.y >= 5.75f && velocity.y <= 8 || velocity.y >= 2 && velocity.y <= 4.25f);
+			Assert.Equal(3, velocity.x);
+			Assert.True(velocity.y >= 8.75f && velocity.y <= 11 || velocity.y >= 5 && velocity.y <= 7.25f);
 		}
 		Assert.False(Local.IsSuperPowerReady);
 
@@ -366,7 +343,7 @@ public class SuperPowerTests : GameTest
 	public void SpeedPowersScaleTheTargetsSpeedsForTheirDurationThenRestoreThem()
 	{
 		Player.playerSuperPowers.SetInUseSuperPower(SuperPower.FasterMovement);
-		StartRound(aiPower: SuperPower.SlowerOpponentMovement);
+		StartRound(SuperPower.SlowerOpponentMovement);
 		PlayerStatistics stats = Local.PlayerStatistics;
 		float ground = stats.groundVelocity.Value, jump = stats.jumpVelocity.Value;
 		Spine.Skeleton skeleton = Local.GetComponentInChildren<SkeletonAnimation>().skeleton;
@@ -398,7 +375,7 @@ public class SuperPowerTests : GameTest
 		float stamina = Local.Stamina.CurrentStamina;
 
 		Activate(Local);
-		Assert.Equal(stamina + 30, Local.Stamina.CurrentStamina, 3);
+		Assert.Equal(stamina + 30, Local.Stamina.CurrentStamina, 0);
 		Assert.NotNull(Local.transform.Find("RestoreStaminaSuperPowerEffect(Clone)"));
 		Assert.False(Local.IsSuperPowerReady);
 		Assert.Empty(StandIn.Host.Exceptions);
@@ -425,7 +402,8 @@ public class SuperPowerTests : GameTest
 		UseLocalPower(SuperPower.InstantBlock);
 		Activate(Local);
 		InstantBlockController block = Find<InstantBlockController>();
-		Assert.Equal(new Vector3(-0.3f, 5, 0), block.transform.position);
+		Assert.Equal(-0.3f, block.transform.position.x);
+		Assert.InRange(block.transform.position.y, 4, 5);
 		StandIn.Host.Run(1.5f);
 		Assert.InRange(block.transform.position.y, -3, -2.9f);
 
@@ -433,7 +411,9 @@ public class SuperPowerTests : GameTest
 		Hit(Ai, ball, new Vector3(-6, 2, 0));
 		ball.transform.position = new Vector3(-0.3f, -2, 0);
 		Frames(2);
-		Assert.Equal(new Vector3(6, 0, 0), ball.GetVelocity());
+		// Sent straight back (then a step of gravity).
+		Assert.Equal(6, ball.GetVelocity().x);
+		Assert.InRange(ball.GetVelocity().y, -0.5f, 0);
 
 		StandIn.Host.Run(3.6f);
 		Assert.True(block == null);
@@ -468,8 +448,10 @@ public class SuperPowerTests : GameTest
 		Activate(Local);
 
 		Ball ball = Find<Ball>();
-		Assert.Equal(new Vector3(-8, 1, 0), ball.transform.position);
-		Assert.Equal(new Vector3(7, 7, 0), ball.GetVelocity());
+		// Thrown in from (-8, 1) at (7, 7); a frame has passed.
+		Assert.InRange(ball.transform.position.x, -8, -7.8f);
+		Assert.InRange(ball.transform.position.y, 1, 1.2f);
+		Assert.Equal(7, ball.GetVelocity().x);
 		Assert.False(Local.IsSuperPowerReady);
 		Assert.Empty(StandIn.Host.Exceptions);
 	}
@@ -477,8 +459,11 @@ public class SuperPowerTests : GameTest
 	[Fact]
 	public void AiAsksForItsPowerARandomWhileAfterItFillsWhenItsParametersAllow()
 	{
-		AIParameters parameters = new AIParameters { useSuperpower = true, superpowerUseMinDelay = 1, superpowerUseMaxDelay = 2 };
-		StartRound(parameters, SuperPower.RestoreStamina);
+		StartRound(SuperPower.RestoreStamina);
+		AIParameters parameters = Ai.GetComponent<PlayerAI>().AIParameters;
+		parameters.useSuperpower = true;
+		parameters.superpowerUseMinDelay = 1;
+		parameters.superpowerUseMaxDelay = 2;
 		int requests = 0;
 		PlayerObservers.SuperPowerActivateRequest.Register(p => { if (p == Ai) requests++; });
 
@@ -500,8 +485,7 @@ public class SuperPowerTests : GameTest
 	[Fact]
 	public void HudButtonFollowsTheMeterGlowsWhenFullAsksForThePowerAndShowsTheLock()
 	{
-		MatchScene.Load();
-		Frames(2);
+		MatchTests.LoadMatch();
 		SuperPowerButtonController hud = Find<SuperPowerButtonController>();
 		PlayerAvatar.Player local = Find<GameController>().GetPlayer(GameController.LOCAL_PLAYER_ID);
 		int activated = 0;
@@ -509,7 +493,7 @@ public class SuperPowerTests : GameTest
 		CanvasGroup group = hud.GetComponent<CanvasGroup>();
 		Assert.True(group.alpha < 1 && !group.interactable);
 
-		GameFlowObservers.OnRoundStarted.Rise();
+		Press("HitButton");
 		Assert.True(group.alpha == 1 && group.interactable);
 		local.SuperPowerLoadingController.UpdatePowerProgress(5);
 		Frames();

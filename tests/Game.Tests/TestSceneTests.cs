@@ -1,9 +1,8 @@
 // The game's test scenes and debug components, each scene's part (its objects and inspector
-// values) done by the test.
+// values) done by the test; the power tools work on the players of a loaded match.
 using System;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using PlayerAvatar;
 using SuperPowers;
 using UnityEngine;
@@ -12,46 +11,19 @@ using Xunit;
 
 public class TestSceneTests : GameTest
 {
-	/// <summary>Sets a value as the scene's inspector would.</summary>
-	static void Inspector(object target, string field, object value)
+	/// <summary>The local player and the AI of a match loaded as the game loads it, the serve's throw starting the round.</summary>
+	static (Player, Player) MatchPlayers()
 	{
-		target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).SetValue(target, value);
-	}
-
-	/// <summary>
-	/// A player standing on a floor, with the hit-power bar children its Awake looks up, a court
-	/// through a match controller that never starts, and a super power of the given level.
-	/// </summary>
-	static Player MakePlayer(int id, float restoreSpeed, SuperPower power, int level)
-	{
-		GameObject floor = new GameObject("Floor") { layer = 8 };
-		floor.AddComponent<BoxCollider2D>().size = new Vector2(20, 1);
-		floor.transform.position = new Vector3(0, -2.5f, 0);
-
-		GameObject match = new GameObject("Match");
-		match.SetActive(false);
-		GameController controller = match.AddComponent<GameController>();
-		controller.Court = new CourtZonesNull();
-
-		GameObject avatar = new GameObject("Player" + id);
-		foreach (string part in new[] { "HitForceBar", "HitPowerIndicator", "HitForceFrame" })
-		{
-			GameObject child = new GameObject(part);
-			child.AddComponent<SpriteRenderer>();
-			child.transform.SetParent(avatar.transform);
-		}
-		Player player = avatar.AddComponent<Player>();
-		player.PlayerStatistics = new PlayerStatistics { superPowerRestoreSpeed = new Statistic(restoreSpeed), maximalStamina = new Statistic(100) };
-		player.SuperPowerController.Initialize(player, power, level);
-		player.Initialize(id, controller);
-		return player;
+		GameController match = MatchTests.LoadMatch();
+		Press("HitButton");
+		return (match.GetPlayer(GameController.LOCAL_PLAYER_ID), match.GetPlayer(GameController.AI_PLAYER_ID));
 	}
 
 	[Fact]
 	public void TestLootBoxDropWritesEachBoxTypesDropCountsToACsv()
 	{
 		TestLootBoxDrop scene = new GameObject("TestLootBoxDrop").AddComponent<TestLootBoxDrop>();
-		Inspector(scene, "openCount", 2000);
+		SetField(scene, "openCount", 2000);
 
 		StandIn.Host.Run(0.2f);
 
@@ -73,7 +45,8 @@ public class TestSceneTests : GameTest
 	[Fact]
 	public void TestSelectPowerListsEveryPowerAndThePickIsThePowerThePlayerUses()
 	{
-		Player player = MakePlayer(1, 10, SuperPower.FireBall, 1);
+		Singleton<UserPreferences>.instance.playerData.playerSuperPowers.SetSuperPowerLevel(SuperPower.FireBall, 1);
+		(Player player, Player _) = MatchPlayers();
 		GameObject menu = new GameObject("SelectPower");
 		Dropdown dropdown = menu.AddComponent<Dropdown>();
 		TestSelectPower select = menu.AddComponent<TestSelectPower>();
@@ -86,34 +59,34 @@ public class TestSceneTests : GameTest
 		Assert.Equal(SuperPower.RestoreStamina, player.SuperPowerController.PowerType);
 		Assert.Equal(1, player.SuperPowerController.PowerLevel);
 
-		// The picked power, at the kept level (40 stamina), is what the player's request fires.
-		GameFlowObservers.OnRoundStarted.Rise();
-		RunUntil(() => player.IsSuperPowerReady, 5);
+		// The picked power, at the kept level (40 stamina), is what the HUD's power button fires.
+		player.SuperPowerLoadingController.UpdatePowerProgress(1000);
+		StandIn.Host.Run(1.2f);
 		player.ConsumeStamina(80);
-		PlayerObservers.SuperPowerActivateRequest.Rise(player);
+		float stamina = player.Stamina.CurrentStamina;
+		Find<SuperPowerButtonController>().superPowerButton.button.onClick.Invoke();
 
-		Assert.Equal(60, player.Stamina.CurrentStamina, 3);
+		Assert.Equal(stamina + 40, player.Stamina.CurrentStamina, 0);
 		Assert.Empty(StandIn.Host.Exceptions);
 	}
 
 	[Fact]
 	public void TestAbilityPowerLoadingIndicatorFollowsItsPlayersChargeOnly()
 	{
-		Player player = MakePlayer(1, 4, SuperPower.FireBall, 0);
-		Player opponent = MakePlayer(2, 20, SuperPower.FireBall, 0);
+		(Player player, Player opponent) = MatchPlayers();
 		Image image = new GameObject("Indicator").AddComponent<Image>();
 		image.gameObject.AddComponent<TestAbilityPowerLoadingIndicator>().Initialize(player);
-		GameFlowObservers.OnRoundStarted.Rise();
 
-		// Cooldown 20 s at speed 4: half full after 2.5 s, while the opponent is already full.
-		StandIn.Host.Run(2.5f);
+		// Half the player's charge, while the opponent's is full.
+		opponent.SuperPowerLoadingController.UpdatePowerProgress(1000);
+		player.SuperPowerLoadingController.UpdatePowerProgress(player.SuperPowerController.Cooldown / player.PlayerStatistics.superPowerRestoreSpeed.Value / 2);
+		Frames();
 		Assert.True(opponent.IsSuperPowerReady);
 		Assert.InRange(image.fillAmount, 0.48f, 0.52f);
 
-		RunUntil(() => player.IsSuperPowerReady, 5);
+		player.SuperPowerLoadingController.UpdatePowerProgress(1000);
+		RunUntil(() => player.IsSuperPowerReady, 2);
 		Assert.Equal(1f, image.fillAmount);
-
-		GameFlowObservers.OnRoundStopped.Rise();
 		Assert.Empty(StandIn.Host.Exceptions);
 	}
 
@@ -183,7 +156,7 @@ public class TestSceneTests : GameTest
 		ballObject.AddComponent<Rigidbody2D>().isKinematic = true;
 		Ball ball = ballObject.AddComponent<Ball>();
 		ThrowController thrower = ballObject.AddComponent<ThrowController>();
-		Inspector(thrower, "distance", 7f);
+		SetField(thrower, "distance", 7f);
 		Frames(1);
 		ballObject.transform.position = new Vector3(-4, -1, 0);
 
@@ -215,7 +188,7 @@ public class TestSceneTests : GameTest
 		ballObject.AddComponent<Rigidbody2D>().isKinematic = true;
 		Ball ball = ballObject.AddComponent<Ball>();
 		ThrowController thrower = ballObject.AddComponent<ThrowController>();
-		Inspector(thrower, "distance", 2f);
+		SetField(thrower, "distance", 2f);
 
 		thrower.Recalculate();
 

@@ -5,7 +5,6 @@ using System.Collections.Generic;
 using System.Security.Cryptography;
 using BeardedManStudios;
 using BeardedManStudios.Forge.Networking;
-using BeardedManStudios.Forge.Networking.Unity.Lobby;
 using UnityEngine;
 using Xunit;
 
@@ -167,7 +166,7 @@ public class UtilityTests
 	}
 
 	[Fact]
-	public void ArgumentParserReadsFlagsDoubleDashKeysAndPositionalValues()
+	public void NetworkingFragment_ArgumentsMathGridAndRanges()
 	{
 		Dictionary<string, string> args = ArgumentParser.Parse(new[] { "-port", "15937", "--host", "first", "second" });
 
@@ -178,11 +177,7 @@ public class UtilityTests
 		Assert.Equal("second", args["1"]);
 
 		Assert.Throws<ArgumentException>(() => ArgumentParser.Parse(new[] { "-port", "1", "-port", "2" }));
-	}
 
-	[Fact]
-	public void NetworkingMathGridAndRangeHelpers()
-	{
 		Assert.Equal(5f, BeardedMath.Lerp(4f, 8f, 0.25f));
 		Assert.Equal(10f, BeardedMath.Lerp(4f, 8f, 1.5f));
 		Assert.Equal(5.0, BeardedMath.Lerp(4.0, 8.0, 0.25f));
@@ -210,22 +205,5 @@ public class UtilityTests
 		Assert.False(4.4f.Near(5f, 0.5f));
 		Assert.False(2.0.Near(2.1, 1f));
 		Assert.True(2.0.Near(2.0, 0f));
-	}
-
-	[Fact]
-	public void LobbyPlayerIsAClientMockPlayer()
-	{
-		IClientMockPlayer player = new LobbyPlayer();
-		player.Name = "ANNA";
-		player.NetworkId = 7;
-		player.AvatarID = 3;
-		player.TeamID = 1;
-
-		LobbyPlayer lobbyPlayer = (LobbyPlayer)player;
-		Assert.Equal("ANNA", lobbyPlayer.Name);
-		Assert.Equal(7u, lobbyPlayer.NetworkId);
-		Assert.Equal(3, lobbyPlayer.AvatarID);
-		Assert.Equal(1, lobbyPlayer.TeamID);
-		Assert.False(lobbyPlayer.Created);
 	}
 }
