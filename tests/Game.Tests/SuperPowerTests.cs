@@ -237,6 +237,15 @@ public class SuperPowerTests : GameTest
 		Frames();
 	}
 
+	/// <summary>The power in use and asked for, and a ball in play for the local player's next hit.</summary>
+	Ball ActivateWithABall(SuperPower power)
+	{
+		UseLocalPower(power);
+		Ball ball = MakeBall(new Vector3(-4, 2, 0));
+		Activate(Local);
+		return ball;
+	}
+
 	[Fact]
 	public void ActivationNeedsAFullMeterBuildsThePowerAtItsLevelAndRoundEndUndoesIt()
 	{
@@ -270,9 +279,7 @@ public class SuperPowerTests : GameTest
 	[Fact]
 	public void FireBallBurnsTheOwnersNextHitAndSetsTheNextHitterOnFire()
 	{
-		UseLocalPower(SuperPower.FireBall);
-		Ball ball = MakeBall(new Vector3(-4, 2, 0));
-		Activate(Local);
+		Ball ball = ActivateWithABall(SuperPower.FireBall);
 		Assert.Equal(new[] { "hand_right", "hand_left" }, Activators(Local).Select(f => f.boneName));
 		Assert.True(Local.IsSuperPowerReady);
 
@@ -294,18 +301,17 @@ public class SuperPowerTests : GameTest
 	[Fact]
 	public void FakeBallsSplitTheOwnersNextHitIntoCopiesThatFadeAndVanish()
 	{
-		UseLocalPower(SuperPower.FakeBalls);
-		Ball ball = MakeBall(new Vector3(-4, 2, 0));
-		Activate(Local);
+		Ball ball = ActivateWithABall(SuperPower.FakeBalls);
 
 		Hit(Local, ball, new Vector3(3, 8, 0));
 		FakeBallsController[] copies = UnityEngine.Object.FindObjectsOfType<FakeBallsController>();
 		Assert.Equal(2, copies.Length);
 		foreach (FakeBallsController copy in copies)
 		{
-			Vector3 velocity = copy.GetComponent<Ball>().GetVelocity();
-			Assert.Equal(3, velocity.x);
-			Assert.True(velocity.y >= 8.75f && velocity.y <= 11 || velocity.y >= 5 && velocity.y <= 7.25f);
+			// Faster or slower upward than the ball, which flies under the same gravity.
+			Vector3 velocity = copy.GetComponent<Ball>().GetVelocity() - ball.GetVelocity();
+			Assert.Equal(0, velocity.x);
+			Assert.True(velocity.y >= 0.75f && velocity.y <= 3 || velocity.y >= -3 && velocity.y <= -0.75f);
 		}
 		Assert.False(Local.IsSuperPowerReady);
 
@@ -320,9 +326,7 @@ public class SuperPowerTests : GameTest
 	[Fact]
 	public void VanishingBallFadesTheOwnersNextHitUntilItIsHitAgain()
 	{
-		UseLocalPower(SuperPower.VanishingBall);
-		Ball ball = MakeBall(new Vector3(-4, 2, 0));
-		Activate(Local);
+		Ball ball = ActivateWithABall(SuperPower.VanishingBall);
 
 		Hit(Local, ball, new Vector3(6, 6, 0));
 		SpriteRenderer overlay = ball.transform.Find("VanishingBall(Clone)").GetComponent<SpriteRenderer>();
