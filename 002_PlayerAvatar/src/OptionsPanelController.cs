@@ -1,7 +1,7 @@
 /*
  * Options panel whose buttons play a click sound and then toggle sound or music, open the store
- * page to rate the app, the privacy policy, our games or our Facebook page, or load the nickname
- * or tutorial scene. Awake caches Globals, the panel
+ * page to rate the app, our games or our Facebook page (in its app when that is installed), open
+ * the privacy menu, or load the nickname or tutorial scene. Awake caches Globals, the panel
  * animation and the deep child holding the social button, then hides that button and the privacy
  * button depending on the device language. FadeIn registers the panel with the back manager and
  * OnBackAction unregisters it before fading out, so the two bracket each showing. Enabling the
@@ -21,6 +21,8 @@ public class OptionsPanelController : MonoBehaviour, IBackAction
     private Globals globals;
     private CanvasPanelAnimation panelAnimation;
     private GameObject facebook;
+    [SerializeField]
+    private GameObject privacyMenuPrefab;
 
     void Awake()
     {
@@ -91,7 +93,7 @@ public class OptionsPanelController : MonoBehaviour, IBackAction
     public void OnPrivatePolicyButton()
     {
         PlayButtonSound();
-        Application.OpenURL(globals.privacyPolicyLink);
+        Instantiate(privacyMenuPrefab);
     }
 
     private static void PlayButtonSound()

@@ -1,11 +1,13 @@
 /// <summary>
-/// Platform queries for the ads setup. The project holds no platform implementation of
-/// IPlatformUtilities, so location permission counts as not granted and ads use no geolocation.
+/// Platform queries for the ads setup, answered by the device through the Android implementation
+/// of IPlatformUtilities.
 /// </summary>
 public static class PlatformUtilities
 {
+    private static readonly IPlatformUtilities platform = new AndroidPlatformUtilities();
+
     public static bool IsLocationPermissionGranted()
     {
-        return false;
+        return platform.IsLocationPermissionGranted();
     }
 }

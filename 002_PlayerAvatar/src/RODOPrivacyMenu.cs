@@ -1,7 +1,7 @@
 /*
- * Lets the player withdraw ad consent where RODO applies and closes through the Animator's Hide
- * trigger. It registers with the back manager on Awake, and only unregisters and destroys itself
- * when the animation-end callback fires.
+ * Lets the player withdraw ad consent where RODO applies or open the privacy policy, and closes
+ * through the Animator's Hide trigger. It registers with the back manager on Awake, and only
+ * unregisters and destroys itself when the animation-end callback fires.
  */
 using UnityEngine;
 using UnityEngine.UI;
@@ -39,6 +39,7 @@ public class RODOPrivacyMenu : MonoBehaviour, IBackAction , IOnEndAnimation{
     public void OnClickPrivacy()
     {
         audio.Play("button_click");
+        Application.OpenURL(globals.privacyPolicyLink);
     }
 
     public void OnBackAction() 

@@ -1,5 +1,6 @@
 // The main menu: its tabs, the player card and the development hub, back, the video reward, the
 // chest badge and the currency buttons.
+using System.Linq;
 using StandIn.Android;
 using UnityEngine;
 using UnityEngine.UI;
@@ -15,6 +16,24 @@ public abstract class MenuTest : GameTest
 		Player.RODOAccepted = true;
 	}
 
+	/// <summary>Loads a scene as the game does and lets it settle; the root object holding T.</summary>
+	protected static GameObject StartScene<T>(string scene, float seconds = 0.5f) where T : Component
+	{
+		LoadScene(scene);
+		StandIn.Host.Run(seconds);
+		return Find<T>().transform.root.gameObject;
+	}
+
+	protected static GameObject StartMainMenu() => StartScene<MainMenuController>("MainMenu");
+
+	protected static GameObject StartPlayerDevelopment() => StartScene<UITitlePanel>("PlayerDevelopmentScene");
+
+	/// <summary>The coins (MONEY) or gems (DIAMONDS) the queued chest prizes paid.</summary>
+	internal static int PrizeValue(System.Collections.Generic.List<LootBoxOpenStatus> prizes, ItemType type)
+	{
+		return prizes.FindAll(x => x.item.itemType == type).Sum(x => x.item.value);
+	}
+
 	/// <summary>The device's back key, pressed and released.</summary>
 	protected static void Back()
 	{
@@ -27,23 +46,6 @@ public abstract class MenuTest : GameTest
 
 public class MainMenuTests : MenuTest
 {
-
-	static GameObject StartScene(string prefab)
-	{
-		GameObject scene = Spawn(prefab);
-		StandIn.Host.Run(0.5f);
-		return scene;
-	}
-
-	static GameObject StartMainMenu()
-	{
-		return StartScene("Scenes/MainMenu/MainMenu");
-	}
-
-	static void Click(GameObject root, string child)
-	{
-		root.transform.FindDeepChild(child).GetComponent<Button>().onClick.Invoke();
-	}
 
 	static Text Label(GameObject root, string child)
 	{
@@ -82,13 +84,11 @@ public class MainMenuTests : MenuTest
 	{
 		GameObject menu = StartMainMenu();
 		Click(menu, "UI_PlayerCard");
-		RunUntil(() => ActiveScene == "PlayerDevelopmentScene", 3f);
+		RunUntil(() => ActiveScene == "PlayerDevelopmentScene" && Find<UITitlePanel>() != null, 3f);
 
-		GameObject scene = StartScene("Scenes/PlayerDevelopmentScene/PlayerDevelopment");
-		Click(scene, "UI_BackButton");
-		RunUntil(() => ActiveScene == "MainMenu", 3f);
-
-		StartMainMenu();
+		Click(Find<UITitlePanel>().transform.root.gameObject, "UI_BackButton");
+		RunUntil(() => ActiveScene == "MainMenu" && Find<MainMenuController>() != null, 3f);
+		StandIn.Host.Run(0.5f);
 		Assert.False(Application.quitRequested);
 		Back();
 		Assert.True(Application.quitRequested);
@@ -105,24 +105,24 @@ public class MainMenuTests : MenuTest
 		Input.SetTouches(new Touch { position = new Vector2(ads.IconX + 1, ads.IconY + 1), phase = TouchPhase.Began });
 		Frames(1);
 		Input.SetTouches();
-		RunUntil(() => ActiveScene == "OpeningLootBoxes", 3f);
+		var prizes = Singleton<LootBoxesManager>.instance.lootBoxToOpen;
+		RunUntil(() => prizes.Count == 2, 3f);
 		// The chests' own prizes are granted too.
-		Assert.True(Player.money >= 500 + 10000);
-		Assert.True(Player.gems >= 5 + 10);
-		Assert.Equal(new[] { LootBoxType.LEGENDARY, LootBoxType.LEGENDARY },
-			Singleton<LootBoxesManager>.instance.lootBoxToOpen.ConvertAll(x => x.lootBoxType));
+		Assert.Equal(new[] { LootBoxType.LEGENDARY, LootBoxType.LEGENDARY }, prizes.ConvertAll(x => x.lootBoxType));
+		Assert.Equal(500 + 10000 + PrizeValue(prizes, ItemType.MONEY), Player.money);
+		Assert.Equal(5 + 10 + PrizeValue(prizes, ItemType.DIAMONDS), Player.gems);
 
+		RunUntil(() => ActiveScene == "OpeningLootBoxes", 3f);
 		for (int reveal = 0; reveal < 2; reveal++)
 		{
-			string opened = ActiveScene;
-			GameObject panel = StartScene("Scenes/OpeningLootBoxes/LotteryEndPanel");
 			StandIn.Host.Run(2f);
-			Click(panel, "OkButton");
+			Click(Find<LotteryEndController>(), "OkButton");
 			Frames(2);
 		}
-		RunUntil(() => ActiveScene == "MainMenu", 3f);
+		RunUntil(() => ActiveScene == "MainMenu" && Find<MainMenuController>() != null, 3f);
+		Frames(2);
 
-		GameObject menu = StartMainMenu();
+		GameObject menu = Find<MainMenuController>().gameObject;
 		Assert.True(Tab(menu, "UI_ChestsButton").IsActive);
 		Assert.NotNull(Find<UI_LootboxMenu>());
 		Assert.False(Singleton<Globals>.instance.returnedFromOpeningChest);
@@ -171,7 +171,7 @@ public class MainMenuTests : MenuTest
 	public void HubShowsTheNameAndOpensSkillsOutfitsAndSuperPowers()
 	{
 		Player.playerName = "Ada";
-		GameObject scene = StartScene("Scenes/PlayerDevelopmentScene/PlayerDevelopment");
+		GameObject scene = StartPlayerDevelopment();
 		Text title = Label(scene, "UI_TitlePanel");
 		Assert.Equal("Ada", title.text);
 

@@ -45,13 +45,6 @@ public class ProgressionTests : MenuTest
 		Assert.Equal(2, Player.lootBoxesInInventory.lootBoxes.Count);
 	}
 
-	static GameObject StartMainMenu()
-	{
-		GameObject menu = Spawn("Scenes/MainMenu/MainMenu");
-		StandIn.Host.Run(0.5f);
-		return menu;
-	}
-
 	[Fact]
 	public void LevelUpPopupShowsTheRewardsOnTheMenuAndRestoresTheMusicWhenClosed()
 	{
@@ -79,7 +72,7 @@ public class ProgressionTests : MenuTest
 		Assert.Equal(0.2f, audio.background.volume, 3);
 		Assert.True(audio.GetComponent<AudioLowPassFilter>().enabled);
 
-		panel.transform.FindDeepChild("OkButton").GetComponent<Button>().onClick.Invoke();
+		Click(panel, "OkButton");
 		RunUntil(() => popup == null, 2f);
 		StandIn.Host.Run(0.5f);
 		Assert.Equal(1f, audio.background.volume, 3);
@@ -113,18 +106,6 @@ public class ProgressionTests : MenuTest
 		Assert.Equal("2", Label(menu, "PlayerLevelText").text);
 		Assert.Equal(0.5f, menu.transform.FindDeepChild("PlayerLevelProgress").GetComponent<Slider>().value, 3);
 		Assert.Equal("Ada", Label(menu, "PlayerNameText").text);
-	}
-
-	static GameObject StartPlayerDevelopment()
-	{
-		GameObject scene = Spawn("Scenes/PlayerDevelopmentScene/PlayerDevelopment");
-		Frames(2);
-		return scene;
-	}
-
-	static void Click(GameObject root, string child)
-	{
-		root.transform.FindDeepChild(child).GetComponent<Button>().onClick.Invoke();
 	}
 
 	static float GroundVelocity()
@@ -166,10 +147,7 @@ public class ProgressionTests : MenuTest
 		// MovementSpeed moves groundVelocity from 0.3 (level 1) to 1.5 (level 5): 0.9 at level 3.
 		Assert.Equal(0.6f, GroundVelocity() - speedBefore, 3);
 
-		Input.PressKey(KeyCode.Escape);
-		Frames(1);
-		Input.ReleaseKey(KeyCode.Escape);
-		StandIn.Host.Run(0.5f);
+		Back();
 		Assert.Null(Find<SkillUpgradeBarsController>());
 		Assert.Equal(1f, scene.transform.FindDeepChild("UIPlayerDataPanel").GetComponent<CanvasGroup>().alpha);
 
