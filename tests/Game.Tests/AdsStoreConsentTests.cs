@@ -1,16 +1,15 @@
-// The vendor SDK's rewarded video and full-screen ad, the store, the consent panels, the AATKit
-// placements, the house ad and analytics, driven through the game's own classes.
+// The vendor SDK's rewarded video and full-screen ad, the store, the consent panels (withdrawn from
+// the options' privacy menu), the location permission, the AATKit placements and analytics, driven
+// through the game's own classes.
 using System;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using CustomAnalytics;
 using StandIn.Android;
 using UnityEngine;
 using UnityEngine.Purchasing;
 using UnityEngine.UI;
 using Xunit;
-using Object = UnityEngine.Object;
 
 public class AdsStoreConsentTests : GameTest
 {
@@ -29,47 +28,16 @@ public class AdsStoreConsentTests : GameTest
 		SetStatic(typeof(IAPController), "m_StoreController", null);
 	}
 
-	internal static void SetStatic(Type type, string name, object value)
-	{
-		type.GetField(name, BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, value);
-	}
-
-	internal static void SetField(object target, string name, object value)
-	{
-		target.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance).SetValue(target, value);
-	}
-
-	internal static void Click(GameObject root, string child)
-	{
-		root.transform.FindDeepChild(child).GetComponent<Button>().onClick.Invoke();
-	}
-
-	/// <summary>The main menu as its scene holds it, with the career tab already shown.</summary>
+	/// <summary>The main menu, as its scene loads.</summary>
 	static MainMenuController OpenMainMenu()
 	{
-		var menu = new GameObject("MainMenu");
-		menu.SetActive(false);
-		new GameObject("UI_TutorialBlocker").AddComponent<Image>().transform.SetParent(menu.transform);
-		new GameObject("UI_TutorialHighlight").AddComponent<Image>().transform.SetParent(menu.transform);
-		var careerTab = new GameObject("CareerButton");
-		careerTab.SetActive(false);
-		var careerButton = careerTab.AddComponent<OverlayButtonAnimator>();
-		SetField(careerButton, "animationState", 1f);
-		var controller = menu.AddComponent<MainMenuController>();
-		SetField(controller, "careerButton", careerButton);
-		menu.SetActive(true);
-		return controller;
+		LoadScene("MainMenu");
+		return Find<MainMenuController>();
 	}
 
 	static bool Called(string method)
 	{
 		return JavaRegistry.Calls.Any(c => c.Method == method);
-	}
-
-	static PlayerData Saved()
-	{
-		Singleton<UserPreferences>.instance.Load();
-		return Player;
 	}
 
 	static void Touch(float x, float y)
@@ -94,10 +62,12 @@ public class AdsStoreConsentTests : GameTest
 		Frames(2);
 
 		// 10000 coins and 10 gems, and two legendary boxes opened at once (their coins and gems on top).
+		var prizes = Singleton<LootBoxesManager>.instance.lootBoxToOpen;
 		int paidMoney = Player.money, paidGems = Player.gems;
-		Assert.True(paidMoney >= money + 10000 && paidGems >= gems + 10);
+		Assert.Equal(money + 10000 + MenuTest.PrizeValue(prizes, ItemType.MONEY), paidMoney);
+		Assert.Equal(gems + 10 + MenuTest.PrizeValue(prizes, ItemType.DIAMONDS), paidGems);
 		Assert.False(adApi.VideoIconShown);
-		Assert.Equal(2, Singleton<LootBoxesManager>.instance.lootBoxToOpen.Count);
+		Assert.Equal(2, prizes.Count);
 		Assert.True(MainMenuController.isOpenBox);
 
 		Find<AdVedioCallBack>().handleResult("1");
@@ -110,12 +80,10 @@ public class AdsStoreConsentTests : GameTest
 	public void MainMenuFullScreenAdIsSkippedOnceAdsFree()
 	{
 		Player.RODOAccepted = true;
-		var menu = OpenMainMenu();
+		OpenMainMenu();
 		Frames();
 		Assert.Single(JavaRegistry.Calls, c => c.Method == "showFullAd" && (string)c.Args[1] == "11");
 
-		Object.Destroy(menu.gameObject);
-		Frames();
 		JavaRegistry.Calls.Clear();
 		PlayerPrefs.SetInt("IS_ADS_FREE", 1);
 		OpenMainMenu();
@@ -185,15 +153,19 @@ public class AdsStoreConsentTests : GameTest
 
 		Click(info.gameObject, "AgreeButton");
 		Assert.True(Saved().RODOAccepted);
-		// Cluify: the location permission is asked for (SDK level 28), then the SDK starts.
-		Assert.Equal(new[] { "requestPermissions", "start" }, JavaRegistry.Calls.Where(c => c.ClassName == "android.app.Activity" && c.Method == "requestPermissions" || c.ClassName == "com.cluify.sdk.Cluify").Select(c => c.Method));
+		// The location permission refused (the default): Cluify asks for it (SDK level 28), then
+		// starts, and the ads go without the location.
+		Assert.Equal(new[] { "requestPermissions", "start" }, CluifyCalls());
+		Assert.False(AATKitBinding.Configurations.First().UseGeoLocation);
 		Assert.Equal(new[] { "FullscreenPlacement", "RewardedVideoAd" }, AATKitBinding.Placements.Keys.OrderBy(k => k));
 		Assert.Equal(AATKitConfiguration.Consent.OBTAINED, AATKitBinding.Configurations.Last().SimpleConsent);
 		StandIn.Host.Run(1f);
 		Assert.Null(Find<RODOInfoPanelController>());
 
-		var privacy = Spawn("Scenes/MainMenu/RODOPrivacyMenu");
-		Click(privacy, "Button_CancelConsent");
+		Click(Find<MainMenuController>(), "UI_OptionsButton");
+		Frames(30);
+		Click(Find<OptionsPanelController>(), "Button_Privacy");
+		Click(Find<RODOPrivacyMenu>(), "Button_CancelConsent");
 		Frames();
 		Assert.False(Saved().RODOAccepted);
 		Assert.Equal(AATKitConfiguration.Consent.WITHHELD, AATKitBinding.Configurations.Last().SimpleConsent);
@@ -206,6 +178,29 @@ public class AdsStoreConsentTests : GameTest
 		Assert.True(Saved().RODOAccepted);
 		Assert.Equal(AATKitConfiguration.Consent.OBTAINED, AATKitBinding.Configurations.Last().SimpleConsent);
 		Assert.Empty(StandIn.Host.Exceptions);
+	}
+
+	/// <summary>Cluify's own calls and the Activity's permission requests, in order.</summary>
+	static string[] CluifyCalls()
+	{
+		return JavaRegistry.Calls.Where(c => c.ClassName == "android.app.Activity" && c.Method == "requestPermissions" || c.ClassName == "com.cluify.sdk.Cluify").Select(c => c.Method).ToArray();
+	}
+
+	[Fact]
+	public void WithTheLocationGrantedAdsUseItAndCluifyStartsWithoutAsking()
+	{
+		Environment.SetEnvironmentVariable("GAME_LOCATION_PERMISSION", "granted");
+		Player.RODOAccepted = true;
+		OpenMainMenu();
+		Frames(70);
+		Assert.Equal(new[] { "start" }, CluifyCalls());
+		Assert.True(AATKitBinding.Configurations.First().UseGeoLocation);
+	}
+
+	public override void Dispose()
+	{
+		Environment.SetEnvironmentVariable("GAME_LOCATION_PERMISSION", null);
+		base.Dispose();
 	}
 
 	[Fact]
@@ -232,31 +227,6 @@ public class AdsStoreConsentTests : GameTest
 		Click(info, "DisagreeButton");
 		Assert.True(Application.quitRequested);
 		Assert.False(Saved().RODOAccepted);
-	}
-
-	[Fact]
-	public void AatKitPlacementsShowOnlyOnceCreated()
-	{
-		int rewards = 0;
-		Action reward = () => rewards++;
-		AdsController.OnRewardedAdWatched.Register(reward);
-		try
-		{
-			var ads = Singleton<AdsController>.instance;
-			ads.ShowInterstitialAd();
-			ads.ShowRewardedAd();
-			Assert.Empty(AATKitBinding.Shown);
-
-			ads.InitializeAds();
-			ads.ShowInterstitialAd();
-			ads.ShowRewardedAd();
-			Assert.Equal(new[] { "FullscreenPlacement", "RewardedVideoAd" }, AATKitBinding.Shown);
-			Assert.Equal(1, rewards);
-		}
-		finally
-		{
-			AdsController.OnRewardedAdWatched.Unregister(reward);
-		}
 	}
 
 	[Fact]

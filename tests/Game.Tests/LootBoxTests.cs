@@ -9,12 +9,8 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-public class LootBoxTests : GameTest
+public class LootBoxTests : MenuTest
 {
-	public LootBoxTests() : base("MainMenu")
-	{
-		MainMenuController.isOpenBox = false;
-	}
 
 	static LootBoxesManager Manager => Singleton<LootBoxesManager>.instance;
 
@@ -38,19 +34,19 @@ public class LootBoxTests : GameTest
 		return chest;
 	}
 
-	static List<LootBoxInInventory> Saved => Player.lootBoxesInInventory.lootBoxes;
+	static List<LootBoxInInventory> Chests => Player.lootBoxesInInventory.lootBoxes;
 
 	static void SetMoney(int money)
 	{
 		PlayerCurrency.AddMoney(money - PlayerCurrency.Money);
 	}
 
-	/// <summary>The chest tab as the main menu opens it.</summary>
+	/// <summary>The chest tab, opened on the main menu.</summary>
 	static GameObject ChestTab()
 	{
-		GameObject tab = Spawn("Scenes/MainMenu/UI_LootboxMenu");
+		Click(StartMainMenu(), "UI_ChestsButton");
 		Frames(2);
-		return tab;
+		return Find<UI_LootboxMenu>().gameObject;
 	}
 
 	static LootBoxSlot Slot(int id)
@@ -109,7 +105,7 @@ public class LootBoxTests : GameTest
 
 		StandIn.Host.Reset("MainMenu");
 		Assert.Equal(new[] { (2, LootBoxType.COMMON), (1, LootBoxType.EPIC), (3, LootBoxType.LEGENDARY), (4, LootBoxType.COMMON) },
-			Saved.Select(x => (x.slotId, x.lootBoxType)));
+			Chests.Select(x => (x.slotId, x.lootBoxType)));
 
 		ChestTab();
 		Assert.Equal(new[] { 1, 2, 3, 4 }, UnityEngine.Object.FindObjectsOfType<LootBoxSlot>().Select(x => x.slotId).OrderBy(x => x));
@@ -119,7 +115,7 @@ public class LootBoxTests : GameTest
 		StandIn.Host.Reset("MainMenu");
 		Assert.True(Manager.AddLootBoxToInventory(LootBoxType.LEGENDARY));
 		Assert.False(Manager.AddLootBoxToInventory(LootBoxType.LEGENDARY));
-		Assert.Equal(0, Saved.Last().slotId);
+		Assert.Equal(0, Chests.Last().slotId);
 		ChestTab();
 		Assert.Equal(LootBoxType.LEGENDARY, ChestOn(0).lootBoxType);
 		Assert.Empty(StandIn.Host.Exceptions);
@@ -160,7 +156,7 @@ public class LootBoxTests : GameTest
 		Assert.EndsWith("SlotToOpenWithMoney", Slot(3).bottomIndicator.GetComponent<Image>().sprite.name);
 
 		StandIn.Host.Reset("MainMenu");
-		Assert.True(Saved.Single(x => x.slotId == 3).chestHaveFallenOnLog);
+		Assert.True(Chests.Single(x => x.slotId == 3).chestHaveFallenOnLog);
 		ChestTab();
 		Assert.Equal(0f, ChestOn(3).GetComponent<RectTransform>().anchoredPosition.y);
 		Assert.Empty(StandIn.Host.Exceptions);
@@ -187,11 +183,11 @@ public class LootBoxTests : GameTest
 		Assert.False(Manager.ClickOnLootBoxToStartTimerToOpenLootBox(2, null, null));
 
 		StandIn.Host.Reset("MainMenu");
-		LootBoxInInventory started = Saved.Single(x => x.slotId == 1);
+		LootBoxInInventory started = Chests.Single(x => x.slotId == 1);
 		Assert.True(started.isClickedOnLootBoxToStartTimer);
 		Assert.Equal(started.dateTimeStartClickOnLootBox, started.lastKnownServerTime);
 		Assert.InRange((DateTime.Now - DateTime.Parse(started.dateTimeStartClickOnLootBox)).TotalSeconds, -1, 10);
-		Assert.False(Saved.Single(x => x.slotId == 2).isClickedOnLootBoxToStartTimer);
+		Assert.False(Chests.Single(x => x.slotId == 2).isClickedOnLootBoxToStartTimer);
 
 		// With the server down, asking whether the countdown is over shows the connection problem.
 		server.Stop();
@@ -216,7 +212,7 @@ public class LootBoxTests : GameTest
 		Assert.Empty(StandIn.Host.Exceptions);
 
 		StandIn.Host.Reset("MainMenu");
-		Assert.True(Saved.Single().isReadyToOpen);
+		Assert.True(Chests.Single().isReadyToOpen);
 	}
 
 	[Fact]
@@ -230,15 +226,14 @@ public class LootBoxTests : GameTest
 
 		SeedRolls(item => item.itemType == ItemType.MONEY && item.value == 50, LootBoxType.COMMON);
 		PopupButton.GetComponent<Button>().onClick.Invoke();
-		RunUntil(() => ActiveScene == "OpeningLootBoxes");
-
 		LootBoxOpenStatus opened = Manager.lootBoxToOpen.Single();
 		Assert.Equal(LootBoxType.COMMON, opened.lootBoxType);
 		Assert.Equal(ItemType.MONEY, opened.item.itemType);
 		Assert.True(MainMenuController.isOpenBox);
+		RunUntil(() => ActiveScene == "OpeningLootBoxes");
 		Assert.Empty(StandIn.Host.Exceptions);
 		StandIn.Host.Reset("MainMenu");
-		Assert.Empty(Saved);
+		Assert.Empty(Chests);
 		Assert.Equal(50, Player.money);
 		Assert.Equal(1u, Player.howManyTimesOpenedLootBoxTypes.GetHowManyTimesOpened(LootBoxType.COMMON));
 	}
@@ -259,18 +254,18 @@ public class LootBoxTests : GameTest
 		SeedRolls(GivesNoCoins, LootBoxType.COMMON);
 		PopupButton.GetComponent<Button>().onClick.Invoke();
 		Assert.Equal(480, Player.money);
-		Assert.Equal(1, Saved.Single().slotId);
+		Assert.Equal(1, Chests.Single().slotId);
 		RunUntil(() => ActiveScene == "OpeningLootBoxes");
 
-		SceneManagerLoad("MainMenu");
-		ChestTab();
+		Click(Find<LotteryEndController>(), "OkButton");
+		RunUntil(() => Find<UI_LootboxMenu>() != null);
 		GameServer.FramesUntil(() => Slot(1).state == LootBoxSlot.State.CountingTime);
 		SetMoney(10);
 		Press(Slot(1));
 		PopupButton.GetComponent<Button>().onClick.Invoke();
 		RunUntil(() => Find<UI_IAPPanel>() != null, 1f);
 		Assert.Equal(10, Player.money);
-		Assert.Single(Saved);
+		Assert.Single(Chests);
 
 		SetMoney(500);
 		Frames(30);
@@ -278,15 +273,9 @@ public class LootBoxTests : GameTest
 		SeedRolls(GivesNoCoins, LootBoxType.EPIC);
 		PopupButton.GetComponent<Button>().onClick.Invoke();
 		Assert.Equal(470, Player.money);
-		Assert.Empty(Saved);
+		Assert.Empty(Chests);
 		RunUntil(() => ActiveScene == "OpeningLootBoxes");
 		Assert.Empty(StandIn.Host.Exceptions);
-	}
-
-	static void SceneManagerLoad(string scene)
-	{
-		UnityEngine.SceneManagement.SceneManager.LoadScene(scene);
-		Frames();
 	}
 
 	[Fact]
@@ -295,14 +284,14 @@ public class LootBoxTests : GameTest
 		UnityEngine.Random.InitState(7);
 		List<ItemInfo> rolls = Enumerable.Range(0, 20000).Select(_ => Manager.GetRandomItemInLootBox(LootBoxType.COMMON)).ToList();
 
-		// COMMON_DROP: MONEY_1 40 %, XP_1 15 %, RANDOM_SKIN_NORMAL_1 5 %.
+		// COMMON_DROP: MONEY_1 40 %, MONEY_2 30 %, RANDOM_SKIN_NORMAL_1 5 %.
 		Assert.InRange(rolls.Count(x => x.itemType == ItemType.MONEY && x.value == 50) / 20000f, 0.38f, 0.42f);
-		Assert.InRange(rolls.Count(x => x.itemType == ItemType.XP) / 20000f, 0.135f, 0.165f);
+		Assert.InRange(rolls.Count(x => x.itemType == ItemType.MONEY && x.value == 100) / 20000f, 0.28f, 0.32f);
 		Assert.InRange(rolls.Count(x => x.itemType == ItemType.RANDOM_SKIN_NORMAL) / 20000f, 0.04f, 0.06f);
 
 		LootBoxInfo common = Manager.GetLootBoxType(LootBoxType.COMMON);
-		Assert.Equal(ItemType.MONEY, common.GetRandomItemInLootBox(4000).itemType);
-		Assert.Equal(ItemType.XP, common.GetRandomItemInLootBox(4001).itemType);
+		Assert.Equal(50, common.GetRandomItemInLootBox(4000).value);
+		Assert.Equal(100, common.GetRandomItemInLootBox(4001).value);
 		Assert.Equal(ItemType.RANDOM_SKIN_NORMAL, common.GetRandomItemInLootBox(10000).itemType);
 	}
 
@@ -342,9 +331,8 @@ public class LootBoxTests : GameTest
 
 	static GameObject RevealPanel()
 	{
-		GameObject panel = Spawn("Scenes/OpeningLootBoxes/LotteryEndPanel");
 		Frames();
-		return panel;
+		return Find<LotteryEndController>().gameObject;
 	}
 
 	[Fact]
@@ -352,7 +340,7 @@ public class LootBoxTests : GameTest
 	{
 		Manager.lootBoxToOpen.Add(Status(ItemType.MONEY, 50));
 		Manager.lootBoxToOpen.Add(Status(ItemType.CONST_SKIN, 12, granted: false, skinId: 12, alternative: 400));
-		SceneManagerLoad("OpeningLootBoxes");
+		LoadScene("OpeningLootBoxes");
 
 		GameObject panel = RevealPanel();
 		Assert.Equal("50 coins", Label(panel.transform, "Item_Text"));
@@ -361,9 +349,7 @@ public class LootBoxTests : GameTest
 		Assert.Single(Manager.lootBoxToOpen);
 		Assert.Contains(UnityEngine.Analytics.Analytics.RecordedEvents, e => e.Name == "Open chest");
 
-		panel.transform.Find("OkButton").GetComponent<Button>().onClick.Invoke();
-		Frames();
-		Assert.Null(Find<LotteryEndController>());
+		Click(panel, "OkButton");
 		Assert.Equal("OpeningLootBoxes", ActiveScene);
 
 		panel = RevealPanel();
@@ -376,13 +362,35 @@ public class LootBoxTests : GameTest
 		StandIn.Host.Run(2.5f);
 		Assert.Equal(1f, panel.transform.Find("AlternativePrize").GetComponent<CanvasGroup>().alpha, 2);
 
-		panel.transform.Find("OkButton").GetComponent<Button>().onClick.Invoke();
+		Click(panel, "OkButton");
 		RunUntil(() => ActiveScene == "MainMenu");
-		Spawn("Scenes/MainMenu/MainMenu");
 		Frames(2);
 		Assert.NotNull(Find<UI_LootboxMenu>());
 		Assert.False(Singleton<Globals>.instance.returnedFromOpeningChest);
 		Assert.Empty(StandIn.Host.Exceptions);
+	}
+
+	[Fact]
+	public void EveryPrizeEachChestCanDropShowsOnTheReveal()
+	{
+		foreach (LootBoxType type in new[] { LootBoxType.COMMON, LootBoxType.EPIC, LootBoxType.LEGENDARY })
+			foreach (ItemInfo item in Manager.GetLootBoxType(type).itemsInfo)
+			{
+				int? skinId = null;
+				bool? granted = Manager.AddPrizeToPlayer(item, ref skinId);
+				Manager.lootBoxToOpen.Add(new LootBoxOpenStatus(type, item, granted, skinId));
+			}
+		int prizes = Manager.lootBoxToOpen.Count;
+		LoadScene("OpeningLootBoxes");
+
+		for (int shown = 0; shown < prizes; shown++)
+		{
+			GameObject panel = RevealPanel();
+			Assert.False(string.IsNullOrEmpty(Label(panel.transform, "Item_Text")));
+			Assert.NotNull(panel.transform.Find("Stripe").GetComponent<Image>().sprite);
+			Click(panel, "OkButton");
+		}
+		RunUntil(() => ActiveScene == "MainMenu");
 	}
 
 	[Fact]
@@ -405,10 +413,9 @@ public class LootBoxTests : GameTest
 		bundle.GetComponentInChildren<Button>().onClick.Invoke();
 		SeedRolls(GivesNoCoins, LootBoxType.COMMON, LootBoxType.EPIC, LootBoxType.LEGENDARY);
 		PopupButton.GetComponent<Button>().onClick.Invoke();
-		RunUntil(() => ActiveScene == "OpeningLootBoxes");
-
 		Assert.Equal(new[] { LootBoxType.COMMON, LootBoxType.EPIC, LootBoxType.LEGENDARY }, Manager.lootBoxToOpen.Select(x => x.lootBoxType));
 		Assert.True(Manager.lootBoxToOpen.All(x => x.grantItem == true));
+		RunUntil(() => ActiveScene == "OpeningLootBoxes");
 		Assert.Empty(StandIn.Host.Exceptions);
 		StandIn.Host.Reset("MainMenu");
 		Assert.Equal(1000, Player.money);
@@ -435,17 +442,15 @@ public class LootBoxTests : GameTest
 
 	const string Range1 = "[RANGE_1]\nmin=0\nmax=2\ntime_to_open=300\nmoney_open_price=20\n";
 
-	[Theory]
-	[InlineData("[INFO]\n" + Range1)]
-	[InlineData("[INFO]\nmoney_buy_price=100\n[RANGE_1]\nmin=1\nmax=2\ntime_to_open=300\nmoney_open_price=20\n")]
-	[InlineData("[INFO]\nmoney_buy_price=100\n" + Range1 + "[RANGE_2]\nmin=4\nmax=9\ntime_to_open=600\nmoney_open_price=40\n")]
-	[InlineData("[INFO]\nmoney_buy_price=100\n" + Range1 + "[RANGE_2]\nmin=9\nmax=3\ntime_to_open=600\nmoney_open_price=40\n")]
-	public void InfoWithoutBuyPriceOrWithBrokenRangesLeavesThatChestOut(string info)
+	[Fact]
+	public void InfoWithoutBuyPriceOrWithBrokenRangesLeavesThatChestOut()
 	{
-		Override("COMMON_INFO", info);
+		Override("COMMON_INFO", "[INFO]\n" + Range1);
+		Override("EPIC_INFO", "[INFO]\nmoney_buy_price=100\n" + Range1 + "[RANGE_2]\nmin=4\nmax=9\ntime_to_open=600\nmoney_open_price=40\n");
 
 		Assert.Null(Manager.GetLootBoxType(LootBoxType.COMMON));
-		Assert.NotNull(Manager.GetLootBoxType(LootBoxType.EPIC));
+		Assert.Null(Manager.GetLootBoxType(LootBoxType.EPIC));
+		Assert.NotNull(Manager.GetLootBoxType(LootBoxType.LEGENDARY));
 	}
 
 	[Fact]

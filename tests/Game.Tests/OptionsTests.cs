@@ -1,5 +1,5 @@
-// The options panel (opened by UI_OptionsButton), the sound and music switches there and on the
-// pause panel, and the rate-app panel.
+// The options panel (opened by the main menu's UI_OptionsButton) and its privacy menu, the sound and
+// music switches there and on the pause panel, and the rate-app panel.
 using System;
 using StandIn.Android;
 using UnityEngine;
@@ -7,25 +7,14 @@ using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
 
-public class OptionsTests : GameTest
+public class OptionsTests : MenuTest
 {
-	public OptionsTests() : base("MainMenu")
-	{
-	}
-
+	/// <summary>The main menu's options button, pressed.</summary>
 	static GameObject OpenOptions()
 	{
-		var button = new GameObject("UI_OptionsButton").AddComponent<UI_OptionsButton>();
-		AdsStoreConsentTests.SetField(button, "optionsPanelPrefab", Resources.Load<GameObject>("Scenes/MainMenu/UI_OptionsPanel"));
-		button.OpenOptionsPanel();
+		Click(StartMainMenu(), "UI_OptionsButton");
 		Frames(30);
-		return UnityEngine.Object.FindObjectOfType<OptionsPanelController>().gameObject;
-	}
-
-	static PlayerData Saved()
-	{
-		Singleton<UserPreferences>.instance.Load();
-		return Player;
+		return Find<OptionsPanelController>().gameObject;
 	}
 
 	static string SpriteName(GameObject panel, string child)
@@ -40,17 +29,17 @@ public class OptionsTests : GameTest
 		Assert.Equal(1f, panel.GetComponent<CanvasGroup>().alpha);
 		Assert.EndsWith("sound_on", SpriteName(panel, "Button_Sound"));
 
-		AdsStoreConsentTests.Click(panel, "Button_Sound");
+		Click(panel, "Button_Sound");
 		Assert.False(Saved().sound);
 		Assert.EndsWith("sound_off", SpriteName(panel, "Button_Sound"));
 		Assert.Null(Singleton<AudioController>.instance.Play("snd_button"));
 
-		AdsStoreConsentTests.Click(panel, "Button_Music");
+		Click(panel, "Button_Music");
 		Assert.False(Saved().music);
 		Assert.True(Singleton<AudioController>.instance.background.mute);
 
-		AdsStoreConsentTests.Click(panel, "Button_Sound");
-		AdsStoreConsentTests.Click(panel, "Button_Music");
+		Click(panel, "Button_Sound");
+		Click(panel, "Button_Music");
 		Assert.True(Saved().sound && Saved().music);
 		Assert.NotNull(Singleton<AudioController>.instance.Play("snd_button"));
 		Assert.False(Singleton<AudioController>.instance.background.mute);
@@ -85,21 +74,33 @@ public class OptionsTests : GameTest
 		var globals = Globals.instance;
 		Assert.True(panel.transform.FindDeepChild("Button_OurFacebook").gameObject.activeSelf);
 
-		AdsStoreConsentTests.Click(panel, "Button_RateApp");
-		AdsStoreConsentTests.Click(panel, "Button_Privacy");
-		AdsStoreConsentTests.Click(panel, "Button_OurGames");
-		AdsStoreConsentTests.Click(panel, "Button_OurFacebook");
+		Click(panel, "Button_RateApp");
+		Click(panel, "Button_OurGames");
+		Click(panel, "Button_OurFacebook");
 		PackageManager.InstalledPackages.Add("com.facebook.katana");
 		try
 		{
-			AdsStoreConsentTests.Click(panel, "Button_OurFacebook");
+			Click(panel, "Button_OurFacebook");
 		}
 		finally
 		{
 			PackageManager.InstalledPackages.Remove("com.facebook.katana");
 		}
 
-		Assert.Equal(new[] { globals.rateAppLink_Android, globals.privacyPolicyLink, globals.ourGamesLink_Android, globals.fbFanpageLink, globals.fbFanpageApplication }, Application.openedUrls);
+		Assert.Equal(new[] { globals.rateAppLink_Android, globals.ourGamesLink_Android, globals.fbFanpageLink, globals.fbFanpageApplication }, Application.openedUrls);
+	}
+
+	[Fact]
+	public void OptionsPrivacyOpensThePrivacyMenuWhosePolicyButtonOpensThePolicyPage()
+	{
+		Click(OpenOptions(), "Button_Privacy");
+		Frames();
+		RODOPrivacyMenu privacy = Find<RODOPrivacyMenu>();
+		Assert.NotNull(privacy);
+		Assert.Empty(Application.openedUrls);
+
+		Click(privacy, "Button_Privacy");
+		Assert.Equal(new[] { Globals.instance.privacyPolicyLink }, Application.openedUrls);
 	}
 
 	[Fact]
@@ -112,15 +113,15 @@ public class OptionsTests : GameTest
 	[Fact]
 	public void OptionsChangeNickAndTutorialLoadTheirScenesAndBackCloses()
 	{
-		AdsStoreConsentTests.Click(OpenOptions(), "Button_ChangeNick");
+		Click(OpenOptions(), "Button_ChangeNick");
 		RunUntil(() => ActiveScene == "SelectAvatarAndNicknameScene");
 
-		AdsStoreConsentTests.Click(OpenOptions(), "Button_Tutorial");
+		Click(OpenOptions(), "Button_Tutorial");
 		Assert.True(Globals.instance.tutorialFromOptionsButton);
 		Assert.Contains(UnityEngine.Analytics.Analytics.RecordedEvents, e => e.Name == "Start Tutorial" && (string)e.Parameters["TutorialType"] == "TutorialType_TutorialFromOptions");
 		RunUntil(() => ActiveScene == "TutorialBasics");
 
-		AdsStoreConsentTests.Click(OpenOptions(), "Button_Back");
+		Click(OpenOptions(), "Button_Back");
 		Frames(30);
 		Assert.Null(Find<OptionsPanelController>());
 	}
