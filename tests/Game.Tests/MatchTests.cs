@@ -722,9 +722,11 @@ public class MatchTests : GameTest
 		UI_PausePanel panel = Pause();
 		Image sound = Child(panel, "PausePanelSoundButton").GetComponent<Image>();
 		Assert.Same(Resources.Load<Sprite>("UI/GameRoom/SoundOn"), sound.sprite);
+		var playing = Singleton<AudioController>.instance.Play("snd_button").GetComponent<AudioSource>();
 		Click(panel, "PausePanelSoundButton");
 		Click(panel, "PausePanelMusicButton");
 		Assert.False(Saved().sound || Saved().music);
+		Assert.False(playing.isPlaying);
 		Assert.Same(Resources.Load<Sprite>("UI/GameRoom/SoundOff"), sound.sprite);
 		Assert.True(Singleton<AudioController>.instance.background.mute);
 

@@ -47,26 +47,6 @@ public class OptionsTests : MenuTest
 	}
 
 	[Fact]
-	public void PausePanelSwitchesFlipSaveAndAudioFollow()
-	{
-		var soundObject = new GameObject("PauseSound");
-		var sound = soundObject.AddComponent<PausePanelSoundButton>();
-		var music = new GameObject("PauseMusic").AddComponent<PausePanelMusicButton>();
-		Assert.True(sound.State && music.State);
-
-		var playing = Singleton<AudioController>.instance.Play("snd_button").GetComponent<AudioSource>();
-		sound.ChangeState();
-		music.ChangeState();
-		Assert.False(Saved().sound || Saved().music);
-		Assert.False(playing.isPlaying);
-		Assert.True(Singleton<AudioController>.instance.background.mute);
-
-		music.ChangeState();
-		Assert.True(Saved().music);
-		Assert.False(Singleton<AudioController>.instance.background.mute);
-	}
-
-	[Fact]
 	public void OptionsLinksOpenTheirPages()
 	{
 		Environment.SetEnvironmentVariable("GAME_LANGUAGE", "Polish");
