@@ -94,7 +94,7 @@ public class AdsStoreConsentTests : GameTest
 	[Fact]
 	public void StoreOpensTabsShowsStorePricesAndPaysNothing()
 	{
-		new GameObject("IAPController").AddComponent<IAPController>();
+		StartupTests.StartAtMainMenu();
 		int money = Player.money, gems = Player.gems;
 
 		var panel = UI_IAPPanel.CrateIAPPanel(UI_IAPPanel.IAPPanelTab.GEM);
@@ -128,7 +128,8 @@ public class AdsStoreConsentTests : GameTest
 	[Fact]
 	public void StoreGrantsOnlyKnownProductsTheStoreReportsPaid()
 	{
-		var store = new GameObject("IAPController").AddComponent<IAPController>();
+		StartupTests.StartAtMainMenu();
+		var store = Find<IAPController>();
 		int money = Player.money;
 
 		store.ProcessPurchase(new PurchaseEventArgs(new Product(new ProductDefinition("volleyball_unknown", ProductType.Consumable), new ProductMetadata(""))));

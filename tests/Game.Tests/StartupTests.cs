@@ -193,22 +193,6 @@ public class StartupTests : GameTest
 		Assert.Empty(StandIn.Host.Exceptions);
 	}
 
-	[Fact]
-	public void TheFirstSceneStartsTheStoreThatShowsItsPricesAndAnswersUnpaid()
-	{
-		StartAtMainMenu();
-		int money = Player.money;
-		Click(Find<MainMenuController>(), "UI_CurrencyButton");
-		Frames(30);
-		Transform coins = Find<UI_IAPPanel>().transform.FindDeepChild("Coins2");
-		Assert.Equal(StandInStore.Price("volleyball_coins2"), coins.FindDeepChild("Price").GetComponent<Text>().text);
-
-		Click(Find<UI_IAPPanel>(), "Coins2");
-		Frames(3);
-		Assert.Single(JavaRegistry.Calls, c => c.Method == "doCharge" && (string)c.Args[1] == "volleyball_coins2");
-		Assert.Equal(money, Saved().money);
-	}
-
 	/// <summary>Puts a data file where the INI parser looks before the shipped one.</summary>
 	private string Override(string assetName, string text)
 	{
