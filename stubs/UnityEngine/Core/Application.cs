@@ -38,7 +38,6 @@ namespace UnityEngine
 
 		public static RuntimePlatform platform => Setting("GAME_PLATFORM", RuntimePlatform.Android);
 
-		public static bool isMobilePlatform => platform == RuntimePlatform.Android || platform == RuntimePlatform.IPhonePlayer;
 
 		public static void OpenURL(string url)
 		{

@@ -22,19 +22,11 @@ namespace UnityEngine
 
 		public T GetComponent<T>() => owner.GetComponent<T>();
 
-		public Component[] GetComponents(Type type) => owner.GetComponents(type);
-
 		public T[] GetComponents<T>() => owner.GetComponents<T>();
-
-		public Component GetComponentInChildren(Type type, bool includeInactive = false) => owner.GetComponentInChildren(type, includeInactive);
 
 		public T GetComponentInChildren<T>(bool includeInactive = false) => owner.GetComponentInChildren<T>(includeInactive);
 
-		public Component[] GetComponentsInChildren(Type type, bool includeInactive = false) => owner.GetComponentsInChildren(type, includeInactive);
-
 		public T[] GetComponentsInChildren<T>(bool includeInactive = false) => owner.GetComponentsInChildren<T>(includeInactive);
-
-		public Component GetComponentInParent(Type type) => owner.GetComponentInParent(type);
 
 		public T GetComponentInParent<T>() => owner.GetComponentInParent<T>();
 

@@ -51,8 +51,6 @@ namespace UnityEngine
 
 		public int layer { get; set; }
 
-		public Scene scene => new Scene(tf.root.gameObject.sceneData);
-
 		public bool CompareTag(string tag) => this.tag == tag;
 
 		public void SetActive(bool value)

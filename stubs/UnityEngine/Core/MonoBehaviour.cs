@@ -15,8 +15,6 @@ namespace UnityEngine
 			return m == null ? null : Scheduler.Start(this, (IEnumerator)m.Invoke(this, null), methodName);
 		}
 
-		public void StopCoroutine(IEnumerator routine) => Scheduler.Stop(this, c => c.routine == routine);
-
 		public void StopCoroutine(Coroutine routine) => Scheduler.Stop(this, c => c == routine);
 
 		public void StopAllCoroutines() => Scheduler.Stop(this, c => true);

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.Sprite (Unity engine); written from the game's calls. A placeholder: a name, a rect and a texture.
+// Stand-in for UnityEngine.Sprite (Unity engine); written from the game's calls. A placeholder: a name and a rect.
 namespace UnityEngine
 {
 	public sealed class Sprite : Object
@@ -9,11 +9,9 @@ namespace UnityEngine
 
 		public Rect textureRect => rect;
 
-		public Texture2D texture { get; private set; }
-
 		/// <summary>In world units, at 100 pixels a unit, centred.</summary>
 		public Bounds bounds => new Bounds(Vector3.zero, new Vector3(rect.width / 100f, rect.height / 100f, 0f));
 
-		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) => new Sprite { texture = texture, rect = rect, name = texture != null ? texture.name : "" };
+		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) => new Sprite { rect = rect, name = texture != null ? texture.name : "" };
 	}
 }

@@ -39,7 +39,7 @@ namespace UnityEngine.Networking
 
 		public UnityWebRequestAsyncOperation SendWebRequest()
 		{
-			UnityWebRequestAsyncOperation operation = new UnityWebRequestAsyncOperation(this);
+			UnityWebRequestAsyncOperation operation = new UnityWebRequestAsyncOperation();
 			Task.Run(Send).ContinueWith(_ => operation.isDone = true);
 			return operation;
 		}

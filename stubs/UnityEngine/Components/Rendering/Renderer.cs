@@ -4,7 +4,6 @@ namespace UnityEngine
 	public class Renderer : Component
 	{
 		public bool enabled = true;
-		public Material material;
 		public int sortingOrder;
 	}
 }

@@ -64,8 +64,7 @@ namespace StandIn
 			object y = co.routine.Current;
 			co.yieldFrame = Time.frameCount;
 			if (y is WaitForSeconds ws) y = new Timer { at = Time.time + ws.seconds };
-			else if (y is CustomYieldInstruction cy && !cy.keepWaiting) y = null;
-			else if (y is IEnumerator nested && !(y is CustomYieldInstruction)) y = Start(co.owner, nested, null);
+			else if (y is IEnumerator nested) y = Start(co.owner, nested, null);
 			if (y is Coroutine child)
 			{
 				if (child.done) y = null;
@@ -85,7 +84,6 @@ namespace StandIn
 					: phase == Phase.EndOfFrame ? w is WaitForEndOfFrame
 					: Time.frameCount > co.yieldFrame && (w == null ? true
 						: w is Timer t ? Time.time >= t.at
-						: w is CustomYieldInstruction cy ? !cy.keepWaiting
 						: w is AsyncOperation op ? op.isDone
 						: !(w is Coroutine || w is WaitForFixedUpdate || w is WaitForEndOfFrame));
 				if (ready) Step(co);
