@@ -161,8 +161,10 @@ public class MatchTests : GameTest
 		Start();
 		Assert.Equal(PlayerSkinsHelper.IdToSkin(opponent.skin), Ai.GetComponent<SkeletonAnimation>().skeleton.SkinName);
 		int money = Player.money, xp = Player.xp.GetXp();
+		SetField(Singleton<Globals>.instance.aiNamesController, "currentName", "Beaten");
 		PlayTo(CourtSide.Left);
-		Assert.NotEqual(opponent.name, Opponent().Item1);
+		Player.skins.SetSkin(opponent.skin); // a new draw never gives the player's own skin
+		Assert.NotEqual("Beaten", Opponent().Item1);
 		Assert.NotEqual(opponent.skin, Opponent().Item2);
 
 		Assert.Equal(1, Player.completedGamesNumber);
