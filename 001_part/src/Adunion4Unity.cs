@@ -248,7 +248,7 @@ public partial class Adunion4Unity : MonoBehaviour
             {
                 float x = Input.GetTouch(0).position.x;
                 float y = Input.GetTouch(0).position.y;
-                bool flag = mAndroidAdClass.CallStatic<bool>("checkVideoIconClick", x, y);
+                bool flag = mAndroidAdClass != null && mAndroidAdClass.CallStatic<bool>("checkVideoIconClick", x, y);
                 Debug.Log("+++ CheckInVideoIconArea : x: " + x + " y: " + y + "flag: " + flag);
                 return flag;
             }

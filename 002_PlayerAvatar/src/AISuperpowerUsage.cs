@@ -13,10 +13,10 @@ public class AISuperpowerUsage : MonoBehaviour
     private bool timerStarted;
     private bool roundActive;
     
-    private void Awake()
+    private void OnEnable()
     {
-        // Subscribed in Awake and removed in OnDisable, so a component disabled and enabled again
-        // stays unsubscribed.
+        // Subscribed in OnEnable and removed in OnDisable, so a component disabled and enabled
+        // again listens again.
         PlayerObservers.OnPlayerSuperPowerFilled.Register(OnSuperPowerFilled);
         GameFlowObservers.OnRoundStarted.Register(OnRoundStarted);
         GameFlowObservers.OnRoundStopped.Register(OnRoundStopped);

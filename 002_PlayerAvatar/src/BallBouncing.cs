@@ -42,8 +42,7 @@ public class BallBouncing : MonoBehaviour
         SpriteRenderer ballSpriteRenderer = gameObject.GetComponent<SpriteRenderer>();
 
         glowGameObject.transform.SetParent(transform);
-        // This sets the world position to the origin, not the position relative to the ball.
-        glowGameObject.transform.position = Vector3.zero;
+        glowGameObject.transform.localPosition = Vector3.zero;
         glowGameObject.transform.localScale = Vector3.one * 0.35f;
 
         SpriteRenderer glowSpriteRend = glowGameObject.gameObject.AddComponent<SpriteRenderer>();

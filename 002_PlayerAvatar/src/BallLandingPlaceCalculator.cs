@@ -12,9 +12,9 @@ public class BallLandingPlaceCalculator
     {
         Vector2 simulatedBallPos = ballPosition;
         Vector2 simulatedVelocity = velocity;
-        // Without horizontal or vertical motion or gravity the current x is returned, also
-        // avoiding a loop that would never end when nothing falls.
-        if (velocity.x == 0 || velocity.y == 0 || ballGravitationModifier == 0)
+        // Without horizontal motion or gravity the current x is returned, also avoiding a loop
+        // that would never end when nothing falls.
+        if (velocity.x == 0 || ballGravitationModifier == 0)
         {
             return ballPosition.x;
         }
@@ -85,7 +85,7 @@ public class BallLandingPlaceCalculator
     {
         if (ballGravitationModifier == 0)
         {
-            return float.MaxValue;
+            return float.PositiveInfinity;
         }
         
         Vector2 simulatedBallPos = ballPosition;

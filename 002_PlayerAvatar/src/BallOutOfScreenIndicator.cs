@@ -52,8 +52,8 @@ public class BallOutOfScreenIndicator : MonoBehaviour
                 indicators[i].transform.position = new Vector3(indicatorPosX, indicators[i].transform.position.y, 0f);
 
                 // Despite the name this drives scale: at the top edge it is 0, giving full scale,
-                // and 2 units higher it reaches 1, giving minScale.
-                float indicatorTransparency = (ballsOutOfScreen[i].Transform.position.y - screenHeight * 0.5f) / 2f;
+                // and 2 units higher it reaches 1, giving minScale; it stays within 0 and 1.
+                float indicatorTransparency = Mathf.Clamp01((ballsOutOfScreen[i].Transform.position.y - screenHeight * 0.5f) / 2f);
                 indicators[i].transform.localScale = Vector3.one * (minScale + (maxScale - minScale) * (1f - indicatorTransparency));
             }
             else

@@ -66,7 +66,7 @@ public class ChestOnSlot : MonoBehaviour
     /// </summary>
     public void DropChestImmediately()
     {
-        // The running fall coroutine is not stopped here and may keep moving the chest.
+        StopAllCoroutines();
         if (chestFallingCoroutine == null) {
             targetPositionY = rectTransform.anchoredPosition.y;
         }
@@ -137,9 +137,8 @@ public class ChestOnSlot : MonoBehaviour
 
     private void ChestFallImmediately()
     {
-        // This sets world position from an anchored value, unlike the anchoredPosition used by the
-        // animated fall.
-        transform.position = new Vector3(transform.position.x, targetPositionY, transform.position.z);
+        rectTransform.anchoredPosition = new Vector2(rectTransform.anchoredPosition.x, targetPositionY);
+        rectTransform.localScale = new Vector3(rectTransform.localScale.x, 1f);
     }
 
     IEnumerator FadingInChest()

@@ -136,6 +136,7 @@ public class InstantBlockController : MonoBehaviour
         audioController.Play("snd_super_power_curtain_dissapear");
         destroyingBlockParticles.Play(true);
         blockAnimator.SetTrigger("Destroy");
+        StartCoroutine(DisableBlock());
         // Destruction is delayed 1 s so the destroy animation and particles can play.
         Destroy(gameObject, 1.0f);
     }

@@ -18,12 +18,13 @@ public class LightenButton : MonoBehaviour, IPointerDownHandler, IPointerUpHandl
 	public UnityEvent onClick;
 
 	private bool pressed;
+	private Material materialCopy;
 
 	public void Start()
 	{
 		// Each button works on its own copy of the material, so changing one button's lighten
 		// value does not alter every image that shares lightenMaterial.
-		imageTarget.material = new Material(lightenMaterial);
+		imageTarget.material = materialCopy = new Material(lightenMaterial);
 		ChangeLightenValue(normalLighten);
 	}
 
@@ -48,6 +49,14 @@ public class LightenButton : MonoBehaviour, IPointerDownHandler, IPointerUpHandl
 			pressed = false;
 			ChangeLightenValue(normalLighten);
 			onClick.Invoke();
+		}
+	}
+
+	void OnDestroy()
+	{
+		if (materialCopy != null)
+		{
+			Destroy(materialCopy);
 		}
 	}
 

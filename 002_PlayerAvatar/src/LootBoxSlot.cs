@@ -366,7 +366,7 @@ public class LootBoxSlot : MonoBehaviour, IPointerDownHandler, IPointerUpHandler
 
         if (chestPopupButton != null)
         {
-            chestPopupButton.SetButtonValues((int)LootBoxesManager.instance.GetMoneyOpenPriceBoxOfTypePortion(chestOnSlot, lootboxUnlockTimer.Time), lootboxUnlockTimer.GetFormatedTime());
+            chestPopupButton.SetButtonValues((int)LootBoxesManager.instance.GetMoneyOpenPriceBoxOfTypePortion(chestOnSlot, lastTimer), lootboxUnlockTimer.GetFormatedTime());
         }
     }
 

@@ -80,7 +80,7 @@ public class LootBoxInfo
 			}
 		}
 
-		return null;
+		return itemsInfo[itemsInfo.Count - 1];
 	}
 
 	public double GetTimeToOpenBox(uint howManyOpenedBeforeSuccesfully)

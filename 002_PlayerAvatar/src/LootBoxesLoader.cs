@@ -124,12 +124,12 @@ public class LootBoxesLoader
 				{
 					if (!ini.IsKeyExists(sectionName, key_min))
 					{
-						key_max = key_min;
+						min = max;
 					}
 
 					if (!ini.IsKeyExists(sectionName, key_max))
 					{
-						key_max = key_min;
+						max = min;
 					}
 				}
 				// A missing money_open_price reads as -1, so it ends the list here just like a bad
@@ -204,9 +204,8 @@ public class LootBoxesLoader
 	/// </summary>
 	private bool ValidateRangesTime(List<Range> ranges)
 	{
-		// Indexing [0] needs at least one range; an info file with no valid RANGE_1 makes this
-		// throw.
-		if (ranges[0].min != 0)
+		// An info file with no valid RANGE_1 gives no ranges and is refused like a bad RANGE_1.
+		if (ranges.Count == 0 || ranges[0].min != 0)
 		{
 			Debug.LogError("RANGE_1 must have min == 0");
 			return false;

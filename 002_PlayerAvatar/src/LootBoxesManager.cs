@@ -588,13 +588,17 @@ public class LootBoxesManager : Singleton<LootBoxesManager>, INetworkReciver
 				}
 
 				// The start time is set only on the first successful reply; later replies only
-				// move the last known server time forward.
-				if (!lootBoxInInventory.isClickedOnLootBoxToStartTimer)
+				// move the last known server time forward. A chest opened meanwhile is gone and
+				// has nothing to update.
+				if (lootBoxInInventory != null && !lootBoxInInventory.isClickedOnLootBoxToStartTimer)
 				{
 					lootBoxInInventory.ClickToStartTimerToOpenLootBox(networkServerTime.server_time, userPreferences.playerData.howManyTimesOpenedLootBoxTypes.GetHowManyTimesOpened(lootBoxInInventory.lootBoxType));
 				}
 
-				lootBoxInInventory.SetLastKnownServerTime(networkServerTime.server_time);
+				if (lootBoxInInventory != null)
+				{
+					lootBoxInInventory.SetLastKnownServerTime(networkServerTime.server_time);
+				}
 				
 				userPreferences.Save();
 			}
@@ -602,25 +606,26 @@ public class LootBoxesManager : Singleton<LootBoxesManager>, INetworkReciver
 
 		// The state is reset before the callbacks run, so a callback can start a new request.
 		int slotId = clickedSlotId;
+		UnityAction<int> onSucess = onClickServerSucess;
+		UnityAction<int, HttpResponseResult> onError = onClickServerError;
 		sendWebRequest = false;
 		clickedSlotId = -1;
+		onClickServerSucess = null;
+		onClickServerError = null;
 		
 		if (!isError)
 		{
-			if (onClickServerSucess != null)
+			if (onSucess != null)
 			{
-				onClickServerSucess.Invoke(slotId);
+				onSucess.Invoke(slotId);
 			}
 		}
 		else
 		{
-			if (onClickServerError != null)
+			if (onError != null)
 			{
-				onClickServerError.Invoke(slotId, response.result);
+				onError.Invoke(slotId, response.result);
 			}
 		}
-
-		onClickServerSucess = null;
-		onClickServerError = null;
 	}
 }

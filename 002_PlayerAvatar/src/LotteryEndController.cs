@@ -245,7 +245,7 @@ public class LotteryEndController : MonoBehaviour
 		{
 			LotteryEndAlternativePrizeAnimation component = base.gameObject.AddComponent<LotteryEndAlternativePrizeAnimation>();
 
-			Color? duplicateColor = GetDuplicateColor(itemType, value);
+			Color? duplicateColor = GetDuplicateColor(itemType, lootBoxOpenStatus.skinId.GetValueOrDefault());
 
 			// Matches only when the nullable holds a value; a non-skin item or an unresolved skin
 			// falls back to defaultDuplicateColor.

@@ -124,7 +124,7 @@ public class LotteryScrollController : MonoBehaviour
 		float y = base.transform.parent.GetComponent<Canvas>().pixelRect.center.y;
 		if (base.transform.position.y + num2 >= y && base.transform.position.y + num2 <= y + itemHeight)
 		{
-			GetItemOutOfDeadZone((y - base.transform.position.y + num2) % itemHeight / itemHeight);
+			GetItemOutOfDeadZone((base.transform.position.y + num2 - y) % itemHeight / itemHeight);
 			return true;
 		}
 		return false;

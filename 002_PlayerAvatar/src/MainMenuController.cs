@@ -267,6 +267,8 @@ public class MainMenuController : MonoBehaviour,  IBackAction
         // Waits the given delay before placing the icon and registering OnWatchVideoSuccess as the
         // reward callback.
         yield return StartCoroutine(new WaitForUnscaledTime(delay));
+        // A tab left during the wait no longer offers the icon.
+        if (!isInCareer) yield break;
         Adunion4Unity.Instance.ShowVideoIcon("p21", "21", 40, 2, 200, 100, false);
         AdVedioCallBack.Instance.SetCallback(OnWatchVideoSuccess);
     }

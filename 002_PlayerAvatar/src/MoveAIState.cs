@@ -108,8 +108,8 @@ public class MoveAIState : AIStateImplementation
     {
         // The AI only starts chasing once the ball has passed the opponent by the reaction
         // distance, measured in the direction of play.
-        if (ball.Transform.position.x - Player.OpponentPosition.x >=
-            -AIParameters.movementTowardsBallReactionDelay * HitDirection)
+        if ((ball.Transform.position.x - Player.OpponentPosition.x) * HitDirection <=
+            -AIParameters.movementTowardsBallReactionDelay)
         {
             float ballLandingPosition =
                 ballBehaviourComputations.GetBallHorizontalPositionAtHeight(ball, Player.Court.FloorHeight + BallLandingOffset.y) + BallLandingOffset.x;

@@ -67,7 +67,7 @@ public class MovementJoystickDeviceInput : MonoBehaviour {
         if (joystickPressed) {
             Touch? touch = GetTouchOfFinger (fingerId);
 
-            if (touch?.phase == TouchPhase.Ended) {
+            if (touch == null || touch.Value.phase == TouchPhase.Ended || touch.Value.phase == TouchPhase.Canceled) {
                 OnPointerUp ();
                 return;
             }

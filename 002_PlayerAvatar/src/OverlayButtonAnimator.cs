@@ -187,8 +187,11 @@ public class OverlayButtonAnimator : MonoBehaviour, IMainMenuNotificator {
 
     [ContextMenu("HideNotifications")]
     public void DiscardNotifications() {
-        if (isNotification)
+        if (isNotification) {
+            // A show still running is stopped, so only the hide moves the badge.
+            StopAllCoroutines();
             StartCoroutine(MovingNotification(CalculateNormalizedNotificationPosition(), 0));
+        }
     }
 
     IEnumerator MovingNotification(float from, float to) {

@@ -13,9 +13,8 @@ public abstract class PhysicCollisionBase
   {
     if (CanProcessCollision(obj1, obj2))
     {
-      // Keyed by obj1 only, so each object remembers one partner; a new partner passes
-      // CanProcessCollision but Add throws because the key already exists.
-      physicObjectBasePair.Add(obj1, obj2);
+      // Keyed by obj1 only, so each object remembers one partner; a new partner replaces it.
+      physicObjectBasePair[obj1] = obj2;
       CalculateForcesOnFirstTouch(obj1, obj2);
     }
     CalculateForcesOnContinousTouch(obj1, obj2);

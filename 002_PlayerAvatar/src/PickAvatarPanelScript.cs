@@ -49,9 +49,10 @@ public class PickAvatarPanelScript : MonoBehaviour
 
   void DefineConnections()
   {
-    // Assumes the first child is the viewport; child order in the hierarchy matters.
+    // Assumes the first child is the viewport and its first child the grid content; child order
+    // in the hierarchy matters.
     GameObject viewport = transform.GetChild(0).gameObject;
-    this.gridTransform = viewport.GetComponent<Transform>();
+    this.gridTransform = viewport.transform.GetChild(0);
     this.scrollRect = this.GetComponent<ScrollRect>();
   }
 }

@@ -50,8 +50,8 @@ public class SkillInfo
                 {
                     float variableRange = skillTargets[i].endValue - skillTargets[i].startValue;
                     // Linear between start and end; with 5 levels, 10 to 20 gives 12.5 at level 2.
-                    // A single level divides by zero.
-                    float calculatedValue = skillTargets[i].startValue + (variableRange / (prices.Count - 1)) * (currentLevel - 1);
+                    // A single level gives the start value.
+                    float calculatedValue = skillTargets[i].startValue + (variableRange / Math.Max(prices.Count - 1, 1)) * (currentLevel - 1);
                     // Rounded to two decimals, halves away from zero, and summed for repeated
                     // names.
                     valueFromSkill += (float) Math.Round(calculatedValue ,2, MidpointRounding.AwayFromZero);
@@ -68,8 +68,8 @@ public class SkillInfo
         for (int i = 0; i < skillTargets.Count; i++)
         {
             float values = GetValueForTarget(skillTargets[i].attributeName, currentLevel);
-            // A duplicate attribute name would throw here on Add.
-            returnedDict.Add(skillTargets[i].attributeName, values);
+            // A duplicate attribute name already holds the sum, so it is set again.
+            returnedDict[skillTargets[i].attributeName] = values;
         }
 
         return returnedDict;

@@ -101,6 +101,7 @@ public class SkinsLoader : SkinsLoaderBase<SkinData>
             foreach (SkinType skinType in Enum.GetValues(typeof(SkinType)))
                 if ((int)skinType == outputInt)
                     return skinType;
+            return SkinType.NORMAL;
         }
 
         // Enum.TryParse also accepts numbers not defined in the enum, but numbers were already

@@ -60,6 +60,7 @@ public abstract class SkinsLoaderBase<T> where T : SkinData
             i++;
             currentSection = sectionPrefix + i;
         }
+        iniFile.Close();
         return skins;
     }
 

@@ -35,6 +35,7 @@ public class StaminaBar : MonoBehaviour
         
         barLevel = barLevelTarget;
         bar.fillAmount = barLevel;
+        isBarMoving = false;
     }
     
     public void ChangeBarLevel(float barLevelToChange)
@@ -61,7 +62,7 @@ public class StaminaBar : MonoBehaviour
         if (barLevelTarget < barLevel)
         {
             barLevel -= speed * Time.fixedDeltaTime;
-            // An overshoot snaps to the target, and only this snap clears isBarMoving.
+            // An overshoot snaps to the target, and this snap clears isBarMoving.
             if (barLevel < barLevelTarget)
             {
                 barLevel = barLevelTarget;

@@ -119,13 +119,14 @@ public class SuperPowerDataList<T> : ISuperPowerDataList where T : BaseSuperPowe
     {
         List<Tuple<string, float, float, string>> texts = new List<Tuple<string, float, float, string>>();
 
-        // The casts are no-ops on the typed result; either level may be null when out of range.
+        // The casts are no-ops on the typed result; a next level past the last shows the current
+        // one, so no change.
         T tCurrentLevel = (T)GetLevel(currentLevel);
-        T tNextLevel = (T)GetLevel(nextLevel);
+        T tNextLevel = (T)GetLevel(nextLevel) ?? tCurrentLevel;
 
         List<ShowInDescriptionAsStringAttribute> stringAttributes = GetAttributes<ShowInDescriptionAsStringAttribute>(this);
         List<ShowInDescriptionAsUnitAttribute> unitAttributes = GetAttributes<ShowInDescriptionAsUnitAttribute>(this);
-        // Value attributes are read from the level objects, so a null level here fails inside
+        // Value attributes are read from the level objects, so a null current level fails inside
         // GetAttributes.
         List<ShowInDescriptionAsValueAttribute> currentValueAttributes = GetAttributes<ShowInDescriptionAsValueAttribute>(tCurrentLevel);
         List<ShowInDescriptionAsValueAttribute> nextValueAttributes = GetAttributes<ShowInDescriptionAsValueAttribute>(tNextLevel);

@@ -101,9 +101,9 @@ public class SuperpowerUsageTutorial : MonoBehaviour
     private void OnPlayerBallHit(Player player, Ball ball)
     {
         Player aiPlayer = TutorialController.GetAIPlayer();
-        // Every AI hit puts the AI in OnFireState for 100, so it cannot return the ball and the
-        // powered shot decides the outcome.
-        if (player == aiPlayer) aiPlayer.SetState(new OnFireState(aiPlayer, 100f));
+        // The local player's hit puts the AI in OnFireState for 100, so it cannot return the ball
+        // and the powered shot decides the outcome.
+        if (player != aiPlayer) aiPlayer.SetState(new OnFireState(aiPlayer, 100f));
     }
 
     private void OnBallHitGround(Ball ball, Floor floor, Vector3 position)

@@ -55,7 +55,7 @@ public abstract class ToggleButton : MonoBehaviour
 	{
 		image.sprite = spriteOn;
 
-		iTween.Stop (image.gameObject);
+		iTween.Stop (this.gameObject);
 		
 		if (!showAnimation)
 		{
@@ -71,7 +71,7 @@ public abstract class ToggleButton : MonoBehaviour
 	{
 		image.sprite = spriteOff;
 		
-		iTween.Stop (image.gameObject);
+		iTween.Stop (this.gameObject);
 		
 		if (!showAnimation)
 		{

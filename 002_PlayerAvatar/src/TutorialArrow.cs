@@ -31,6 +31,12 @@ public class TutorialArrow : MonoBehaviour
         {
             _arrowCircle.gameObject.SetActive(true);
         }
+        // A faded arrow is shown again.
+        _spriteRenderer.color = _spriteRenderer.color.GetWithAlpha(1f);
+        if (_arrowCircleRenderer != null)
+        {
+            _arrowCircleRenderer.color = _arrowCircleRenderer.color.GetWithAlpha(1f);
+        }
         // Stops any running tween before a new one starts, so the bob and fade never drive this
         // object together.
         iTween.Stop(gameObject);

@@ -101,8 +101,8 @@ public class TutorialAttackBallStoper : MonoBehaviour
 
             // Gravity is applied by hand, scaled by progress, because the ball's own gravity
             // modifier is set to 0 while slowing.
-            vel.y = vel.y + (Time.fixedDeltaTime * Physics2D.gravity.y * ballSpeedProgress);
-            unclampedVelocity.y = unclampedVelocity.y + (Time.fixedDeltaTime * Physics2D.gravity.y * ballSpeedProgress);
+            vel.y = vel.y + (Time.deltaTime * Physics2D.gravity.y * ballSpeedProgress);
+            unclampedVelocity.y = unclampedVelocity.y + (Time.deltaTime * Physics2D.gravity.y * ballSpeedProgress);
 
             // The velocity actually applied comes from the captured start velocity, so the
             // adjustments to vel just above do not reach SetVelocity.

@@ -40,6 +40,7 @@ public class UI_MainMenuWorldPanel : MonoBehaviour
     public void Unlock(int worldId, Sprite panelSprite,Color fillColor,int worldProgress,int worldMaxProgress)
     {
         _worldID = worldId;
+        _locked = false;
 
         lockedWorldPanel.Disable();
         unlockedWorldPanel.Enable();
@@ -50,6 +51,7 @@ public class UI_MainMenuWorldPanel : MonoBehaviour
     public void Lock(int worldId, int unlockPrice)
     {
         _worldID = worldId;
+        _locked = true;
 
         unlockedWorldPanel.Disable();
         lockedWorldPanel.Enable();

@@ -2,8 +2,8 @@ using UnityEngine;
 
 public class UI_SuperPowerProgress : MonoBehaviour
 {
-    UI_SuperPowerIcon _superPowerIcon;
-    UI_SuperPowersLevelsProgress _superPowerLevel;
+    [SerializeField] UI_SuperPowerIcon _superPowerIcon;
+    [SerializeField] UI_SuperPowersLevelsProgress _superPowerLevel;
 
     public void Initialize(Sprite powerIcon, int level, int maxLevel)
     {

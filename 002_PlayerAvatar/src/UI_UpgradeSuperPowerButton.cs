@@ -22,6 +22,7 @@ public class UI_UpgradeSuperPowerButton : MonoBehaviour
     {
         RectTransform rt = GetComponent<RectTransform>();
         LayoutRebuilder.ForceRebuildLayoutImmediate(rt);
+        rt.localScale = Vector3.one;
         if (rt.rect.width > MAX_WIDHT)
         {
             rt.localScale = Vector2.one * (MAX_WIDHT / rt.rect.width);

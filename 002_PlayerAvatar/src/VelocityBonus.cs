@@ -8,15 +8,14 @@ public class VelocityBonus : MonoBehaviour
 {
 	Modifier modifier;
 
-	void Start()
+	void OnEnable()
 	{
 		modifier = new Modifier(1.5f);
 		GetComponent<Player>().PlayerStatistics.groundVelocity.AddModifier(modifier);
 	}
 
 	/// <summary>
-	/// Added in Start and removed in OnDisable, so disabling and re-enabling leaves the bonus
-	/// removed.
+	/// Added in OnEnable and removed in OnDisable, so disabling and re-enabling restores the bonus.
 	/// </summary>
 	void OnDisable()
 	{

@@ -21,8 +21,7 @@ public class VolleyBall : MonoBehaviour
     void Awake()
     {
         _ball = GetComponent<Ball>();
-        // Registered with no matching unregister, so the static subject keeps a reference after
-        // this object is destroyed.
+        // Unregistered in OnDestroy, so the static subject drops this ball with it.
         PlayerObservers.OnPlayerHitBall.Register(OnPlayerHitBall);
     }
 
@@ -56,6 +55,7 @@ public class VolleyBall : MonoBehaviour
     /// </summary>
     void OnDestroy()
     {
+        PlayerObservers.OnPlayerHitBall.Unregister(OnPlayerHitBall);
         if (!hitFloor)
         {
             return;

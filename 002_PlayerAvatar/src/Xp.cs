@@ -308,7 +308,7 @@ public class PlayerXpManager : Singleton<PlayerXpManager>
                     bool isLimitReached = lootBoxesManager.AddLootBoxToInventory(lootBoxType);
                     lootBoxRewards.Add(new PrizeTypeLootBox(lootBoxType, isLimitReached));
                 }
-                superPowersUnlocks.AddRange(superPowerDataManager.GetSuperPowersOnLevel(nextLevelData.level));
+                superPowersUnlocks.AddRange(superPowerDataManager.GetSuperPowersOnLevel(currentLevel + 1));
 
                 CardsRewardForLevel card = cardsRewards.rewards.Find(x => x.level == currentLevel + 1);
                 if (card != null)

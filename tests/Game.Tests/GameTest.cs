@@ -100,9 +100,19 @@ public abstract class GameTest : IDisposable
 
 	protected static string ActiveScene => UnityEngine.SceneManagement.SceneManager.GetActiveScene().name;
 
+	/// <summary>Puts a data file where the INI parser looks before the shipped one: persistentDataPath + the asset's name.</summary>
+	protected void Override(string asset, string text)
+	{
+		File.WriteAllText(DataPath + asset, text);
+		overrides.Add(DataPath + asset);
+	}
+
+	readonly System.Collections.Generic.List<string> overrides = new System.Collections.Generic.List<string>();
+
 	public virtual void Dispose()
 	{
 		StandIn.Host.Reset();
 		try { Directory.Delete(DataPath, true); } catch (IOException) { }
+		overrides.ForEach(File.Delete);
 	}
 }

@@ -262,6 +262,9 @@ public class LootBoxTests : MenuTest
 		GameServer.FramesUntil(() => Slot(1).state == LootBoxSlot.State.CountingTime);
 		SetMoney(10);
 		Press(Slot(1));
+		// Just under 900 s left: the price steps by the minute, so it still shows 30.
+		Frames(2);
+		Assert.Equal("Buy for 30", PopupButton.priceText.text);
 		PopupButton.GetComponent<Button>().onClick.Invoke();
 		RunUntil(() => Find<UI_IAPPanel>() != null, 1f);
 		Assert.Equal(10, Player.money);
@@ -275,6 +278,25 @@ public class LootBoxTests : MenuTest
 		Assert.Equal(470, Player.money);
 		Assert.Empty(Chests);
 		RunUntil(() => ActiveScene == "OpeningLootBoxes");
+		Assert.Empty(StandIn.Host.Exceptions);
+	}
+
+	[Fact]
+	public void ServerTimeRepliesReachTheirCallerWhenAReplyAsksAgainOrTheChestWasOpenedMeanwhile()
+	{
+		using var server = new GameServer();
+		Keep(1, LootBoxType.COMMON, startedAgo: 100);
+		Keep(2, LootBoxType.EPIC, startedAgo: 100);
+		List<int> replies = new List<int>();
+		Manager.SendRequestTime(slot => { replies.Add(slot); Manager.SendRequestTime(replies.Add, null, 2); }, null, 1);
+		GameServer.FramesUntil(() => replies.Count == 2);
+
+		Manager.SendRequestTime(replies.Add, null, 1);
+		Manager.ClickOnLootBoxToGetPrize(1, true, 0);
+		GameServer.FramesUntil(() => replies.Count == 3);
+		Manager.SendRequestTime(replies.Add, null);
+		GameServer.FramesUntil(() => replies.Count == 4);
+		Assert.Equal(new[] { 1, 2, 1, 2 }, replies);
 		Assert.Empty(StandIn.Host.Exceptions);
 	}
 
@@ -423,23 +445,6 @@ public class LootBoxTests : MenuTest
 
 	// ---- the loot_boxes files: LootBoxesLoader refuses a bad one as it says
 
-	/// <summary>
-	/// INIParser reads a file saved at persistentDataPath + the asset's name instead of the asset.
-	/// </summary>
-	void Override(string asset, string text)
-	{
-		File.WriteAllText(DataPath + asset, text);
-		overrides.Add(DataPath + asset);
-	}
-
-	readonly List<string> overrides = new List<string>();
-
-	public override void Dispose()
-	{
-		base.Dispose();
-		overrides.ForEach(File.Delete);
-	}
-
 	const string Range1 = "[RANGE_1]\nmin=0\nmax=2\ntime_to_open=300\nmoney_open_price=20\n";
 
 	[Fact]
@@ -454,19 +459,22 @@ public class LootBoxTests : MenuTest
 	}
 
 	[Fact]
-	public void RangesEndAtTheFirstBadSectionAndInfoWithoutRangesThrows()
+	public void RangesEndAtTheFirstBadSectionAHalfRangeIsOneCountAndInfoWithoutRangesLeavesThatChestOut()
 	{
 		Override("COMMON_INFO", "[INFO]\nmoney_buy_price=100\n" + Range1 + "[RANGE_2]\nmin=3\nmax=9\ntime_to_open=600\n"
 			+ "[RANGE_3]\nmin=10\nmax=20\ntime_to_open=900\nmoney_open_price=60\n");
+		Override("EPIC_INFO", "[INFO]\nmoney_buy_price=100\n");
+		Override("LEGENDARY_INFO", "[INFO]\nmoney_buy_price=100\n" + Range1 + "[RANGE_2]\nmin=3\ntime_to_open=600\nmoney_open_price=40\n"
+			+ "[RANGE_3]\nmax=4\ntime_to_open=900\nmoney_open_price=60\n");
 		LootBoxInfo common = Manager.GetLootBoxType(LootBoxType.COMMON);
 		Assert.Single(common.timeRanges);
 		Assert.Equal(300, common.GetTimeToOpenBox(15));
 		Assert.Equal(20, common.GetMoneyOpenPrice(15));
 
-		Override("EPIC_INFO", "[INFO]\nmoney_buy_price=100\n");
-		StandIn.Host.Reset("MainMenu");
-		Assert.NotNull(Manager);
-		Assert.Contains(StandIn.Host.Exceptions, e => e is ArgumentOutOfRangeException);
+		Assert.Null(Manager.GetLootBoxType(LootBoxType.EPIC));
+		Assert.Equal(new[] { (0, 2), (3, 3), (4, 4) }, Manager.GetLootBoxType(LootBoxType.LEGENDARY).timeRanges.Select(r => (r.min, r.max)));
+		Assert.Equal(600, Manager.GetLootBoxType(LootBoxType.LEGENDARY).GetTimeToOpenBox(3));
+		Assert.Empty(StandIn.Host.Exceptions);
 	}
 
 	[Fact]
@@ -482,7 +490,10 @@ public class LootBoxTests : MenuTest
 			"[CONST_SKIN_1]\nchance_to_drop=10\nvalue=999\nalternative_prize=0\n" +
 			"[CARD_SKIN_NORMAL_1]\nchance_to_drop=12.345\nvalue=2\nalternative_prize=0\n");
 
+		LootBoxInfo common = Manager.GetLootBoxType(LootBoxType.COMMON);
 		Assert.Equal(new[] { (ItemType.MONEY, 5000, 10), (ItemType.CARD_SKIN_NORMAL, 1234, 2) },
-			Manager.GetLootBoxType(LootBoxType.COMMON).itemsInfo.Select(x => (x.itemType, x.chanceToDrop, x.value)));
+			common.itemsInfo.Select(x => (x.itemType, x.chanceToDrop, x.value)));
+		// The chances sum to 62.34 %: a roll past them gives the last item.
+		Assert.Equal(ItemType.CARD_SKIN_NORMAL, common.GetRandomItemInLootBox(9000).itemType);
 	}
 }

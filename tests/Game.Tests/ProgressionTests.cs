@@ -46,6 +46,22 @@ public class ProgressionTests : MenuTest
 	}
 
 	[Fact]
+	public void LevelsWithoutTheirOwnSectionUnlockTheirPowersAndAOneLevelSkillGivesItsStartValue()
+	{
+		Override("PlayerExp", "[default]\nexp=100\nloot_boxes_type=1\nloot_boxes_chance=100\n");
+		Override("MovementSpeed", "[info]\nprice_1=2\n[groundVelocity]\nstart_value=0.3\nend_value=1.5\n");
+
+		Singleton<PlayerXpManager>.instance.AddExpAndUpdatePlayerData(300);
+		Assert.Equal(4, Player.xp.GetCurrentLevel());
+		Assert.Equal(new[] { SuperPowers.SuperPower.FasterMovement, SuperPowers.SuperPower.RestoreStamina, SuperPowers.SuperPower.FakeBalls },
+			Singleton<Globals>.instance.rewardsLevelUp.unlockedSuperPowers);
+
+		float speedBefore = GroundVelocity();
+		Player.playerSkills.SetSkillLevel(SkillTypes.MovementSpeed, 1);
+		Assert.Equal(0.3f, GroundVelocity() - speedBefore, 3);
+	}
+
+	[Fact]
 	public void LevelUpPopupShowsTheRewardsOnTheMenuAndRestoresTheMusicWhenClosed()
 	{
 		for (int i = 0; i < 4; i++) Singleton<LootBoxesManager>.instance.AddLootBoxToInventory(LootBoxType.COMMON);

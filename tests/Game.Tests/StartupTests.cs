@@ -162,7 +162,7 @@ public class StartupTests : GameTest
 		var screen = Find<PickAvatarAndNicknameSceneController>();
 		Animator animator = screen.GetComponent<Animator>();
 		Assert.Equal("Player", input.text);
-		Assert.Equal(10, GameObject.Find("Viewport").transform.childCount);
+		Assert.Equal(10, GameObject.Find("Viewport/Content").transform.childCount);
 		Assert.Null(screen.transform.FindDeepChild("Logo").GetComponent<Image>());
 
 		var cases = new[] {
@@ -193,23 +193,6 @@ public class StartupTests : GameTest
 		Assert.Empty(StandIn.Host.Exceptions);
 	}
 
-	/// <summary>Puts a data file where the INI parser looks before the shipped one.</summary>
-	private string Override(string assetName, string text)
-	{
-		string path = DataPath + assetName;
-		File.WriteAllText(path, text);
-		overrides.Add(path);
-		return path;
-	}
-
-	private readonly System.Collections.Generic.List<string> overrides = new System.Collections.Generic.List<string>();
-
-	public override void Dispose()
-	{
-		foreach (string path in overrides) File.Delete(path);
-		base.Dispose();
-	}
-
 	[Fact]
 	public void LoadersRefuseBadDataAsTheySay()
 	{
@@ -217,9 +200,10 @@ public class StartupTests : GameTest
 			"[skin_1]\nid=1\nimage_shop=skin001\nimage_loot_box=skin001\nprice=5\n" +
 			"[skin_2]\nid=2\nimage_shop=skin002\nprice=5\n" +
 			"[skin_3]\nid=1\nimage_shop=skin003\nimage_loot_box=skin003\nprice=5\n" +
-			"[skin_4]\nid=4\nimage_shop=skin004\nimage_loot_box=skin004\nprice=5\n" +
+			"[skin_4]\nid=4\nimage_shop=skin004\nimage_loot_box=skin004\nprice=5\ntype=7\n" +
 			"[skin_6]\nid=6\nimage_shop=skin006\nimage_loot_box=skin006\nprice=5\n");
 		Assert.Equal(new[] { 1, 4 }, Singleton<SkinsManager>.instance.GetAllSkins(false).Select(s => s.id).ToArray());
+		Assert.Equal(SkinType.NORMAL, Singleton<SkinsManager>.instance.GetSkin(4).skinType);
 
 		Override("PlayerExp", "[default]\nexp=100\nloot_boxes_type=1|2\nloot_boxes_chance=50|40\n");
 		var xp = Singleton<PlayerXpManager>.instance;

@@ -202,6 +202,12 @@ public class TutorialTests : GameTest
 		Assert.Equal(references.groundHitBallPosition.position, ball.Transform.position);
 
 		Play(PlayGround, () => ball.GetVelocity() != Vector3.zero, 3f);
+		// A release before the hold's cap ends the steering of the hit ball.
+		Release("HitButton");
+		hitFrames = 0;
+		Frames(1);
+		Assert.Equal(AvatarStateType.TopHit, states[Local]);
+		Assert.False(Local.IsBallTrajectoryUpdating);
 		Assert.Equal(1f, ball.GetGravitationModifier());
 		Assert.Null(ball.GetComponent<BallBouncing>());
 		Frames(40);
@@ -407,6 +413,7 @@ public class TutorialTests : GameTest
 
 		Play(PlayGround, () => ball.GetVelocity() != Vector3.zero, 3f);
 		Assert.NotNull(ball.GetComponent<FireBallController>());
+		Assert.Equal(AvatarStateType.OnFire, states[Bot]);
 		WinLoseCanvas canvas = ResultScreen();
 		Assert.Equal(money + 500, Saved().money);
 		Assert.Equal(xp + 150, Player.xp.GetXp());

@@ -177,6 +177,7 @@ public class UtilityTests
 		Assert.Equal("second", args["1"]);
 
 		Assert.Throws<ArgumentException>(() => ArgumentParser.Parse(new[] { "-port", "1", "-port", "2" }));
+		Assert.Equal("", ArgumentParser.Parse(new[] { "--host", "-port" })["-port"]);
 
 		Assert.Equal(5f, BeardedMath.Lerp(4f, 8f, 0.25f));
 		Assert.Equal(10f, BeardedMath.Lerp(4f, 8f, 1.5f));

@@ -22,12 +22,12 @@ namespace BeardedManStudios
 			for (int i = 0; i < args.Length; i++)
 			{
 				// For {"-port","15937","--host","x"} the result is -port→15937, --host→--host and
-				// 0→x; a '-' flag takes the next item as its value, and a repeated key makes Add
-				// throw.
+				// 0→x; a '-' flag takes the next item as its value (empty when it is the last item),
+				// and a repeated key makes Add throw.
 				if (args[i].StartsWith("--"))		//For parsing '--' args
 					arguments.Add(args[i], args[i]);
 				else if (args[i].StartsWith("-"))	//For parsing '-' args
-					arguments.Add(args[i++], args[i]);
+					arguments.Add(args[i++], i < args.Length ? args[i] : string.Empty);
 				else arguments.Add((argCounter++).ToString(), args[i]);
 			}
 

@@ -171,9 +171,10 @@ namespace PlayerAvatar
 
         public AvatarState OnActionButtonReleased(string buttonType)
         {
-            // Only the release time is recorded; the state still ends when the animation
-            // completes, not on release.
+            // The release ends the steering; the state still ends when the animation completes,
+            // not on release.
             releaseTime = Time.realtimeSinceStartup;
+            buttonReleased = true;
             return null;
         }
 

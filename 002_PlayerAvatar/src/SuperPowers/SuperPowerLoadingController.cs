@@ -43,7 +43,7 @@ namespace SuperPowers
             if (player != _target)
                 return;
 
-            _fillProgress = 0;
+            SetProgress(0);
             _recoveryTime = 0;
             // After a use, the meter waits one second before it starts filling again.
             _recoveryDelay = 1;

@@ -199,19 +199,19 @@ namespace Worlds
         }
 
         /// <summary>
-        /// Draws 0 to 100 inclusive, because the int overload of Random.Range excludes its upper
-        /// bound. It then walks the chances from smallest to largest, adding each to a running
-        /// total until the total reaches the draw: with chances 10, 30 and 60, a draw of 25 passes
-        /// 10, stops at 40 and returns the type with 30.
+        /// Draws 0 to 99, because the int overload of Random.Range excludes its upper bound. It
+        /// then walks the chances from smallest to largest, adding each to a running total until
+        /// the total passes the draw: with chances 10, 30 and 60, a draw of 25 passes 10, stops at
+        /// 40 and returns the type with 30.
         /// </summary>
         public LootBoxType GetRandomWinLootBox()
         {
-            int random = UnityEngine.Random.Range(0, 101);
+            int random = UnityEngine.Random.Range(0, 100);
             int currentChance = 0;
             foreach (KeyValuePair<LootBoxType, int> q in winLootBoxesChance.OrderBy(x => x.Value))
             {
                 currentChance += q.Value;
-                if (random <= currentChance)
+                if (random < currentChance)
                     return q.Key;
             }
             // Reached only when the dictionary is empty or the draw exceeds the sum of all
@@ -295,10 +295,10 @@ namespace Worlds
                 if (!IsLootBoxesChanceEquals100(winLootBoxesChance))
                     Debug.LogError("Loot Boxes Chance NOT Equals 100%; section=" + (WORLD_SECTION + worldId) + " worldId=" + worldId);
                 var winLootBoxesChanceDictionary = new Dictionary<LootBoxType, int>();
-                // Loops over the types: extra chances are ignored, a types list longer than the
-                // chances makes the indexer throw, and a repeated type makes Dictionary.Add throw.
-                for (int i = 0; i < winLootBoxes.Count; i++)
-                    winLootBoxesChanceDictionary.Add(winLootBoxes[i], winLootBoxesChance[i]);
+                // Loops over the pairs: extra types or chances are ignored, and a repeated type keeps
+                // its last chance.
+                for (int i = 0; i < winLootBoxes.Count && i < winLootBoxesChance.Count; i++)
+                    winLootBoxesChanceDictionary[winLootBoxes[i]] = winLootBoxesChance[i];
                 world.WinLootBoxesChance = winLootBoxesChanceDictionary;
                 world.LoseExp = parser.ReadValue(WORLD_SECTION + worldId, LOSE_EXP, 0);
                 world.LoseMoney = parser.ReadValue(WORLD_SECTION + worldId, LOSE_MONEY, 0);
