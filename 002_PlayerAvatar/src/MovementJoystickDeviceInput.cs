@@ -72,7 +72,7 @@ public class MovementJoystickDeviceInput : MonoBehaviour {
                 return;
             }
 
-            if (touch != null && movementJoystick != null) {
+            if (movementJoystick != null) {
                 movementJoystick.TouchPosition = touch.Value.position;
             }
         }
