@@ -28,7 +28,7 @@ public class CustomElementScaler : MonoBehaviour
         CanvasScaler canvasScaler = Find<CanvasScaler>(transform);
         if(canvasScaler == null) throw new Exception("CustomElementScaler need CanvasScaler to work");
 
-        float orginalResolutionRatio = (float)canvasScaler.referenceResolution.x / (float)canvasScaler.referenceResolution.y;
+        float orginalResolutionRatio = canvasScaler.referenceResolution.x / canvasScaler.referenceResolution.y;
         float currentResolutionRatio = (float)Screen.width / (float)Screen.height;
         // Z is dropped, so the resulting scale has z = 0.
         Vector3 newScale = new Vector3(transform.localScale.x, transform.localScale.y);

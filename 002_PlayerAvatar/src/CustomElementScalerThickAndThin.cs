@@ -44,7 +44,7 @@ public class CustomElementScalerThickAndThin : MonoBehaviour
         CanvasScaler canvasScaler = Find<CanvasScaler>(transform);
         if (canvasScaler == null) throw new Exception("CustomElementScalerThickAndThin need CanvasScaler to work");
 
-        float orginalResolutionRatio = (float)canvasScaler.referenceResolution.x / (float)canvasScaler.referenceResolution.y;
+        float orginalResolutionRatio = canvasScaler.referenceResolution.x / canvasScaler.referenceResolution.y;
         float currentResolutionRatio = (float)Screen.width / (float)Screen.height;
 
         var element = DetectScreenSize(orginalResolutionRatio, currentResolutionRatio);

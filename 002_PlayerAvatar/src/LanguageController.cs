@@ -139,7 +139,7 @@ public class LanguageController : Singleton<LanguageController>
     {
         string currentLanguageFileName = GetCurrentLanguageFileName();
         // The file name comes from the enum name, e.g. English loads Languages/Strings_English.
-        return (TextAsset)Resources.Load<TextAsset>(LANGUAGE_DIRECTIORY + currentLanguageFileName);
+        return Resources.Load<TextAsset>(LANGUAGE_DIRECTIORY + currentLanguageFileName);
     }
 
     string GetCurrentLanguageFileName()

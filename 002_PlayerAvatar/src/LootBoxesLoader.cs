@@ -46,7 +46,7 @@ public class LootBoxesLoader
 		
 		// The drop file holds sections named after each ItemType with a 1-based index, and the
 		// info file holds INFO plus RANGE_n sections.
-		TextAsset asset = Resources.Load<TextAsset>(path + type.ToString() + "_DROP") as TextAsset;
+		TextAsset asset = Resources.Load<TextAsset>(path + type.ToString() + "_DROP");
 		INIParser ini = new INIParser();
 		ini.Open(asset);
 		
@@ -59,7 +59,7 @@ public class LootBoxesLoader
 		
 		//they have to be ordered in descending order in this block
 		
-		TextAsset assetInfo = Resources.Load<TextAsset>(path + type.ToString() + "_INFO") as TextAsset;
+		TextAsset assetInfo = Resources.Load<TextAsset>(path + type.ToString() + "_INFO");
 		INIParser iniInfo = new INIParser();
 		iniInfo.Open(assetInfo);
 		

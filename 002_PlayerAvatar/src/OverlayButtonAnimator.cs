@@ -173,7 +173,7 @@ public class OverlayButtonAnimator : MonoBehaviour, IMainMenuNotificator {
                 if (CalculateNormalizedNotificationPosition() < 0.1f) {
                     SetNotifications(number);
                 } else {
-                    Text notificationText = ((GameObject)notificationObject.transform.FindDeepChild("NotificationPanelText").gameObject).GetComponent<Text>();
+                    Text notificationText = notificationObject.transform.FindDeepChild("NotificationPanelText").gameObject.GetComponent<Text>();
                     notificationText.text = number.ToString();
                 }
             } else {

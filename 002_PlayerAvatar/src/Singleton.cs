@@ -14,9 +14,9 @@ public class Singleton<T> : MonoBehaviour where T : MonoBehaviour
     {
         get
         {
-            // Comparing as UnityEngine.Object makes a destroyed instance count as null, so it is
+            // T is a UnityEngine.Object, so a destroyed instance compares equal to null and is
             // looked up again.
-            if ((UnityEngine.Object)_instance == (UnityEngine.Object)null)
+            if (_instance == null)
             {
                 _instance = (T)GameObjectExtension.FindInScene(typeof(T));
             }

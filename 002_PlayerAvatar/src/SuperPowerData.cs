@@ -121,8 +121,8 @@ public class SuperPowerDataList<T> : ISuperPowerDataList where T : BaseSuperPowe
 
         // The casts are no-ops on the typed result; a next level past the last shows the current
         // one, so no change.
-        T tCurrentLevel = (T)GetLevel(currentLevel);
-        T tNextLevel = (T)GetLevel(nextLevel) ?? tCurrentLevel;
+        T tCurrentLevel = GetLevel(currentLevel);
+        T tNextLevel = GetLevel(nextLevel) ?? tCurrentLevel;
 
         List<ShowInDescriptionAsStringAttribute> stringAttributes = GetAttributes<ShowInDescriptionAsStringAttribute>(this);
         List<ShowInDescriptionAsUnitAttribute> unitAttributes = GetAttributes<ShowInDescriptionAsUnitAttribute>(this);

@@ -205,7 +205,7 @@ public class PlayerXpDataLoader
             sumOfChance += lootBoxesChance[i];
         }
 
-        if (sumOfChance == (int)100)
+        if (sumOfChance == 100)
         {
             return true;
         }

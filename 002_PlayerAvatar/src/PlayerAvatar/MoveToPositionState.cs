@@ -39,7 +39,7 @@ namespace PlayerAvatar
 
         public override AvatarState OnStateUpdate(float horizontal)
         {
-            Vector2 direction = (Vector2)(endPosition - Player.Position.ToVector2());
+            Vector2 direction = endPosition - Player.Position.ToVector2();
             // Mathf.Sign returns 1 for zero, so an axis already on target still steps forward and
             // is clamped back on the same frame.
             float dirX = Mathf.Sign(direction.x);
