@@ -32,9 +32,9 @@ public partial class Adunion4Unity : MonoBehaviour
         if (!isDebug)
         {
             if (mAndroidGameApiClass == null)
-                mAndroidGameApiClass = new AndroidJavaClass(AdndroidGameApiPackageName);
+                mAndroidGameApiClass = new AndroidJavaClass(AndroidGameApiClassName);
             if (mAndroidAdClass == null)
-                mAndroidAdClass = new AndroidJavaClass(AdndroidAdPackageName);
+                mAndroidAdClass = new AndroidJavaClass(AndroidAdClassName);
             if (mAndroidPayClass == null)
                 mAndroidPayClass = new AndroidJavaClass(AndroidPayClassName);
             if (mActivity == null)
@@ -248,9 +248,9 @@ public partial class Adunion4Unity : MonoBehaviour
             {
                 float x = Input.GetTouch(0).position.x;
                 float y = Input.GetTouch(0).position.y;
-                bool flag = mAndroidAdClass != null && mAndroidAdClass.CallStatic<bool>("checkVideoIconClick", x, y);
-                Debug.Log("+++ CheckInVideoIconArea : x: " + x + " y: " + y + "flag: " + flag);
-                return flag;
+                bool clicked = mAndroidAdClass != null && mAndroidAdClass.CallStatic<bool>("checkVideoIconClick", x, y);
+                Debug.Log("+++ CheckInVideoIconArea : x: " + x + " y: " + y + "flag: " + clicked);
+                return clicked;
             }
         }
         return false;
