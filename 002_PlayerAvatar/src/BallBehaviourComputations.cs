@@ -16,29 +16,25 @@ public class BallBehaviourComputations
     public float GetBallHorizontalPositionAtHeight(Ball ball, float height)
     {
         ballLandingPlaceCalculator.ballGravitationModifier = ball.GetGravitationModifier();
-        float ballHorizontalPositionAtHeight = ballLandingPlaceCalculator.ApproximateBallHorizontalPosition(ball.Transform.position, ball.GetVelocity(), height);
-        return ballHorizontalPositionAtHeight;
+        return ballLandingPlaceCalculator.ApproximateBallHorizontalPosition(ball.Transform.position, ball.GetVelocity(), height);
     }
 
     public float GetTimeInWhichBallCollides(Ball ball, Collider2D collider)
     {
         ballLandingPlaceCalculator.ballGravitationModifier = ball.GetGravitationModifier();
-        float timeInWhichBallCollides = ballLandingPlaceCalculator.ApproximateTimeBallCollidesWith(ball.Transform.position, ball.GetVelocity(), collider);
-        return timeInWhichBallCollides;
+        return ballLandingPlaceCalculator.ApproximateTimeBallCollidesWith(ball.Transform.position, ball.GetVelocity(), collider);
     }
 
     public Vector2 GetBallPositionInTime(Ball ball, float time)
     {
         ballLandingPlaceCalculator.ballGravitationModifier = ball.GetGravitationModifier();
-        Vector2 ballPositionInTime = ballLandingPlaceCalculator.ApproximateBallPositionInTime(ball.Transform.position, ball.GetVelocity(), time);
-        return ballPositionInTime;
+        return ballLandingPlaceCalculator.ApproximateBallPositionInTime(ball.Transform.position, ball.GetVelocity(), time);
     }
     
     public float GetTimeWhenBallIsWithinRect(Ball ball, Rect attackRange)
     {
         ballLandingPlaceCalculator.ballGravitationModifier = ball.GetGravitationModifier();
-        float timeInWhichBallCollides = ballLandingPlaceCalculator.ApproximateTimeWhenBallIsWithinRect(ball.Transform.position, ball.GetVelocity(), attackRange);
-        return timeInWhichBallCollides;
+        return ballLandingPlaceCalculator.ApproximateTimeWhenBallIsWithinRect(ball.Transform.position, ball.GetVelocity(), attackRange);
     }
     
     public float GetTimeWhenBallIsWithinRect(Ball ball, Rect attackRange, out Vector2 collisionPoint)

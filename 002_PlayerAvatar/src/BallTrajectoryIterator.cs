@@ -41,21 +41,21 @@ public class BallTrajectoryIterator
         // Angles step by 2 degrees, e.g. 30 to 40 tries 30, 32, ... 40.
         for (float currAngle = minHitAngle; currAngle <= maxHitAngle; currAngle += 2)
         {
-            float tempAngle = currAngle;
+            float angle = currAngle;
             if (hitDirection < 0)
             {
                 // Mirrors the angle about vertical for shots to the left, e.g. 30 becomes 150.
-                tempAngle = 180 - tempAngle;
+                angle = 180 - angle;
             }
 
-            float velocity = FindVelocityAtAngle(tempAngle);
+            float velocity = FindVelocityAtAngle(angle);
 
             if (!(float.IsNaN(velocity) ||
                 float.IsInfinity(velocity) ||
                 !IsVelocityInRange(velocity) ||
-                !IsTrajectoryClearingNet(velocity, tempAngle)))
+                !IsTrajectoryClearingNet(velocity, angle)))
             {
-                Vector3 direction = Quaternion.Euler(0, 0, tempAngle) * Vector3.right;
+                Vector3 direction = Quaternion.Euler(0, 0, angle) * Vector3.right;
                 possibleTrajectories.Add(direction * velocity);
             }
         }
@@ -81,24 +81,21 @@ public class BallTrajectoryIterator
 
     private Vector2 FindFirstPossibleShotWithingAngles(float minAngle, float maxAngle)
     {
-        List<Vector2> possibleTrajectories = new List<Vector2>();
-
         for (float currAngle = minAngle; currAngle <= maxAngle; currAngle += 2)
         {
-            float tempAngle = currAngle;
+            float angle = currAngle;
             if (hitDirection < 0)
-                tempAngle = 180 - tempAngle;
+                angle = 180 - angle;
 
-            float velocity = FindVelocityAtAngle(tempAngle);
+            float velocity = FindVelocityAtAngle(angle);
 
             if (!(float.IsNaN(velocity) ||
                     float.IsInfinity(velocity) ||
                     !IsVelocityInRange(velocity) ||
-                    !IsTrajectoryClearingNet(velocity, tempAngle)))
+                    !IsTrajectoryClearingNet(velocity, angle)))
             {
-                Vector3 direction = Quaternion.Euler(0, 0, tempAngle) * Vector3.right;
-                Vector2 newTrajectory = direction * velocity;
-                return newTrajectory;
+                Vector3 direction = Quaternion.Euler(0, 0, angle) * Vector3.right;
+                return direction * velocity;
             }
         }
 
@@ -146,14 +143,14 @@ public class BallTrajectoryIterator
         float distanceX = hitPosition.x - ballPosition.x;
         float distanceY = hitPosition.y - ballPosition.y;
         // Degrees to radians.
-        angle = 0.0174532924f * angle;
+        angle = Mathf.Deg2Rad * angle;
 
         return Mathf.Sqrt((distanceX * distanceX * gravityForce) / (distanceX * Mathf.Sin(2 * angle) - 2f * distanceY * Mathf.Cos(angle) * Mathf.Cos(angle)));
     }
 
     private float GetHeightAtDistance(float distance, float velocity, float angle)
     {
-        angle = 0.0174532924f * angle;
+        angle = Mathf.Deg2Rad * angle;
         // Projectile height y = x·tan(a) - g·x²/(2v²cos²a).
         return Mathf.Tan(angle) * distance - ((gravityForce / (2f * velocity * velocity * Mathf.Cos(angle) * Mathf.Cos(angle))) * distance * distance);
     }
