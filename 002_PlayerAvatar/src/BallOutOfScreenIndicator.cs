@@ -37,24 +37,24 @@ public class BallOutOfScreenIndicator : MonoBehaviour
     {
         if (gameController == null) return;
 
-        List<Ball> ballsOutOfScreen = gameController.BallsManager.GetAllBallsInScene();
-        AdjustIndicatorsAmountToBallsOutOfScreenAmount(ballsOutOfScreen.Count);
+        List<Ball> balls = gameController.BallsManager.GetAllBallsInScene();
+        AdjustIndicatorsAmountToBallsOutOfScreenAmount(balls.Count);
 
-        for (int i = 0; i < ballsOutOfScreen.Count; i++)
+        for (int i = 0; i < balls.Count; i++)
         {
             // Balls within half a unit of the top edge or above it show an indicator.
-            if (ballsOutOfScreen[i].Transform.position.y > screenHeight * 0.5f - 0.5f)
+            if (balls[i].Transform.position.y > screenHeight * 0.5f - 0.5f)
             {
                 indicators[i].GetComponent<UnityEngine.UI.Image>().enabled = true;
 
                 // Maps world x to screen pixels, with world x 0 at the centre of the screen.
-                float indicatorPosX = ballsOutOfScreen[i].Transform.position.x / screenWidth * canvasWidth + canvasWidth * 0.5f;
+                float indicatorPosX = balls[i].Transform.position.x / screenWidth * canvasWidth + canvasWidth * 0.5f;
                 indicators[i].transform.position = new Vector3(indicatorPosX, indicators[i].transform.position.y, 0f);
 
-                // Despite the name this drives scale: at the top edge it is 0, giving full scale,
-                // and 2 units higher it reaches 1, giving minScale; it stays within 0 and 1.
-                float indicatorTransparency = Mathf.Clamp01((ballsOutOfScreen[i].Transform.position.y - screenHeight * 0.5f) / 2f);
-                indicators[i].transform.localScale = Vector3.one * (minScale + (maxScale - minScale) * (1f - indicatorTransparency));
+                // At the top edge this is 0, giving full scale, and 2 units higher it reaches 1,
+                // giving minScale; it stays within 0 and 1.
+                float heightAboveScreen = Mathf.Clamp01((balls[i].Transform.position.y - screenHeight * 0.5f) / 2f);
+                indicators[i].transform.localScale = Vector3.one * (minScale + (maxScale - minScale) * (1f - heightAboveScreen));
             }
             else
             {

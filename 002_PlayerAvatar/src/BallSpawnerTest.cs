@@ -29,7 +29,7 @@ public class BallSpawnerTest : MonoBehaviour
         ball.SetAacceleration(Vector3.zero);
         ball.SetVelocity(new Vector3(xVelocity, yVelocity, 0));
 
-        SpriteRenderer r = GameObject.Find("HitForceBar").GetComponent<SpriteRenderer>();
-        r.size = new Vector2(0, r.size.y);
+        SpriteRenderer hitForceBar = GameObject.Find("HitForceBar").GetComponent<SpriteRenderer>();
+        hitForceBar.size = new Vector2(0, hitForceBar.size.y);
     }
 }
