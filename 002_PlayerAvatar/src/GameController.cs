@@ -142,10 +142,10 @@ public class GameController : IGameController
 
     private void SpawnAIPlayer(CourtSide side, int id)
     {
-        AIStatistics aiRef = LoadAI();
+        AIStatistics aiStatistics = LoadAI();
         int aiSkinId = Singleton<Globals>.instance.aiSkinsPicker.GetSkinIdForAIInWorld(Singleton<Globals>.instance.gameDataDTO.worldId);
       
-        Player player = playersFactory.SpawnAIPlayer(side, aiRef, aiSkinId);
+        Player player = playersFactory.SpawnAIPlayer(side, aiStatistics, aiSkinId);
         player.Initialize(id, this);
 
         PlayerObservers.OnPlayerInitialized.Rise(player);
@@ -282,11 +282,9 @@ public class GameController : IGameController
 
     void OnBallHitFloor(Ball ball, Floor floor, Vector3 position)
     {
-        CourtSide scoringSide = CourtSide.Left;
-
         CourtSide courtSide = Court.GetCourtSide(position);
 		// The point goes to the side opposite the half where the ball landed.
-		scoringSide = courtSide.Reverse();
+		CourtSide scoringSide = courtSide.Reverse();
 
         // Clearing destroys the remaining balls, so OnDestroy on them can create fading copies.
         BallsManager.ClearBalls();
@@ -317,7 +315,7 @@ public class GameController : IGameController
 		MoveToPositionState playerReceivingServeComebackState = new MoveToPositionState(playerReceivingServe, playerReceivingServePosition, playerReceivingServeIdleState);
         playerReceivingServe.SetState(playerReceivingServeComebackState);
 
-        WaitForSeconds waitForEndOfFrame = new WaitForSeconds(0.1f);
+        WaitForSeconds pollInterval = new WaitForSeconds(0.1f);
 
         // Polls every 0.1 s; a player knocked into another state is sent back to walking until
         // both are idle.
@@ -335,7 +333,7 @@ public class GameController : IGameController
                 playerServing.SetState(playerServingComebackState);
 		}
 
-            yield return waitForEndOfFrame;
+            yield return pollInterval;
         }
 
         yield return new WaitForSeconds(time);
@@ -405,8 +403,7 @@ public class GameController : IGameController
             }
         }
 
-        // Ids 1 and 2 are the local and AI ids.
-        winLoseController.SetScore(match.PlayerSets(1), match.PlayerSets(2));
+        winLoseController.SetScore(match.PlayerSets(LOCAL_PLAYER_ID), match.PlayerSets(AI_PLAYER_ID));
 
         Singleton<UserPreferences>.instance.Save();
         GameEndPermissions.ShowSpecialPanel(localPlayerWin);
@@ -511,22 +508,22 @@ public class GameController : IGameController
 
     protected void AwardPrizes(PrizeDataDTO prizeDataDTO)
     {
-        for (int itemPrize = 0; itemPrize < prizeDataDTO.prizesItems.Count; itemPrize++)
+        for (int i = 0; i < prizeDataDTO.prizesItems.Count; i++)
         {
-            switch (prizeDataDTO.prizesItems[itemPrize].itemType)
+            switch (prizeDataDTO.prizesItems[i].itemType)
             {
                 case ItemType.MONEY:
                 case ItemType.XP:
                     {
-                        int? itemLootBox = null;
+                        int? skinId = null;
 
                         ItemInfo item = new ItemInfo(
-                            prizeDataDTO.prizesItems[itemPrize].itemType,
+                            prizeDataDTO.prizesItems[i].itemType,
                             0,
-                            prizeDataDTO.prizesItems[itemPrize].value,
+                            prizeDataDTO.prizesItems[i].value,
                             0);
 
-                        Singleton<LootBoxesManager>.instance.AddPrizeToPlayer(item, ref itemLootBox);
+                        Singleton<LootBoxesManager>.instance.AddPrizeToPlayer(item, ref skinId);
                     }
                     break;
             }
