@@ -68,7 +68,7 @@ public class BasicTutorialGameController : IGameController
 	// Use this for initialization
 	void Start () 
 	{
-		var groundHitTutorial = new GroundHitTutorial(this);
+		new GroundHitTutorial(this);
 		GameFlowObservers.OnRoundStarted.Rise();
 		Singleton<AudioController>.instance.PlayBackgroundsMusicsInLoop();
 	}
@@ -87,10 +87,9 @@ public class BasicTutorialGameController : IGameController
 
 	void OnBallHitFloor(Ball ball, Floor floor, Vector3 position)
 	{
-		CourtSide courtSide = CourtSide.Left;
 		// The side is reversed because a ball landing on one side is a point for the other;
 		// landing on the right gives the left player the point sound.
-		courtSide = Court.GetCourtSide(position).Reverse();		
+		CourtSide courtSide = Court.GetCourtSide(position).Reverse();		
 		if (courtSide == CourtSide.Left)
 		{
             Singleton<AudioController>.instance.Play("snd_point_for_player");
@@ -123,9 +122,9 @@ public class BasicTutorialGameController : IGameController
 		PlayerSkills skills = new PlayerSkills();
 		var superPowerList = new List<PlayerSuperPower>();
 		superPowerList.Add(new PlayerSuperPower(SuperPowers.SuperPower.FireBall, 0));
-		AIStatistics AIStatistics = new AIStatistics (id, parameters, skills, superPowerList);
+		AIStatistics aiStatistics = new AIStatistics (id, parameters, skills, superPowerList);
 
-		Player player = playersFactory.SpawnAIPlayer (CourtSide.Right , AIStatistics, 10);
+		Player player = playersFactory.SpawnAIPlayer (CourtSide.Right , aiStatistics, 10);
 		player.Initialize (2, this);
 		player.EnableStaminaPenalty (false);
 		PlayerObservers.OnPlayerInitialized.Rise (player);
@@ -248,10 +247,9 @@ public class BasicTutorialGameController : IGameController
             {
                 case ItemType.MONEY:
                 case ItemType.XP:
-                    int? oldProgressForShowingStars;
-                    oldProgressForShowingStars = null;
+                    int? skinId = null;
                     ItemInfo itemInfo = new ItemInfo(prizeDataDTO.prizesItems[i].itemType, 0, prizeDataDTO.prizesItems[i].value, 0);
-                    Singleton<LootBoxesManager>.instance.AddPrizeToPlayer(itemInfo, ref oldProgressForShowingStars);
+                    Singleton<LootBoxesManager>.instance.AddPrizeToPlayer(itemInfo, ref skinId);
                     break;
             }
         }
