@@ -65,10 +65,9 @@ public class CluifyManager {
 
     public static int GetSDKLevel()
     {
-        System.IntPtr version = AndroidJNI.FindClass("android/os/Build$VERSION");
+        System.IntPtr versionClass = AndroidJNI.FindClass("android/os/Build$VERSION");
         // "I" is the JNI type signature for int, matching Build.VERSION.SDK_INT.
-        System.IntPtr sdkInt = AndroidJNI.GetStaticFieldID(version, "SDK_INT", "I");
-        int value = AndroidJNI.GetStaticIntField(version, sdkInt);
-        return value;
+        System.IntPtr sdkIntField = AndroidJNI.GetStaticFieldID(versionClass, "SDK_INT", "I");
+        return AndroidJNI.GetStaticIntField(versionClass, sdkIntField);
     }
 }

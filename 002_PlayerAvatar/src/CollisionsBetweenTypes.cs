@@ -14,21 +14,19 @@ public class AllCollisionsBetweenTypes
     public AllCollisionsBetweenTypes()
     {
         //Ball Floor
-        CollisionBetweenTypes c1 = new CollisionBetweenTypes(
+        collisionBetweenTypes.Add(new CollisionBetweenTypes(
             typeof(Ball),
             typeof(Floor),
             new PhysicCollisionBallFloor()
-        );
-        collisionBetweenTypes.Add(c1);
+        ));
 
 
         //Ball Net
-        CollisionBetweenTypes c2 = new CollisionBetweenTypes(
+        collisionBetweenTypes.Add(new CollisionBetweenTypes(
             typeof(Ball),
             typeof(Net),
             new PhysicCollisionBallNet()
-        );
-        collisionBetweenTypes.Add(c2);
+        ));
     }
 
     public void ProcessCollision(PhysicObjectBase obj1, PhysicObjectBase obj2)
