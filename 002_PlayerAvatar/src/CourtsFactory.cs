@@ -16,11 +16,11 @@ public class CourtsFactory
         WorldData world = Singleton<WorldsManager>.instance.GetWorld(worldId);
 		WorldProgress worldProgress = Singleton<WorldsProgress>.instance.GetWorldProgress(worldId);
 
-        var court = world.GetBackground(worldProgress.LevelsCompleted);
+        var courtName = world.GetBackground(worldProgress.LevelsCompleted);
 
-        GameObject courtPrefab = UnityEngine.Object.Instantiate(Resources.Load<GameObject>(Path.Combine(COURTS_PATH, court)));
-        courtPrefab.SetActive(true);
+        GameObject court = UnityEngine.Object.Instantiate(Resources.Load<GameObject>(Path.Combine(COURTS_PATH, courtName)));
+        court.SetActive(true);
         // Returns null if the prefab has no CourtZonesController in its children.
-        return courtPrefab.GetComponentInChildren<CourtZonesController>();
+        return court.GetComponentInChildren<CourtZonesController>();
     }
 }

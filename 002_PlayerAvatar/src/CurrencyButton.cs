@@ -57,7 +57,7 @@ public class CurrencyButton : MonoBehaviour
     public void ShowIAPPanel()
     {
         // Each press creates a separate panel.
-        UI_IAPPanel temp = Instantiate<UI_IAPPanel>(_IAPPanelPrefab);
-        temp.InitializeIAPPanel(UI_IAPPanel.IAPPanelTab.COIN);
+        UI_IAPPanel iapPanel = Instantiate<UI_IAPPanel>(_IAPPanelPrefab);
+        iapPanel.InitializeIAPPanel(UI_IAPPanel.IAPPanelTab.COIN);
     }
 }

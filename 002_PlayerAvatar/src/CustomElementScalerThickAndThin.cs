@@ -47,54 +47,54 @@ public class CustomElementScalerThickAndThin : MonoBehaviour
         float orginalResolutionRatio = canvasScaler.referenceResolution.x / canvasScaler.referenceResolution.y;
         float currentResolutionRatio = (float)Screen.width / (float)Screen.height;
 
-        var element = DetectScreenSize(orginalResolutionRatio, currentResolutionRatio);
+        var screenSize = DetectScreenSize(orginalResolutionRatio, currentResolutionRatio);
         // AddComponent runs before Start of the added scaler, so the values set below are in place
         // when it computes its scale.
-        CustomElementScaler script = gameObject.AddComponent<CustomElementScaler>();
+        CustomElementScaler scaler = gameObject.AddComponent<CustomElementScaler>();
 
-        switch (element)
+        switch (screenSize)
         {
             case ScreenSize.Normal:
                 // Min and max both equal the current scale, so on a normal screen the element
                 // keeps its size.
-                script.minScale = new Vector2(transform.localScale.x, transform.localScale.y);
-                script.maxScale = new Vector2(transform.localScale.x, transform.localScale.y);
-                script.multiplierScale = new Vector2(1, 1);
-                script.ignoreMinScale = false;
-                script.ignoreMaxScale = false;
-                script.inverseScale = false;
+                scaler.minScale = new Vector2(transform.localScale.x, transform.localScale.y);
+                scaler.maxScale = new Vector2(transform.localScale.x, transform.localScale.y);
+                scaler.multiplierScale = new Vector2(1, 1);
+                scaler.ignoreMinScale = false;
+                scaler.ignoreMaxScale = false;
+                scaler.inverseScale = false;
                 break;
             case ScreenSize.Thick:
-                script.minScale = minThickScale;
-                script.maxScale = maxThickScale;
-                script.multiplierScale = multiplierThickScale;
-                script.ignoreMinScale = ignoreThickMinScale;
-                script.ignoreMaxScale = ignoreThickMaxScale;
+                scaler.minScale = minThickScale;
+                scaler.maxScale = maxThickScale;
+                scaler.multiplierScale = multiplierThickScale;
+                scaler.ignoreMinScale = ignoreThickMinScale;
+                scaler.ignoreMaxScale = ignoreThickMaxScale;
 
                 switch (resizeMode)
                 {
                     case ResizeMode.ResizeSmaller:
-                        script.inverseScale = false;
+                        scaler.inverseScale = false;
                         break;
                     case ResizeMode.ResizeBigger:
-                        script.inverseScale = true;
+                        scaler.inverseScale = true;
                         break;
                 }
                 break;
             case ScreenSize.Thin:
-                script.minScale = minThinScale;
-                script.maxScale = maxThinScale;
-                script.multiplierScale = multiplierThinScale;
-                script.ignoreMinScale = ignoreThinMinScale;
-                script.ignoreMaxScale = ignoreThinMaxScale;
+                scaler.minScale = minThinScale;
+                scaler.maxScale = maxThinScale;
+                scaler.multiplierScale = multiplierThinScale;
+                scaler.ignoreMinScale = ignoreThinMinScale;
+                scaler.ignoreMaxScale = ignoreThinMaxScale;
 
                 switch (resizeMode)
                 {
                     case ResizeMode.ResizeSmaller:
-                        script.inverseScale = true;
+                        scaler.inverseScale = true;
                         break;
                     case ResizeMode.ResizeBigger:
-                        script.inverseScale = false;
+                        scaler.inverseScale = false;
                         break;
                 }
                 break;

@@ -133,12 +133,12 @@ public class GlobalTimer : Singleton<GlobalTimer>, INetworkReciver
     {
         // Where our clock thinks the server is now: last server time plus seconds counted locally
         // since.
-        DateTime elapsedTime = DateTime.Parse(lastKnowServerTime).AddSeconds(secondsElapsedInGame);
+        DateTime expectedServerTime = DateTime.Parse(lastKnowServerTime).AddSeconds(secondsElapsedInGame);
         DateTime newDateTime = DateTime.Parse(newTime);
 
         // Positive if the game ran slow or was paused, negative if it ran ahead; timers get the
         // difference, e.g. server 10:05:00 against expected 10:04:40 gives +20 seconds.
-        TimeSpan extraTime = newDateTime - elapsedTime;
+        TimeSpan extraTime = newDateTime - expectedServerTime;
         UpdateTimeElapsed(extraTime.TotalSeconds);
 
         SetNewTime(newTime);
@@ -178,8 +178,8 @@ public class GlobalTimer : Singleton<GlobalTimer>, INetworkReciver
     /// </summary>
     public DateTime ConvertServerTimeToLocalTime(string serverTime)
     {
-        DateTime _serverDate = DateTime.Parse(serverTime);
-        DateTime localTime = _serverDate.Add(GetTimeZone());
+        DateTime serverDate = DateTime.Parse(serverTime);
+        DateTime localTime = serverDate.Add(GetTimeZone());
 
         // Rounds to the nearest minute: 12:30:30 becomes 12:31:00, 12:30:29 becomes 12:30:00.
         if (localTime.Second >= 30)

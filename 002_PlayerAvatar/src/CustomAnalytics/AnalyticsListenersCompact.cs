@@ -70,10 +70,10 @@ namespace CustomAnalytics
 			}
 		}
 
-		public void OnStartTutorial(TutorialType onStartTutorialType)
+		public void OnStartTutorial(TutorialType tutorialType)
 		{
 			foreach (IAnalyticsListener analyticsListener in analyticsListeners) {
-				analyticsListener.OnStartTutorial (onStartTutorialType);
+				analyticsListener.OnStartTutorial (tutorialType);
 			}
 		}
 

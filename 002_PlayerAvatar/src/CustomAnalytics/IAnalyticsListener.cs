@@ -11,7 +11,7 @@ namespace CustomAnalytics
 		void OnStartGameSinglePlayer(int worldId);
 		void OnUnlockWorld(int worldId);
 		void OnUpgradePower(SuperPowers.SuperPower superPowerType, int upgradeToLevel);
-		void OnStartTutorial(TutorialType onStartTutorialType);
+		void OnStartTutorial(TutorialType tutorialType);
 		void OnEnterGameRoomSuperPower(GameType gameType, SuperPowers.SuperPower superPowerType);
 		void OnBuySkill(SkillTypes skillType, int upgradeToLevel);
 		void OnChestGetItem(LootBoxOpenStatus lootBoxOpenStatus);
