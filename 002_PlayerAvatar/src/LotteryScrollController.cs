@@ -57,12 +57,11 @@ public class LotteryScrollController : MonoBehaviour
 
 	private void InitializeLottery()
 	{
-		// Seeds the column with plain tiles so it is full before the first recycle; the 12 matches
-		// initialItemsInList.
-		for (int i = 0; i < 12; i++)
+		// Seeds the column with plain tiles so it is full before the first recycle.
+		for (int i = 0; i < initialItemsInList; i++)
 		{
-			GameObject obj = Object.Instantiate(normalItem, base.transform);
-			obj.transform.localScale = Vector3.one;
+			GameObject item = Object.Instantiate(normalItem, base.transform);
+			item.transform.localScale = Vector3.one;
 		}
 	}
 
@@ -70,7 +69,7 @@ public class LotteryScrollController : MonoBehaviour
 	{
 		scrollingSpeed = initialScrollingSpeed;
 		float startTime = Time.time;
-		float timeToSlowDown = Random.Range(2f, 4f);
+		float timeToSlowDown = Random.Range(timeToSlowDownMin, timeToSlowDownMax);
 		// Speed shrinks by 0.996 per frame once decelerating, so from 500 it takes about 1150
 		// frames to fall below 5; snapping to zero there is what ends the loop.
 		while (scrollingSpeed > 0f)
@@ -79,8 +78,8 @@ public class LotteryScrollController : MonoBehaviour
 			if (Time.time - startTime > timeToSlowDown)
 			{
 				isDecelerating = true;
-				scrollingSpeed *= 0.996f;
-				if (scrollingSpeed < 5f)
+				scrollingSpeed *= decelerationValue;
+				if (scrollingSpeed < minimalScrollingSpeed)
 				{
 					scrollingSpeed = 0f;
 				}
@@ -94,11 +93,11 @@ public class LotteryScrollController : MonoBehaviour
 	{
 		if (rectTransform.offsetMin.y > -(itemHeight * 2.5f))
 		{
-			GameObject gameObject = Object.Instantiate(items[Random.Range(0, 3)], base.transform);
-			gameObject.transform.localScale = Vector3.one;
+			GameObject newItem = Object.Instantiate(items[Random.Range(0, 3)], base.transform);
+			newItem.transform.localScale = Vector3.one;
 			if (IsNewItemGonnaBeInCenter())
 			{
-				gameObject.GetComponent<Image>().color = Color.white;
+				newItem.GetComponent<Image>().color = Color.white;
 			}
 			// Shifting the column down one tile height and destroying the top child keeps the
 			// tiles on screen in place and the tile count constant.
@@ -113,18 +112,18 @@ public class LotteryScrollController : MonoBehaviour
 	/// </summary>
 	private bool IsNewItemGonnaBeInCenter()
 	{
-		float num = scrollingSpeed;
-		float num2 = 0f;
-		while (num > 5f)
+		float predictedSpeed = scrollingSpeed;
+		float stoppingDistance = 0f;
+		while (predictedSpeed > minimalScrollingSpeed)
 		{
-			num *= 0.996f;
-			num2 += num;
+			predictedSpeed *= decelerationValue;
+			stoppingDistance += predictedSpeed;
 		}
-		num2 *= Time.fixedDeltaTime;
-		float y = base.transform.parent.GetComponent<Canvas>().pixelRect.center.y;
-		if (base.transform.position.y + num2 >= y && base.transform.position.y + num2 <= y + itemHeight)
+		stoppingDistance *= Time.fixedDeltaTime;
+		float centerY = base.transform.parent.GetComponent<Canvas>().pixelRect.center.y;
+		if (base.transform.position.y + stoppingDistance >= centerY && base.transform.position.y + stoppingDistance <= centerY + itemHeight)
 		{
-			GetItemOutOfDeadZone((base.transform.position.y + num2 - y) % itemHeight / itemHeight);
+			GetItemOutOfDeadZone((base.transform.position.y + stoppingDistance - centerY) % itemHeight / itemHeight);
 			return true;
 		}
 		return false;
@@ -136,23 +135,23 @@ public class LotteryScrollController : MonoBehaviour
 	/// </summary>
 	private void GetItemOutOfDeadZone(float value)
 	{
-		if (value >= 0.8f)
+		if (value >= deadZoneMax)
 		{
-			float num = (value - 0.8f) * itemHeight;
-			while (num > 0f)
+			float distance = (value - deadZoneMax) * itemHeight;
+			while (distance > 0f)
 			{
-				scrollingSpeed *= 0.996f;
-				num -= scrollingSpeed * Time.fixedDeltaTime;
+				scrollingSpeed *= decelerationValue;
+				distance -= scrollingSpeed * Time.fixedDeltaTime;
 			}
 		}
-		else if (value <= 0.2f)
+		else if (value <= deadZoneMin)
 		{
-			float num2 = (0.2f - value) * itemHeight;
-			while (num2 > 0f)
+			float distance = (deadZoneMin - value) * itemHeight;
+			while (distance > 0f)
 			{
 				// 1.004016 is roughly 1 / 0.996, so each step undoes one frame of decay.
 				scrollingSpeed *= 1.004016f;
-				num2 -= scrollingSpeed * Time.fixedDeltaTime;
+				distance -= scrollingSpeed * Time.fixedDeltaTime;
 			}
 			TryToAddBaitItem(baitOnPreviousItem: true);
 		}
@@ -160,7 +159,7 @@ public class LotteryScrollController : MonoBehaviour
 
 	private void TryToAddBaitItem(bool baitOnPreviousItem)
 	{
-		if (Random.Range(0f, 1f) <= 1f)
+		if (Random.Range(0f, 1f) <= chanceToHaveBaitItem)
 		{
 		}
 	}
