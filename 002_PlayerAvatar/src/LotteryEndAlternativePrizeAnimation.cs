@@ -70,11 +70,11 @@ public class LotteryEndAlternativePrizeAnimation : MonoBehaviour
 	{
 		// iTween reports an absolute 0 to 1 value, so the difference from the previous call times
 		// 30 gives this frame's share; over the whole tween the text moves 30 units in total.
-		float num = (value - previousTweenValue) * 30f;
+		float slideStep = (value - previousTweenValue) * 30f;
 		previousTweenValue = value;
 
-		itemText.GetComponent<RectTransform>().anchoredPosition += Vector2.down * num;
-		itemSecondText.GetComponent<RectTransform>().anchoredPosition += Vector2.down * num;
+		itemText.GetComponent<RectTransform>().anchoredPosition += Vector2.down * slideStep;
+		itemSecondText.GetComponent<RectTransform>().anchoredPosition += Vector2.down * slideStep;
 
 		// Alpha follows 1 - value, so the text is fully transparent exactly when the slide
 		// finishes and the next tween starts.
@@ -84,10 +84,10 @@ public class LotteryEndAlternativePrizeAnimation : MonoBehaviour
 
 	private void ShowingAlternativePrizeTween(float value)
 	{
-		float num = (value - previousTweenValue) * 30f;
+		float slideStep = (value - previousTweenValue) * 30f;
 		previousTweenValue = value;
 
-		alternativePrize.GetComponent<RectTransform>().anchoredPosition += Vector2.down * num;
+		alternativePrize.GetComponent<RectTransform>().anchoredPosition += Vector2.down * slideStep;
 		alternativePrizeCanvasGroup.alpha = value;
 	}
 

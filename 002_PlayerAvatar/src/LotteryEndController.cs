@@ -243,7 +243,7 @@ public class LotteryEndController : MonoBehaviour
         // item panel.
         if (lootBoxOpenStatus.grantItem == false)
 		{
-			LotteryEndAlternativePrizeAnimation component = base.gameObject.AddComponent<LotteryEndAlternativePrizeAnimation>();
+			LotteryEndAlternativePrizeAnimation alternativePrizeAnimation = base.gameObject.AddComponent<LotteryEndAlternativePrizeAnimation>();
 
 			Color? duplicateColor = GetDuplicateColor(itemType, lootBoxOpenStatus.skinId.GetValueOrDefault());
 
@@ -251,13 +251,13 @@ public class LotteryEndController : MonoBehaviour
 			// falls back to defaultDuplicateColor.
 			if (duplicateColor is Color)
 			{
-				component.SetDuplicateTextColor((Color)duplicateColor);
+				alternativePrizeAnimation.SetDuplicateTextColor((Color)duplicateColor);
 			}
 			else
 			{
-				component.SetDuplicateTextColor(defaultDuplicateColor);
+				alternativePrizeAnimation.SetDuplicateTextColor(defaultDuplicateColor);
 			}
-			component.SetAlternativePrizeValue(lootBoxOpenStatus.item.alternativePrize);
+			alternativePrizeAnimation.SetAlternativePrizeValue(lootBoxOpenStatus.item.alternativePrize);
 		}
 		switch (itemType)
 		{
@@ -290,13 +290,13 @@ public class LotteryEndController : MonoBehaviour
 		itemBackground.SetNativeSize();
 	}
 
-	private Color? GetDuplicateColor(ItemType itemType, int value)
+	private Color? GetDuplicateColor(ItemType itemType, int skinId)
 	{
 		// Depends on the skin item types being declared contiguously from RANDOM_SKIN_NORMAL to
 		// CONST_SKIN; reordering the enum changes which types match.
 		if (itemType >= ItemType.RANDOM_SKIN_NORMAL && itemType <= ItemType.CONST_SKIN)
 		{
-			SkinData skin = Singleton<SkinsManager>.instance.GetSkin(value);
+			SkinData skin = Singleton<SkinsManager>.instance.GetSkin(skinId);
 			if (skin != null)
 			{
 				switch (skin.skinType)
@@ -394,10 +394,10 @@ public class LotteryEndController : MonoBehaviour
 		SetColorOfGlow(cardsLegendaryGlowColor);
 	}
 
-	private void SetItemTypeSkin(int value)
+	private void SetItemTypeSkin(int skinId)
 	{
-		Debug.Log("SetItemTypeSkin=" + value);
-		SkinData skin = Singleton<SkinsManager>.instance.GetSkin(value);
+		Debug.Log("SetItemTypeSkin=" + skinId);
+		SkinData skin = Singleton<SkinsManager>.instance.GetSkin(skinId);
 		// A skin type outside these three leaves the bar, background, particles and glow as they
 		// were.
 		switch (skin.skinType)
@@ -572,10 +572,10 @@ public class LotteryEndController : MonoBehaviour
 	{
 		if (particlesPrefab != null)
 		{
-			GameObject gameObject = Object.Instantiate(particlesPrefab, base.transform);
+			GameObject sparkles = Object.Instantiate(particlesPrefab, base.transform);
 			// The new object is last; index childCount - 2 puts it just before the previous last
 			// child, which stays drawn above the sparkles.
-			gameObject.transform.SetSiblingIndex(base.transform.childCount - 2);
+			sparkles.transform.SetSiblingIndex(base.transform.childCount - 2);
 		}
 	}
 
@@ -591,14 +591,14 @@ public class LotteryEndController : MonoBehaviour
 
 	private void RestartParticlesEmmitter(GameObject root)
 	{
-		ParticleSystem[] componentsInChildren = root.GetComponentsInChildren<ParticleSystem>();
-		for (int i = 0; i < componentsInChildren.Length; i++)
+		ParticleSystem[] particleSystems = root.GetComponentsInChildren<ParticleSystem>();
+		for (int i = 0; i < particleSystems.Length; i++)
 		{
 			// Stop, Clear and Play restart the emission from nothing, removing particles already
 			// alive.
-			componentsInChildren[i].Stop();
-			componentsInChildren[i].Clear(withChildren: true);
-			componentsInChildren[i].Play();
+			particleSystems[i].Stop();
+			particleSystems[i].Clear(withChildren: true);
+			particleSystems[i].Play();
 		}
 	}
 
@@ -645,8 +645,8 @@ public class LotteryEndController : MonoBehaviour
 		glowImage.color = new Color(glowImage.color.r, glowImage.color.g, glowImage.color.b, newAlpha);
 		// Maps the alpha range onto the white glow scale; with glowMin 0 and glowMax 1, alpha 0.5
 		// gives scale 1.0125.
-		float num = NormalizeValue(glowWhiteMin, glowWhiteMax, newAlpha, glowMin, glowMax);
-		glowWhiteImage.transform.localScale = new Vector3(num, num);
+		float whiteScale = NormalizeValue(glowWhiteMin, glowWhiteMax, newAlpha, glowMin, glowMax);
+		glowWhiteImage.transform.localScale = new Vector3(whiteScale, whiteScale);
 		// The white glow's alpha only rises, so it holds the highest value reached.
 		if (newAlpha > glowWhiteImage.color.a)
 		{
