@@ -206,9 +206,9 @@ public class GroundHitTutorial
 
         ClearBalls();
 
-        // This literal matches SCORE_TO_GAIN. Two scored landings finish the step, and every other
-        // landing restarts the rally after 2 s.
-        if (playerScore < 2)
+        // Two scored landings finish the step, and every other landing restarts the rally after
+        // 2 s.
+        if (playerScore < SCORE_TO_GAIN)
         {
             TutorialController.StartCoroutine(DelayAction(2.0f, InitializeGainScore));
         }

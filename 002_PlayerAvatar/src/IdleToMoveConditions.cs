@@ -39,10 +39,9 @@ public class IdleToMoveConditions : AIStateTransitConditions
             // The landing point is taken at floor height plus the player's vertical center offset,
             // that is where the player's center would meet the ball.
             float landingPlaceX = this.ballBehaviourComputations.GetBallHorizontalPositionAtHeight(this.ball, player.Court.FloorHeight + player.VerticalCenterOffset);
-            // Reach is 0.08 either side of the player's x, the same value as
-            // PlayerAI.movementThreshold.
-            if (landingPlaceX >= player.transform.position.x - 0.08f &&
-                landingPlaceX <= player.transform.position.x + 0.08f)
+            // Reach is PlayerAI.movementThreshold either side of the player's x.
+            if (landingPlaceX >= player.transform.position.x - PlayerAI.movementThreshold &&
+                landingPlaceX <= player.transform.position.x + PlayerAI.movementThreshold)
             {
                 return false;
             }

@@ -119,13 +119,13 @@ public class MoveAIState : AIStateImplementation
 
     private void MoveTowardsPosition(float targetPosition)
     {
-        // A 0.08 dead zone around the target avoids jittering left and right; inside it the AI
-        // stops and goes idle.
-        if (targetPosition > Player.transform.position.x + 0.08f)
+        // A movementThreshold dead zone around the target avoids jittering left and right; inside
+        // it the AI stops and goes idle.
+        if (targetPosition > Player.transform.position.x + PlayerAI.movementThreshold)
         {
             Player.SetMovementInput(1f);
         }
-        else if (targetPosition < Player.transform.position.x - 0.08f)
+        else if (targetPosition < Player.transform.position.x - PlayerAI.movementThreshold)
         {
             Player.SetMovementInput(-1f);
         }
