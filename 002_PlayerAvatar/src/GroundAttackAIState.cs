@@ -148,8 +148,8 @@ public class GroundAttackAIState : AIStateImplementation
 
     private float GetOpponentBasedHitPos()
     {
-        var distance = new FromPlayerDistanceComputer(Player, AIParameters.groundAttackDistanceFromOpponentPos);
-        return distance.GetDistance();
+        var distanceComputer = new FromPlayerDistanceComputer(Player, AIParameters.groundAttackDistanceFromOpponentPos);
+        return distanceComputer.GetDistance();
     }
 
     private float GetSpecificPointPos()
@@ -157,7 +157,7 @@ public class GroundAttackAIState : AIStateImplementation
         float specificPointChance = Random.Range(0f, 1f);
         float foreCourtChance = AIParameters.groundAttackChanceToHitCourtBeginning;
         float halfCourtChance = foreCourtChance + AIParameters.groundAttackChanceToHitCourtMiddle;
-        float backhandChance = halfCourtChance + AIParameters.groundAttackChanceToHitCourtEnd;
+        float backCourtChance = halfCourtChance + AIParameters.groundAttackChanceToHitCourtEnd;
         if (specificPointChance <= foreCourtChance)
         {
             // Fixed points are progress values: 0 front of court, 0.5 middle, 1 back; rolls past
@@ -168,7 +168,7 @@ public class GroundAttackAIState : AIStateImplementation
         {
             return 0.5f;
         }
-        else if (specificPointChance <= backhandChance)
+        else if (specificPointChance <= backCourtChance)
         {
             return 1f;
         }
@@ -189,19 +189,19 @@ public class GroundAttackAIState : AIStateImplementation
             if (playerAI.currentSuccessfulHits < playerAI.AIParameters.minimalSuccessfulHits)
                 return;
             
-            float successfulAttack = UnityEngine.Random.Range(0f, 1f);
+            float reboundRoll = UnityEngine.Random.Range(0f, 1f);
             if (playerAI.opponentDidUseAirAttack && playerAI.airAttackLobbed == false)
             {
                 // A roll above the rebound chance turns the attack into a fake, so a chance of 1
                 // never fakes.
-                if (successfulAttack > AIParameters.successfulReboundOfAirHitChance)
+                if (reboundRoll > AIParameters.successfulReboundOfAirHitChance)
                 {
                     forceStateExit = new FakeAttackAIState(Player, timeToBallCollision);
                 }
             }
             else
             {
-                if (successfulAttack > AIParameters.successfulReboundOfGroundHitChance)
+                if (reboundRoll > AIParameters.successfulReboundOfGroundHitChance)
                 {
                     forceStateExit = new FakeAttackAIState(Player, timeToBallCollision);
                 }
@@ -211,26 +211,26 @@ public class GroundAttackAIState : AIStateImplementation
 
     private void TryReboundOfServe()
     {
-        float serveLevel = UnityEngine.Random.Range(0f, 1f);
+        float reboundRoll = UnityEngine.Random.Range(0f, 1f);
         // Serve levels 0, 1 and 2 map to overhead, floater and jump serve chances; any other level
         // never fakes.
         switch (Player.Opponent.ServeLevel)
         {
             case 0:
-                if (serveLevel > AIParameters.overheadServeReboundChance)
+                if (reboundRoll > AIParameters.overheadServeReboundChance)
                 {
                     forceStateExit = new FakeAttackAIState(Player, timeToBallCollision);
                 }
                 break;
             case 1:
-                if (serveLevel > AIParameters.floaterServeReboundChance)
+                if (reboundRoll > AIParameters.floaterServeReboundChance)
                 {
                     forceStateExit = new FakeAttackAIState(Player, timeToBallCollision);
                 }
 
                 break;
             case 2:
-                if (serveLevel > AIParameters.jumpServeReboundChance)
+                if (reboundRoll > AIParameters.jumpServeReboundChance)
                 {
                     forceStateExit = new FakeAttackAIState(Player, timeToBallCollision);
                 }
