@@ -19,8 +19,8 @@ public class HitPowerIndicatorPositioner : MonoBehaviour {
         mainCamera = Camera.main;
         // orthographicSize is half the view height, so doubling it and multiplying by the aspect
         // ratio gives the view width in world units.
-        float orthographicSize = mainCamera.orthographicSize * 2;
-        screenWidth = orthographicSize * mainCamera.aspect;
+        float screenHeight = mainCamera.orthographicSize * 2;
+        screenWidth = screenHeight * mainCamera.aspect;
 
         // The sprite width is padded by 30 % so the bar stops a little short of the screen edge.
         indicatorWidth = GetComponent<SpriteRenderer>().bounds.size.x * 1.3f;
@@ -44,18 +44,18 @@ public class HitPowerIndicatorPositioner : MonoBehaviour {
         // left edge.
         if ((transform.position.x - indicatorWidth * 0.5f) <= LeftScreenBorder)
         {
-            SetVerticalPosition(LeftScreenBorder + indicatorWidth * 0.5f);
+            SetHorizontalPosition(LeftScreenBorder + indicatorWidth * 0.5f);
         }
         else if ((transform.position.x + indicatorWidth * 0.5f) >= RightScreenBorder)
         {
-            SetVerticalPosition(RightScreenBorder - indicatorWidth * 0.5f);
+            SetHorizontalPosition(RightScreenBorder - indicatorWidth * 0.5f);
         }
     }
 
     /// <summary>
-    /// Despite its name, this sets the world x position.
+    /// Sets the world x position.
     /// </summary>
-    void SetVerticalPosition(float posX)
+    void SetHorizontalPosition(float posX)
     {
         Vector3 indicatorPosition = transform.position;
         indicatorPosition.x = posX;
