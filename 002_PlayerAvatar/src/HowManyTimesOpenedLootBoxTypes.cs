@@ -24,7 +24,6 @@ public class HowManyTimesOpenedLootBoxTypes
 
     public uint GetHowManyTimesOpened(LootBoxType lootBoxType)
     {
-        uint count = 0;
         for (int i = 0; i < list.Count; i++)
         {
             if (list[i].lootBoxType == lootBoxType)
@@ -34,29 +33,29 @@ public class HowManyTimesOpenedLootBoxTypes
             }
         }
 
-        return count;
+        return 0;
     }
 
     public void AddOpenedTimesCounter(LootBoxType lootBoxType, uint count = 1)
     {
-        HowManyTimesOpenedLootBoxType obj = null;
+        HowManyTimesOpenedLootBoxType entry = null;
         for (int i = 0; i < list.Count; i++)
         {
             if (list[i].lootBoxType == lootBoxType)
             {
-                obj = list[i];
+                entry = list[i];
                 break;
             }
         }
 
-        if (obj == null)
+        if (entry == null)
         {
             // Creates the entry on first use, so each type has at most one entry.
-            obj = new HowManyTimesOpenedLootBoxType(lootBoxType);
-            list.Add(obj);
+            entry = new HowManyTimesOpenedLootBoxType(lootBoxType);
+            list.Add(entry);
         }
 
         // uint addition wraps past its maximum in unchecked code.
-        obj.count += count;
+        entry.count += count;
     }
 }

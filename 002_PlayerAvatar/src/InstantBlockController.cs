@@ -110,18 +110,18 @@ public class InstantBlockController : MonoBehaviour
     {
         if (!blockActive)
             return;
-        Ball v_ball = other.GetComponent<Ball>();
-        VolleyBall ball = other.GetComponent<VolleyBall>();
-        if (v_ball != null && ball != null)
+        Ball ball = other.GetComponent<Ball>();
+        VolleyBall volleyBall = other.GetComponent<VolleyBall>();
+        if (ball != null && volleyBall != null)
         {
             // The owner's own shots pass through; only balls last touched by another player are
             // deflected.
-            if (ball.LastPlayer == _owner)
+            if (volleyBall.LastPlayer == _owner)
                 return;
-            Vector3 lVelocity = v_ball.GetVelocity();
+            Vector3 lVelocity = ball.GetVelocity();
             // Reverses horizontal speed and zeroes vertical speed, e.g. (4, -2) becomes (-4, 0).
             Vector2 lNewVelocity = new Vector2(-lVelocity.x, 0);
-            v_ball.HitBall(lNewVelocity.ToVector3());
+            ball.HitBall(lNewVelocity.ToVector3());
             // The hit effect uses the block's x and z with the ball's height and is removed after
             // 1 s.
             Vector3 hitPosition = Vector3.Scale(transform.position, new Vector3(1, 0, 1))
@@ -132,8 +132,7 @@ public class InstantBlockController : MonoBehaviour
 
     internal void Destroy()
     {
-        var audioController = Singleton<AudioController>.instance;
-        audioController.Play("snd_super_power_curtain_dissapear");
+        Singleton<AudioController>.instance.Play("snd_super_power_curtain_dissapear");
         destroyingBlockParticles.Play(true);
         blockAnimator.SetTrigger("Destroy");
         StartCoroutine(DisableBlock());
