@@ -52,8 +52,7 @@ public class LootBoxesLoader
 		
 		foreach (var itemType in System.Enum.GetValues(typeof(ItemType)))
 		{
-			List<ItemInfo> itemInfoType = LoadTypeData(ini, (ItemType) itemType);
-			itemsInfo.AddRange(itemInfoType);
+			itemsInfo.AddRange(LoadTypeData(ini, (ItemType) itemType));
 		}
 		ini.Close();
 		
@@ -188,9 +187,9 @@ public class LootBoxesLoader
 
 		// Chances are stored as hundredths of a percent, so the table must sum to exactly 10000,
 		// which is 100%.
-		int moreMinVariant = 100 * 100;
+		int hundredPercent = 100 * 100;
 
-		if (allChanceToDrop < moreMinVariant || allChanceToDrop > moreMinVariant) //like 10000
+		if (allChanceToDrop < hundredPercent || allChanceToDrop > hundredPercent) //like 10000
 		{
 			Debug.LogError($"{info.lootBoxType} all items in this box have more or less than 100% ({(float)allChanceToDrop / 100}%)");
 		}

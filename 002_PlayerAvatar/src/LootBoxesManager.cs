@@ -115,8 +115,6 @@ public class LootBoxesManager : Singleton<LootBoxesManager>, INetworkReciver
 			return false;
 		}
 		
-		LootBoxInfo lootBoxInfo = GetLootBoxType(lootBoxType);
-			
 		LootBoxInInventory lootBoxInInventory  = new LootBoxInInventory(
 			freeSlotId,
 			lootBoxType
