@@ -43,7 +43,7 @@ public class LoadingSceneController : MonoBehaviour
         WorldsManager worldsManager = Singleton<WorldsManager>.instance;
         AudioController audioController = Singleton<AudioController>.instance;
         SkillsInfoManager skillManager = Singleton<SkillsInfoManager>.instance;
-        GlobalTimer timerGlo = Singleton<GlobalTimer>.instance;
+        GlobalTimer globalTimer = Singleton<GlobalTimer>.instance;
     }
 
     private void InitializePlayGames()

@@ -252,7 +252,7 @@ public class MainMenuController : MonoBehaviour,  IBackAction
         Singleton<LootBoxesManager>.instance.lootBoxToOpen.Clear();
         Singleton<LootBoxesManager>.instance.lootBoxToOpen.AddRange(lootlist);
         isOpenBox = true;
-        var go = Instantiate(Resources.Load("LootBoxes/MainMenuToOpeningCrateFadeOut"));
+        Instantiate(Resources.Load("LootBoxes/MainMenuToOpeningCrateFadeOut"));
     }
     /*-----------End video icon-----------------
      

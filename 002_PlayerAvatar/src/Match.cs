@@ -53,11 +53,11 @@ public class Match
     {
         int leaderId = currentSet.LeaderId();
         int leaderScore = currentSet.PlayerScore(leaderId);
-        int win = PlayerSets(leaderId);
+        int leaderWins = PlayerSets(leaderId);
         bool setBall = currentSet.IsSetBall();
         return !currentSet.IsFinished() 
             && setBall
-            && win >= matchData.SetsToWin - 1;
+            && leaderWins >= matchData.SetsToWin - 1;
     }
 
     public void StartNextSet() 
