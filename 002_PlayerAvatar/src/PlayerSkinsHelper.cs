@@ -5,10 +5,10 @@ public class PlayerSkinsHelper
 {
     public static string IdToSkin(int id)
     {
-        string skin = id.ToString();
-        while (skin.Length < 3)
-            skin = "0" + skin;
+        string paddedId = id.ToString();
+        while (paddedId.Length < 3)
+            paddedId = "0" + paddedId;
 
-        return "skin" + skin;
+        return "skin" + paddedId;
     }
 }

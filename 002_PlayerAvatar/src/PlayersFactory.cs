@@ -102,11 +102,11 @@ public class PlayersFactory : MonoBehaviour
 
     private int GetServeTechnique(PlayerSkills skills) 
     {
-        var range = skills.GetSkill(SkillTypes.ServeTechnique);
+        var serveSkill = skills.GetSkill(SkillTypes.ServeTechnique);
         // A missing serve skill counts as level 0.
-        if (range == null)
+        if (serveSkill == null)
             return 0;
-        return range.currentLevel;
+        return serveSkill.currentLevel;
     }
 
     public PlayerAvatar.PlayerStatistics LoadPlayerStatistics(PlayerSkills skills)

@@ -55,8 +55,8 @@ public class ScoreBoardPointAnimator : MonoBehaviour
 
     void SetTextAlpha(Text text, float alpha) 
     {
-        Color tmp = text.color;
-        tmp.a = alpha;
-        text.color = tmp;
+        Color color = text.color;
+        color.a = alpha;
+        text.color = color;
     }
 }

@@ -67,9 +67,9 @@ public class SkillInfo
         Dictionary<string, float> returnedDict = new Dictionary<string, float>();
         for (int i = 0; i < skillTargets.Count; i++)
         {
-            float values = GetValueForTarget(skillTargets[i].attributeName, currentLevel);
+            float value = GetValueForTarget(skillTargets[i].attributeName, currentLevel);
             // A duplicate attribute name already holds the sum, so it is set again.
-            returnedDict[skillTargets[i].attributeName] = values;
+            returnedDict[skillTargets[i].attributeName] = value;
         }
 
         return returnedDict;

@@ -64,30 +64,30 @@ public class SkinsManager : Singleton<SkinsManager>
     /// </summary>
     public List<SkinData> GetAllSkins(bool withLord)
     {
-        List<SkinData> temp = new List<SkinData>(skins);
+        List<SkinData> allSkins = new List<SkinData>(skins);
         if (withLord && lordSkin != null)
         {
-            temp.Add(lordSkin);
+            allSkins.Add(lordSkin);
         }
-        return temp;
+        return allSkins;
     }
 
     public List<SkinData> GetAllSkinsWithFilter(SkinType skinType, bool addLord)
     {
-        var temp = new List<SkinData>();
+        var filteredSkins = new List<SkinData>();
         
         for(int i = 0; i < skins.Count; i++)
         {
             if (skins[i].skinType == skinType)
             {
-                temp.Add(skins[i]);
+                filteredSkins.Add(skins[i]);
             }
         }
         if (addLord&& lordSkin != null)
         {
-            temp.Add(lordSkin);
+            filteredSkins.Add(lordSkin);
         }
-        return temp;
+        return filteredSkins;
     }
 
     /// <summary>

@@ -53,7 +53,7 @@ public abstract class CalculateStatistics<Stats> where Stats : new()
         Dictionary<string, float> valueLevels = skillInfo.GetValues(skill.currentLevel);
 
         FieldInfo[] fields = typeof(Stats).GetFields(BindingFlags.Instance | BindingFlags.Public);
-        foreach (var level in valueLevels)
+        foreach (var attributeValue in valueLevels)
         {
             for (int i = 0; i < fields.Length; i++)
             {
@@ -61,10 +61,10 @@ public abstract class CalculateStatistics<Stats> where Stats : new()
                 if (att == null)
                     continue;
 
-                if (att.GetAtributeName() != level.Key)
+                if (att.GetAtributeName() != attributeValue.Key)
                     continue;
 
-                float sum = GetFieldValue(stats, fields[i]) + level.Value;
+                float sum = GetFieldValue(stats, fields[i]) + attributeValue.Value;
 
                 SetFieldValue(stats, fields[i], sum);
                 // Only the first field with a matching name gets the bonus, so duplicate attribute

@@ -60,8 +60,8 @@ public abstract class StatisticsManager<Singleton, Stats> : global::Singleton<Si
 
             // Missing keys default to 0; values are rounded to 2 decimals with midpoints away from
             // zero, e.g. 1.005 becomes 1.01.
-            float val = (float)Math.Round(iniParser.ReadValue(att.GetAtributeName(), valueKey, 0.0), 2, MidpointRounding.AwayFromZero);
-            SetFieldValue(statistics, fields[i], val);
+            float value = (float)Math.Round(iniParser.ReadValue(att.GetAtributeName(), valueKey, 0.0), 2, MidpointRounding.AwayFromZero);
+            SetFieldValue(statistics, fields[i], value);
         }
 
         iniParser.Close();

@@ -142,11 +142,11 @@ public class SuperPowerDataList<T> : ISuperPowerDataList where T : BaseSuperPowe
             // the first one found.
             string textTag = FindTagString<ShowInDescriptionAsStringAttribute>(this, stringAttributes, tag);
             // Yields 0 when the level type has no value attribute with this tag.
-            float currentValueTag = FindTagFloat<ShowInDescriptionAsValueAttribute>(tCurrentLevel, currentValueAttributes, tag);
-            float nextValueTag = FindTagFloat<ShowInDescriptionAsValueAttribute>(tNextLevel, nextValueAttributes, tag);
+            float currentValue = FindTagFloat<ShowInDescriptionAsValueAttribute>(tCurrentLevel, currentValueAttributes, tag);
+            float nextValue = FindTagFloat<ShowInDescriptionAsValueAttribute>(tNextLevel, nextValueAttributes, tag);
             string unitTag = FindTagString<ShowInDescriptionAsUnitAttribute>(this, unitAttributes, tag);
 
-            texts.Add(new Tuple<string, float, float, string>(textTag, currentValueTag, nextValueTag, unitTag));
+            texts.Add(new Tuple<string, float, float, string>(textTag, currentValue, nextValue, unitTag));
         }
 
         return texts;

@@ -74,11 +74,11 @@ namespace SuperPowers
 
         private void CreateFakeBalls(Vector3 targetBallVelocity, Vector3 ballPosition)
         {
-            FakeBallsController fakeBall = Resources.Load<FakeBallsController>(FAKE_BALL_PREFAB);
+            FakeBallsController fakeBallPrefab = Resources.Load<FakeBallsController>(FAKE_BALL_PREFAB);
 
             for (int i = 0; i < _count; i++)
             {
-                FakeBallsController fakeBallsController = Object.Instantiate(fakeBall, ballPosition, Quaternion.identity);
+                FakeBallsController fakeBallsController = Object.Instantiate(fakeBallPrefab, ballPosition, Quaternion.identity);
                 fakeBallsController.SetVelocity(FakeBallVeloicty(targetBallVelocity));
                 // Each copy keeps the real ball's horizontal speed with only the vertical part
                 // changed, and all copies share one fade duration.
