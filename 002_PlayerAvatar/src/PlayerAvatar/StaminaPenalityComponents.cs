@@ -7,7 +7,7 @@ namespace PlayerAvatar
 	/// </summary>
 	internal class GroundVelocityPenalty : Penalty
 	{
-		private const string GROUND_PENALTY_OFFSET = "GroundPenalty_";
+		private const string GROUND_PENALTY_PREFIX = "GroundPenalty_";
         private int _penaltyId;
 
 		public GroundVelocityPenalty(int id, float activateLevel, float penaltyAmount)
@@ -16,7 +16,7 @@ namespace PlayerAvatar
             // String hashing makes a modifier id from the subclass prefix plus the penalty id. For
             // example, ids 1 and 4 hash "GroundPenalty_1" and "GroundPenalty_4", so removing one
             // leaves the other.
-            _penaltyId = (GROUND_PENALTY_OFFSET + ID).GetHashCode();
+            _penaltyId = (GROUND_PENALTY_PREFIX + ID).GetHashCode();
 		}
 
 		public override void ApplyPenalty(Player player)
@@ -39,13 +39,13 @@ namespace PlayerAvatar
     /// </summary>
     internal class JumpVelocityPenalty : Penalty
     {
-        private const string JUMPVELOCITY_PENALTY_OFFSET = "JumpVelocityPenalty_";
+        private const string JUMPVELOCITY_PENALTY_PREFIX = "JumpVelocityPenalty_";
         private int _penaltyId;
 
         public JumpVelocityPenalty(int id, float activateLevel, float penaltyAmount)
             :base(id, activateLevel, penaltyAmount)
         {
-            _penaltyId = (JUMPVELOCITY_PENALTY_OFFSET + ID).GetHashCode();
+            _penaltyId = (JUMPVELOCITY_PENALTY_PREFIX + ID).GetHashCode();
         }
 
         public override void ApplyPenalty(Player player)
@@ -66,13 +66,13 @@ namespace PlayerAvatar
     /// </summary>
     internal class JumpHeightPenalty : Penalty
     {
-        private const string JUMPHEIGHT_PENALTY_OFFSET = "JumpHeightPenalty_";
+        private const string JUMPHEIGHT_PENALTY_PREFIX = "JumpHeightPenalty_";
         private int _penaltyId;
 
         public JumpHeightPenalty(int id, float activateLevel, float penaltyAmount)
             : base(id, activateLevel, penaltyAmount)
         {
-            _penaltyId = (JUMPHEIGHT_PENALTY_OFFSET + ID).GetHashCode();
+            _penaltyId = (JUMPHEIGHT_PENALTY_PREFIX + ID).GetHashCode();
         }
 
         public override void ApplyPenalty(Player player)
