@@ -117,7 +117,7 @@ public class ServeTutorial
             if (!Globals.instance.tutorialFromOptionsButton) AnalyticsController.OnTutorialFailed(TutorialType.TutorialServe);
         }
 
-        if (playerScore < 2)
+        if (playerScore < SCORE_TO_GAIN)
         {
             PlayerOnServePosition();
         }
