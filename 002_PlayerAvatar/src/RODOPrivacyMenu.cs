@@ -31,7 +31,7 @@ public class RODOPrivacyMenu : MonoBehaviour, IBackAction , IOnEndAnimation{
 
         audio.Play("button_click");
         // Spawned without a parent, so the confirmation survives this menu's destruction.
-        GameObject go = GameObject.Instantiate(Resources.Load<GameObject>("RODO_CancelConsent_Sucessfully"));
+        GameObject.Instantiate(Resources.Load<GameObject>("RODO_CancelConsent_Sucessfully"));
         anim.SetTrigger("Hide");
         
     }

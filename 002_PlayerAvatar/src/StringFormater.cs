@@ -18,8 +18,7 @@ public class StringFormater
 
     public static string RemoveNonDigitCharacters(string stringToConvert)
     {
-        char[] array = stringToConvert.Where(c => char.IsDigit(c)).ToArray();
-        return new string(array); ;
+        return new string(stringToConvert.Where(c => char.IsDigit(c)).ToArray());
     }
 
     public static string RemoveZerosFromBegining(string stringToConvert)
