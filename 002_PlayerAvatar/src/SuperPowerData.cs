@@ -119,8 +119,7 @@ public class SuperPowerDataList<T> : ISuperPowerDataList where T : BaseSuperPowe
     {
         List<Tuple<string, float, float, string>> texts = new List<Tuple<string, float, float, string>>();
 
-        // The casts are no-ops on the typed result; a next level past the last shows the current
-        // one, so no change.
+        // A next level past the last shows the current one, so no change.
         T tCurrentLevel = GetLevel(currentLevel);
         T tNextLevel = GetLevel(nextLevel) ?? tCurrentLevel;
 
