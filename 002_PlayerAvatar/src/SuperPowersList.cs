@@ -133,7 +133,7 @@ public class RestoreStaminaDataList : SuperPowerDataList<RestoreStaminaData>
     }
 
     [ShowInDescriptionAsUnit("restoreAmount")]
-    public string GetTranslatedSpeedMultiplierUnit()
+    public string GetTranslatedRestoreAmountUnit()
     {
         return GetTranslatedText(restoreAmountUnitTag);
     }

@@ -44,8 +44,8 @@ namespace SuperPowers
                     var opponent = player.GameController.GetOpponent(player.Id);
                     return new SlowerOpponentMovementSuperPower(player, opponent, slowerMovement.durationTime, slowerMovement.speedMultiplier);
                 case SuperPower.RockThrow:
-                    var rockMovement = superPowerList.GetLevel(level) as RockThrowData;
-                    return new RockThrowSuperPower(player, rockMovement.numberOfRocks, rockMovement.rockScale, rockMovement.stunTime);
+                    var rockThrowData = superPowerList.GetLevel(level) as RockThrowData;
+                    return new RockThrowSuperPower(player, rockThrowData.numberOfRocks, rockThrowData.rockScale, rockThrowData.stunTime);
                 case SuperPower.InstantBlock:
                     var instantBlockData = superPowerList.GetLevel(level) as InstantBlockData;
                     return new InstantBlockSuperPower(player, instantBlockData.maxHeight, instantBlockData.showSpeed);

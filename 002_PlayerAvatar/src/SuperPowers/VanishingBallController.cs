@@ -15,10 +15,10 @@ namespace SuperPowers
         private Ball _ball;
         private SpriteRenderer _spriteRenderer;
         private float _stateTime;
-        private float _speed;
+        private float _vanishingTime;
         private float _minAlpha = 0.15f;
         private float _maxAlpha = 1f;
-        private float _progress = 1f;
+        private float _alpha = 1f;
 
         private SpriteRenderer _vanishingBall;
 
@@ -31,10 +31,10 @@ namespace SuperPowers
 
             // If the prefab is missing, _vanishingBall stays null, and Update would fail when it
             // sets the alpha.
-            var vanishBall = Resources.Load<SpriteRenderer>(VANISHING_BALL_PREFAB);
-            if (vanishBall != null)
+            var vanishingBallPrefab = Resources.Load<SpriteRenderer>(VANISHING_BALL_PREFAB);
+            if (vanishingBallPrefab != null)
             {
-                _vanishingBall = GameObject.Instantiate(vanishBall, transform);
+                _vanishingBall = GameObject.Instantiate(vanishingBallPrefab, transform);
                 _vanishingBall.transform.localPosition = Vector3.zero;
                 _vanishingBall.transform.localRotation = Quaternion.identity;
             }
@@ -46,19 +46,19 @@ namespace SuperPowers
             _spriteRenderer.enabled = false;
         }
 
-        public void Initialize(float speed, float invisibleValue)
+        public void Initialize(float vanishingTime, float invisibleValue)
         {
-            _speed = speed;
+            _vanishingTime = vanishingTime;
             _minAlpha = invisibleValue;
         }
 
         private void Update()
         {
             _stateTime += Time.deltaTime;
-            // Lerp clamps its parameter, so once _stateTime passes _speed the alpha stays at the
-            // minimum. For example: speed 2 reaches the minimum at 2 s.
-            _progress = Mathf.Lerp(_maxAlpha, _minAlpha, _stateTime / _speed);
-            _vanishingBall.color = _vanishingBall.color.GetWithAlpha(_progress);
+            // Lerp clamps its parameter, so once _stateTime passes _vanishingTime the alpha stays at
+            // the minimum. For example: a vanishing time of 2 reaches the minimum at 2 s.
+            _alpha = Mathf.Lerp(_maxAlpha, _minAlpha, _stateTime / _vanishingTime);
+            _vanishingBall.color = _vanishingBall.color.GetWithAlpha(_alpha);
         }
 
         private void OnPlayerHitBall(PlayerAvatar.Player player, Ball ball)

@@ -45,7 +45,7 @@ namespace SuperPowers
             if (player == _player)
             {
                 // Initialize runs after Awake, which AddComponent triggers, so the overlay already
-                // exists when the speed and minimum alpha are set.
+                // exists when the vanishing time and minimum alpha are set.
                 ball.gameObject.AddComponent<VanishingBallController>().Initialize(_vanishingTime, _invisibleValue);
                 Dispose();
                 AudioController.instance.Play("snd_super_power_dissapearing_ball_on_shoot");
