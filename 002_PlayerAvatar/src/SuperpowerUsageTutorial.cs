@@ -135,17 +135,17 @@ public class SuperpowerUsageTutorial : MonoBehaviour
         TutorialController.GetAIPlayer().SetState(new IdleState(TutorialController.GetAIPlayer()));
         HideAllUI();
 
-        var wonMonyInfo = 0;
+        var wonMoney = 0;
         var wonExp = 0;
         // Rewards of 500 money and 150 XP are given only on the first run through. When the
         // tutorial is opened from options, both stay 0 and CreatePrizeDTO adds no items.
         if (!Globals.instance.tutorialFromOptionsButton)
         {
-            wonMonyInfo = GetWonMoney();
+            wonMoney = GetWonMoney();
             wonExp = GetWonExp();
         }
 
-        var prizeDataDTO = CreatePrizeDTO(wonMonyInfo, wonExp);
+        var prizeDataDTO = CreatePrizeDTO(wonMoney, wonExp);
         AwardPrizes(prizeDataDTO);
         // Marks the tutorial as shown and saves it before the win panel opens.
         UserPreferences.instance.playerData.showSuperPowerTutorial = false;

@@ -57,10 +57,10 @@ public class TestLootBoxDrop : MonoBehaviour
 
             // Drops are grouped by type and value together, so the same type with a different
             // value gets its own row.
-            TestDropType obj = list.Find(x => x.IsLike(itemInfo));
-            if (obj != null)
+            TestDropType drop = list.Find(x => x.IsLike(itemInfo));
+            if (drop != null)
             {
-                obj.count++;
+                drop.count++;
             }
             else
             {
@@ -75,9 +75,9 @@ public class TestLootBoxDrop : MonoBehaviour
         // Each run overwrites the previous file for that loot box type.
         var sw = new StreamWriter(Application.persistentDataPath + "/" + lootBoxType.ToString() + ".csv", false);
 
-        foreach (TestDropType obj in list)
+        foreach (TestDropType drop in list)
         {
-            sw.WriteLine(obj.ToString());
+            sw.WriteLine(drop.ToString());
         }
 
         sw.Close();

@@ -26,10 +26,10 @@ public class ThrowController : MonoBehaviour
     void OnDrawGizmosSelected()
     {
         // The gizmo marks the target x with a cyan line running 5 units above and below it.
-        Vector3 girlPosition = transform.position + Vector3.right * distance;
+        Vector3 targetPosition = transform.position + Vector3.right * distance;
 
         Gizmos.color = Color.cyan;
-        Gizmos.DrawLine(girlPosition + Vector3.up * 5f, girlPosition + Vector3.down * 5f);
+        Gizmos.DrawLine(targetPosition + Vector3.up * 5f, targetPosition + Vector3.down * 5f);
     }
 
 }

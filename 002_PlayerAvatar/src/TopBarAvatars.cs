@@ -46,9 +46,9 @@ public class TopBarAvatars : MonoBehaviour
 
         // The icon comes from the super power data for the player's power type and is skipped when
         // no entry is found, leaving the current sprite.
-        var superPower = Singleton<SuperPowerDataManager>.instance.GetBaseSuperPowerList(player.SuperPowerController.PowerType);
-        if (superPower != null){
-            topBarAvatarUI.SetPlayerSuperPower(superPower.GetIcon());
+        var superPowerList = Singleton<SuperPowerDataManager>.instance.GetBaseSuperPowerList(player.SuperPowerController.PowerType);
+        if (superPowerList != null){
+            topBarAvatarUI.SetPlayerSuperPower(superPowerList.GetIcon());
         }
 
         // The portrait is loaded from Resources using the path in the current skin's shopImage; an

@@ -40,14 +40,14 @@ public class UI_StoryModeController : MonoBehaviour
     void InitializeWorldsPanels(int overallWorldsProgress)
     {
         // When the VIP flag is set, every world is shown unlocked regardless of progress.
-        bool editorDemoMode = UserPreferences.instance.playerData.vip;
+        bool vipMode = UserPreferences.instance.playerData.vip;
 
         foreach (WorldData worldData in WorldsManager.instance.GetWorlds()) { //Извлечение данных из каждого инстанса мира в WorldManager
             UI_MainMenuWorldPanel panel = SpawnWorldPanel();
             panel.SetController(this);
 
             // A world unlocks once the overall progress reaches its UnlockBalls value, inclusive.
-            if (editorDemoMode || (worldData.UnlockBalls <= overallWorldsProgress)) { //Показываем элемент когда: 1) VIP-режим или 2) колличество открытых мячом достаточно для разблокировки
+            if (vipMode || (worldData.UnlockBalls <= overallWorldsProgress)) { //Показываем элемент когда: 1) VIP-режим или 2) колличество открытых мячом достаточно для разблокировки
 
                 Color onGrayColor   = Color.white;
                 // If the string fails to parse, the value stays whatever TryParseHtmlString wrote

@@ -23,9 +23,9 @@ public class UI_SuperPowerParam : MonoBehaviour
         thisRectTransform = GetComponent<RectTransform>();
     }
 
-    public void Initialize(string param, float oldValue, float newValue, string unit, bool showNewValue)
+    public void Initialize(string description, float oldValue, float newValue, string unit, bool showNewValue)
     {
-        _description = param;
+        _description = description;
         _oldValue = oldValue;
         _newValue = newValue;
         _unit = unit;

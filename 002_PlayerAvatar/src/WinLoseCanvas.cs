@@ -179,11 +179,11 @@ public class WinLoseCanvas : MonoBehaviour
             return;
         }
 
-        Text gameObject = Instantiate(prefab, transform).GetComponentInChildren<Text>();
+        Text valueText = Instantiate(prefab, transform).GetComponentInChildren<Text>();
         // The value is written to the first Text found in the new instance.
-        if (gameObject != null)
+        if (valueText != null)
         {
-            gameObject.text = value.ToString();
+            valueText.text = value.ToString();
         }
     }
 
@@ -208,16 +208,16 @@ public class WinLoseCanvas : MonoBehaviour
             return;
         }
 
-        GameObject gameObject = Instantiate(prefab, transform);
+        GameObject lootBox = Instantiate(prefab, transform);
 
         // Looks up the child named for the granted state in the new instance and activates it.
         if(granted)
         {
-            gameObject.transform.FindDeepChild("UI_Granted").gameObject.SetActive(true);
+            lootBox.transform.FindDeepChild("UI_Granted").gameObject.SetActive(true);
         }
         else
         {
-            gameObject.transform.FindDeepChild("UI_Not_Granted").gameObject.SetActive(true);
+            lootBox.transform.FindDeepChild("UI_Not_Granted").gameObject.SetActive(true);
         }
     }
 }
