@@ -153,13 +153,13 @@ public class PlayerXpDataLoader
         return new PlayerXpData(levelId, exp, money, diamonds, lootBoxesDictionary);
     }
 
-    List<int> SplitStringToInt(string array)
+    List<int> SplitStringToInt(string text)
     {
         List<int> results = new List<int>();
 
         // Split("") yields one empty string that fails to parse, so an empty or missing list
         // throws here.
-        string[] splittedValues = array.Split('|');
+        string[] splittedValues = text.Split('|');
         for (int i = 0; i < splittedValues.Length; i++)
         {
             int convertedInt = 0;
@@ -169,7 +169,7 @@ public class PlayerXpDataLoader
             }
             else
             {
-                throw new System.Exception("Can't parse array_string to int array; raw string=" + array);
+                throw new System.Exception("Can't parse array_string to int array; raw string=" + text);
             }
         }
 

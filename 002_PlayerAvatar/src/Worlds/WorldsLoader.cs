@@ -208,11 +208,11 @@ namespace Worlds
         {
             int random = UnityEngine.Random.Range(0, 100);
             int currentChance = 0;
-            foreach (KeyValuePair<LootBoxType, int> q in winLootBoxesChance.OrderBy(x => x.Value))
+            foreach (KeyValuePair<LootBoxType, int> lootBoxChance in winLootBoxesChance.OrderBy(x => x.Value))
             {
-                currentChance += q.Value;
+                currentChance += lootBoxChance.Value;
                 if (random < currentChance)
-                    return q.Key;
+                    return lootBoxChance.Key;
             }
             // Reached only when the dictionary is empty or the draw exceeds the sum of all
             // chances, for example when they add up to less than 100.
@@ -349,18 +349,18 @@ namespace Worlds
         /// logged and skipped instead of throwing. An empty input splits into one empty piece, so a
         /// missing key logs an error and returns an empty list.
         /// </summary>
-        private List<int> SplitStringToInt(string array)
+        private List<int> SplitStringToInt(string text)
         {
             List<int> list = new List<int>();
-            string[] substrings = array.Split('|');
+            string[] substrings = text.Split('|');
 
             for (int i = 0; i < substrings.Length; i++)
             {
-                int val = 0;
-                if (int.TryParse(substrings[i], out val))
-                    list.Add(val);
+                int value = 0;
+                if (int.TryParse(substrings[i], out value))
+                    list.Add(value);
                 else
-                    Debug.LogError("Can't parse array_string to int array; raw string=" + array);
+                    Debug.LogError("Can't parse array_string to int array; raw string=" + text);
             }
             return list;
         }
