@@ -223,16 +223,16 @@ public class UI_SuperPowerPreviewPanel : MonoBehaviour, IBackAction
         int currentLevel = GetCurrentLevel();
         // Capped at max level, so a maxed power compares its level with itself and shows no next
         // change.
-        int levelPaused = Mathf.Min(currentLevel + 1, powerData.GetMaxLevel());
+        int nextLevel = Mathf.Min(currentLevel + 1, powerData.GetMaxLevel());
 
         bool showNewLevel = true;
-        if (currentLevel == levelPaused)
+        if (currentLevel == nextLevel)
         {
             showNewLevel = false;
         }
 
         // Each tuple holds description, current value, next value and unit, in that order.
-        List<System.Tuple<string, float, float, string>> paramsList = powerData.GetParams(currentLevel, levelPaused);
+        List<System.Tuple<string, float, float, string>> paramsList = powerData.GetParams(currentLevel, nextLevel);
 
         foreach (System.Tuple<string, float, float, string> paramData in paramsList)
         {
