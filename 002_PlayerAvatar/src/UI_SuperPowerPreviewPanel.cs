@@ -197,7 +197,6 @@ public class UI_SuperPowerPreviewPanel : MonoBehaviour, IBackAction
 
     int GetCurrentLevel()
     {        
-        ISuperPowerDataList powerData = superPowerDataManager.GetBaseSuperPowerList(_superPower);
         PlayerSuperPower playerSuperPower = userPreferences.playerData.playerSuperPowers.GetPlayerSuperPower(_superPower);
 
         int currentLevel = 0;

@@ -75,8 +75,7 @@ public class UI_SuperPowersPanel : MonoBehaviour, IBackAction
     public static UI_SuperPowersPanel CreatePanel()
     {
         var panelPrefab = Resources.Load<UI_SuperPowersPanel>("UI/PlayerDevelopment/UI_SuperPowersPanel");
-        var panel = Instantiate(panelPrefab);
-        return panel;
+        return Instantiate(panelPrefab);
     }
 
     public void RefreshPanel()

@@ -33,7 +33,7 @@ public class UI_VIPButton : MonoBehaviour
 			vipButton.interactable = true;
 			// When there is no controller, or the store returns an empty price, a localized
 			// default string is used instead.
-			object vipPrice = GetVIPPrice();
+			string vipPrice = GetVIPPrice();
 			vipDescription.text = Singleton<LanguageController>.instance.GetStringWithNewLinesAndSpaces(BUY_VIP_SECTION) + vipPrice;
 		}
 		var iapController = FindObjectOfType<IAPController>();
@@ -48,7 +48,7 @@ public class UI_VIPButton : MonoBehaviour
 	}
 
 	//PRIVATE METHODS
-	private object GetVIPPrice()
+	private string GetVIPPrice()
 	{
 		var iapController = FindObjectOfType<IAPController>();
 		string price = "";

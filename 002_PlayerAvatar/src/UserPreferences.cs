@@ -41,8 +41,7 @@ public class UserPreferences : Singleton<UserPreferences>
             // The file holds Base64 DES text; the same key must be used in SaveLocal or loading
             // fails.
             dataToLoad = DES.DecryptFromBase64(dataToLoad, DESKey);
-            PlayerData playerPrferences = JsonUtility.FromJson<PlayerData>(dataToLoad);
-            playerData = playerPrferences;
+            playerData = JsonUtility.FromJson<PlayerData>(dataToLoad);
             return;
         }
         else
@@ -126,7 +125,6 @@ public class UserPreferences : Singleton<UserPreferences>
         requestData.preferences = JsonUtility.ToJson(playerData);
         // Called after all fields are set, so the secure string covers the final values.
         requestData.CreateSecureString();
-        string finalPreferencesJson = JsonUtility.ToJson(requestData);
-        return finalPreferencesJson;
+        return JsonUtility.ToJson(requestData);
     }
 }

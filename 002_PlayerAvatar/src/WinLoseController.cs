@@ -165,7 +165,7 @@ public class WinLoseController : MonoBehaviour
 	{
 		// Each PlayerWon or PlayerLost call instantiates a new canvas and replaces the reference
 		// held in winLoseCanvas.
-		GameObject canvas = Instantiate (winLoseCanvasPrefab).gameObject;
+		GameObject canvas = Instantiate (winLoseCanvasPrefab);
 		winLoseCanvas = canvas.GetComponent<WinLoseCanvas>();
 
 		winLoseCanvas.DefineConnections();
