@@ -118,9 +118,9 @@ public class AirAttackAIState : AIStateImplementation
             offset = 10;
         }
         FromPlayerDistanceComputer computer = new FromPlayerDistanceComputer(this.Player, offset);
-        float distance = computer.GetDistance();
-        // Distances up to 0.5 use the close hit, farther ones the delayed hit.
-        if (distance <= 0.5f)
+        float zonePosition = computer.GetZonePosition();
+        // Zone positions up to 0.5 use the close hit, farther ones the delayed hit.
+        if (zonePosition <= 0.5f)
         {
             this.hitType = HitType.Close;//Close
         }

@@ -16,7 +16,7 @@ public class FromPlayerDistanceComputer
 		_distance = distance;
 	}
 
-	public float GetDistance()
+	public float GetZonePosition()
 	{
 		PlayerAvatar.Player opponent = _player.Opponent;
 		CourtZone attackZone = _player.Court.AttackZone(_player.CourtSide);

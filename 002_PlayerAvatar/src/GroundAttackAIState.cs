@@ -149,7 +149,7 @@ public class GroundAttackAIState : AIStateImplementation
     private float GetOpponentBasedHitPos()
     {
         var distanceComputer = new FromPlayerDistanceComputer(Player, AIParameters.groundAttackDistanceFromOpponentPos);
-        return distanceComputer.GetDistance();
+        return distanceComputer.GetZonePosition();
     }
 
     private float GetSpecificPointPos()

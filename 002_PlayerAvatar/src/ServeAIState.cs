@@ -126,7 +126,7 @@ public class ServeAIState : AIStateImplementation
         float specificPointChance = Random.Range(0f, 1f);
         float foreCourtChance = AIParameters.serveChanceToHitCourtBeginning;
         float halfCourtChance = foreCourtChance + AIParameters.serveChanceToHitCourtMiddle;
-        float backhandChance = halfCourtChance + AIParameters.serveChanceToHitCourtEnd;
+        float backCourtChance = halfCourtChance + AIParameters.serveChanceToHitCourtEnd;
         if (specificPointChance <= foreCourtChance)
         {
             return 0.2f;
@@ -135,7 +135,7 @@ public class ServeAIState : AIStateImplementation
         {
             return 0.6f;
         }
-        else if (specificPointChance <= backhandChance)
+        else if (specificPointChance <= backCourtChance)
         {
             return 1f;
         }

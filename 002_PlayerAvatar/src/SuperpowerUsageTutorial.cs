@@ -193,9 +193,9 @@ public class SuperpowerUsageTutorial : MonoBehaviour
             var itemType = prizeDataDTO.prizesItems[i].itemType;
             if (itemType == ItemType.XP || itemType == ItemType.MONEY)
             {
-                int? extraMoney = null;
+                int? skinId = null;
                 ItemInfo itemInfo = new ItemInfo(prizeDataDTO.prizesItems[i].itemType, 0, prizeDataDTO.prizesItems[i].value, 0);
-                LootBoxesManager.instance.AddPrizeToPlayer(itemInfo, ref extraMoney);
+                LootBoxesManager.instance.AddPrizeToPlayer(itemInfo, ref skinId);
             }
 
         }

@@ -70,10 +70,9 @@ public class SuperpowerUsageTutorialGameController : IGameController
 
     private void OnBallHitFloor(Ball ball, Floor floor, Vector3 position)
     {
-        var side = CourtSide.Left;
         // Reverse turns the side where the ball landed into the side that scored. A landing on the
         // right means a point for the left, which plays the player-point sound.
-        side = Court.GetCourtSide(position).Reverse();
+        var side = Court.GetCourtSide(position).Reverse();
         if (side == CourtSide.Left)
         {
             AudioController.instance.Play("snd_point_for_player");
