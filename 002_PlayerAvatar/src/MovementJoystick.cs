@@ -76,8 +76,8 @@ public class MovementJoystick : MonoBehaviour {
     }
 
     bool IsInputWithinRadius (Vector2 touchPosition, float radius) {
-        Vector2 joystickBallLocalPosition = transform.position;
-        float distance = Vector2.Distance (joystickBallLocalPosition, touchPosition);
+        Vector2 inputZoneCenter = transform.position;
+        float distance = Vector2.Distance (inputZoneCenter, touchPosition);
 
         if (distance <= radius) {
             return true;
@@ -87,8 +87,8 @@ public class MovementJoystick : MonoBehaviour {
     }
 
     bool IsHorizontalInputWithinRadius (Vector2 touchPosition, float radius) {
-        Vector2 joystickBallLocalPosition = transform.position;
-        if (Mathf.Abs (touchPosition.x - joystickBallLocalPosition.x) <= radius) {
+        Vector2 inputZoneCenter = transform.position;
+        if (Mathf.Abs (touchPosition.x - inputZoneCenter.x) <= radius) {
             return true;
         } else {
             return false;
@@ -96,20 +96,20 @@ public class MovementJoystick : MonoBehaviour {
     }
 
     bool IsInputLimitedDownwards (Vector2 touchPosition) {
-        Vector2 joystickBallLocalPosition = transform.position;
-        if (touchPosition.y <= (joystickBallLocalPosition.y + downardsInputLimit)) {
+        Vector2 inputZoneCenter = transform.position;
+        if (touchPosition.y <= (inputZoneCenter.y + downardsInputLimit)) {
             return true;
         }
         return false;
     }
 
     void InputLimitedDownardsAction (Vector2 touchPosition) {
-        Vector2 joystickBallLocalPosition = transform.position;
+        Vector2 inputZoneCenter = transform.position;
 
-        float pointOnLineX = joystickBallLocalPosition.x - 100;
-        float pointOnLineY = (joystickBallLocalPosition.y + downardsInputLimit);
-        float secondPointOnLineX = joystickBallLocalPosition.x + 100;
-        float secondPointOnLineY = (joystickBallLocalPosition.y + downardsInputLimit);
+        float pointOnLineX = inputZoneCenter.x - 100;
+        float pointOnLineY = (inputZoneCenter.y + downardsInputLimit);
+        float secondPointOnLineX = inputZoneCenter.x + 100;
+        float secondPointOnLineY = (inputZoneCenter.y + downardsInputLimit);
 
         float distanceToVirtualLine = (Mathf.Abs (((secondPointOnLineY - pointOnLineY) * touchPosition.x) -
             ((secondPointOnLineX - pointOnLineX) * touchPosition.y) +
@@ -117,22 +117,22 @@ public class MovementJoystick : MonoBehaviour {
             Mathf.Sqrt (Mathf.Pow (secondPointOnLineY - pointOnLineY, 2) +
             Mathf.Pow (secondPointOnLineX - pointOnLineX, 2)));
 
-        Vector2 directionVector = (touchPosition - joystickBallLocalPosition).normalized * distanceToVirtualLine;
+        Vector2 directionVector = (touchPosition - inputZoneCenter).normalized * distanceToVirtualLine;
 
         InputZonePosition += (Vector3) directionVector;
     }
 
     void InputZoneAction (Vector2 touchPosition) {
-        Vector2 joystickBallLocalPosition = transform.position;
+        Vector2 inputZoneCenter = transform.position;
 
-        float verticalAxisValue = (this.touchPosition.y - joystickBallLocalPosition.y) / inputZoneRadius;
+        float verticalAxisValue = (this.touchPosition.y - inputZoneCenter.y) / inputZoneRadius;
         if (verticalAxisValue > this.verticalDigitalInputThreshold) {
             verticalAxisValue = 1f;
         } else {
             verticalAxisValue = 0f;
         }
 
-        float horizontalAxisValue = (this.touchPosition.x - joystickBallLocalPosition.x) / inputZoneRadius;
+        float horizontalAxisValue = (this.touchPosition.x - inputZoneCenter.x) / inputZoneRadius;
         if (horizontalAxisValue > 0.2f) {
             horizontalAxisValue = 1.0f;
         } else if (horizontalAxisValue < -0.2f) {
@@ -141,15 +141,14 @@ public class MovementJoystick : MonoBehaviour {
             horizontalAxisValue = 0;
         }
 
-        Vector2 axisToPass = new Vector2 (horizontalAxisValue, verticalAxisValue);
-        movementVector = axisToPass;
+        movementVector = new Vector2 (horizontalAxisValue, verticalAxisValue);
     }
 
     void OutsideJoystickAction (Vector2 touchPosition) {
-        Vector2 joystickBallLocalPosition = transform.position;
-        float distance = Vector2.Distance (touchPosition, joystickBallLocalPosition) - marginZoneRadius;
+        Vector2 inputZoneCenter = transform.position;
+        float distance = Vector2.Distance (touchPosition, inputZoneCenter) - marginZoneRadius;
 
-        Vector2 directionVector = (touchPosition - joystickBallLocalPosition).normalized * distance;
+        Vector2 directionVector = (touchPosition - inputZoneCenter).normalized * distance;
 
         InputZonePosition += ((Vector3) directionVector) * 1.01f;
     }
