@@ -31,10 +31,10 @@ public class NetworkAdsManager : MonoBehaviour, LittleRequester.ILittleReceiver 
         RuntimePlatform platform = Application.platform;
         if(platform == RuntimePlatform.IPhonePlayer)
         {
-            platformId = 2;
+            platformId = (int)PlatformID.IOS;
             return;
         }
-        platformId = 1;
+        platformId = (int)PlatformID.Android;
     }
 
     private void DownloadOnStartGameAd()

@@ -33,7 +33,7 @@ public class PhysicCollisionBallNet : PhysicCollisionBallFloor
             var normalizedYDiff = maxNormalize * yDiff / ballHalfheight;
 
             var reflectVectWhenOnTop = Quaternion.Euler(obj2.GetTransform().rotation.eulerAngles) * new Vector3(1, 0);
-            var newXVelocity = Normalize(normalizedYDiff, 0, 1, minNormalize, 1);
+            var newXVelocity = Normalize(normalizedYDiff, 0, 1, minNormalize, maxNormalize);
 
             var speedAfterReflect = new Vector3();
             var ballVelocity = obj1.GetVelocity();

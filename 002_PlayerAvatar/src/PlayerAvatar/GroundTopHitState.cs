@@ -52,7 +52,7 @@ namespace PlayerAvatar
             // Hold time is measured from state entry, so the press that opened this state counts
             // toward power.
             pressTime = Time.realtimeSinceStartup;
-            Player.ConsumeStamina(9f);
+            Player.ConsumeStamina(StaminaValues.TopHitStaminaCost);
         }
 
         private void OnAnimationCompleted(string animationName)

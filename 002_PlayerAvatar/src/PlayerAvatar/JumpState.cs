@@ -17,7 +17,7 @@ namespace PlayerAvatar
 
         public override void OnStateEnter()
         {
-            Player.ConsumeStamina(9f);
+            Player.ConsumeStamina(StaminaValues.JumpStaminaCost);
             Player.AddVelocity(Vector2.up * Player.PlayerStatistics.jumpHeight.Value);
             Player.Animator.OnJump();
 

@@ -59,7 +59,7 @@ namespace PlayerAvatar
 
             // Stamina drains at up to 4 per second at full ground speed, scaled by the current
             // speed fraction.
-            float staminaConsumption = Mathf.Abs(currentVelocity.x / Player.PlayerStatistics.groundVelocity.Value * 4) * Time.deltaTime;
+            float staminaConsumption = Mathf.Abs(currentVelocity.x / Player.PlayerStatistics.groundVelocity.Value * StaminaValues.MovingStaminaCost) * Time.deltaTime;
             Player.ConsumeStamina(staminaConsumption);
 
             Player.Animator.OnMove(currentVelocity.x, Player.CourtSide);
