@@ -45,5 +45,5 @@ public abstract class PhysicCollisionBase
   }
 
   protected abstract void CalculateForcesOnFirstTouch(PhysicObjectBase obj1, PhysicObjectBase obj2);
-  protected abstract void CalculateForcesOnContinousTouch(PhysicObjectBase obj1, PhysicObjectBase obj2s);
+  protected abstract void CalculateForcesOnContinousTouch(PhysicObjectBase obj1, PhysicObjectBase obj2);
 }

@@ -41,16 +41,16 @@ namespace PlayerAvatar
 
         public void SetBodyPartTrackerOnCollisionAction(TriggerType bodyPart, UnityAction<Collision2D> onBodyPartCollisionAction)
         {
-            BodyPartTracker BodyPartTracker = GetBodyPartTracker(bodyPart);
+            BodyPartTracker bodyPartTracker = GetBodyPartTracker(bodyPart);
 
-            BodyPartTracker.onCollisionAction.AddListener(onBodyPartCollisionAction);
+            bodyPartTracker.onCollisionAction.AddListener(onBodyPartCollisionAction);
         }
 
         public void RemoveOnCollisionActionFromBodyPartTracker(TriggerType bodyPart, UnityAction<Collision2D> onBodyPartCollisionAction)
         {
-            BodyPartTracker BodyPartTracker = GetBodyPartTracker(bodyPart);
+            BodyPartTracker bodyPartTracker = GetBodyPartTracker(bodyPart);
 
-            BodyPartTracker.onCollisionAction.RemoveListener(onBodyPartCollisionAction);
+            bodyPartTracker.onCollisionAction.RemoveListener(onBodyPartCollisionAction);
         }
 
         /// <summary>
@@ -73,14 +73,14 @@ namespace PlayerAvatar
 
         public void EnableCollider(bool enable, TriggerType bodyPart)
         {
-            BodyPartTracker BodyPartTracker = GetBodyPartTracker(bodyPart);
+            BodyPartTracker bodyPartTracker = GetBodyPartTracker(bodyPart);
             if (!enable)
             {
                 // Disabling also drops every listener, so they must be registered again after
                 // re-enabling.
-                BodyPartTracker.onCollisionAction.RemoveAllListeners();
+                bodyPartTracker.onCollisionAction.RemoveAllListeners();
             }
-            BodyPartTracker.GetComponent<CapsuleCollider2D>().enabled = enable;
+            bodyPartTracker.GetComponent<CapsuleCollider2D>().enabled = enable;
         }
     }
 }

@@ -107,9 +107,9 @@ namespace PlayerAvatar
 
             // The state ends only once the player is grounded and the button has been released
             // after the hit; a button still held on landing keeps the state alive.
-            bool hitBallOrBall = Player.IsGrounded && buttonReleased;
+            bool groundedAndReleased = Player.IsGrounded && buttonReleased;
 
-            if (fellOnTheGround && hitBallOrBall)
+            if (fellOnTheGround && groundedAndReleased)
             {
                 return new StandingState(Player);
             }

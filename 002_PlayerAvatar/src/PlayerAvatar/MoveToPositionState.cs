@@ -50,15 +50,15 @@ namespace PlayerAvatar
             // axis arrives.
             Player.transform.position = Player.transform.position + posDelta.ToVector3();
 
-            bool xFlag = false;
-            bool yFlag = false;
+            bool reachedX = false;
+            bool reachedY = false;
 
             // clamp player position to end position
             if (dirY >= 0 || Mathf.Approximately(dirY, 0))
 			{
                 if (Player.transform.position.y >= endPosition.y)
                 {
-                    yFlag = true;
+                    reachedY = true;
                     // Rebuilding the Vector3 this way sets z to 0.
                     Player.transform.position = new Vector3(Player.transform.position.x, endPosition.y);
                 }
@@ -67,7 +67,7 @@ namespace PlayerAvatar
 			{
                 if (Player.transform.position.y <= endPosition.y)
                 {
-                    yFlag = true;
+                    reachedY = true;
                     Player.transform.position = new Vector3(Player.transform.position.x, endPosition.y);
                 }
             }
@@ -76,7 +76,7 @@ namespace PlayerAvatar
 			{
                 if (Player.transform.position.x >= endPosition.x)
                 {
-                    xFlag = true;
+                    reachedX = true;
                     Player.transform.position = new Vector3(endPosition.x, Player.transform.position.y);
                 }
             }
@@ -84,16 +84,16 @@ namespace PlayerAvatar
 			{
                 if (Player.transform.position.x <= endPosition.x)
                 {
-                    xFlag = true;
+                    reachedX = true;
                     Player.transform.position = new Vector3(endPosition.x, Player.transform.position.y);
                 }
             }
 
             // Both axes must reach the target in the same frame; an axis already on target
             // re-clamps every frame, so this holds.
-            if (xFlag)
+            if (reachedX)
 			{
-                if (yFlag)
+                if (reachedY)
 				{
                     Player.transform.position = endPosition;
                     return stateAfterReachEndPosition;

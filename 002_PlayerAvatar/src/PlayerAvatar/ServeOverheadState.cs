@@ -111,10 +111,10 @@ namespace PlayerAvatar
                 Vector2 hitPos = HitPosition();
                 Vector2 currentBallVelocity = ball.GetVelocity().ToVector2();
                 // The aim point sits 0.5 above the net center.
-                Vector2 zepto = Player.Court.NetCenter.ToVector2() + Vector2.up * 0.5f; // hardcoded
+                Vector2 hitTargetPoint = Player.Court.NetCenter.ToVector2() + Vector2.up * 0.5f; // hardcoded
                 float curveAngle = currentBallVelocity.GetRotation();
 
-                Vector2 newBallVelocity = hitComputer.CalculateBallVelocityAfterHit( hitPos, zepto, -Physics2D.gravity.y, ball.Transform.position, HitDirection, 0f, curveAngle);
+                Vector2 newBallVelocity = hitComputer.CalculateBallVelocityAfterHit( hitPos, hitTargetPoint, -Physics2D.gravity.y, ball.Transform.position, HitDirection, 0f, curveAngle);
                 ball.SetVelocity(newBallVelocity);
             }
         }
@@ -225,11 +225,11 @@ namespace PlayerAvatar
 
                 float heightProgress = HitVelocityProgressBasedOnBallHeight();
                 Vector2 hitPos = HitPosition();
-                Vector2 zepto = Player.Court.NetCenter.ToVector2() + Vector2.up * 0.5f; // hardcoded
+                Vector2 hitTargetPoint = Player.Court.NetCenter.ToVector2() + Vector2.up * 0.5f; // hardcoded
 
                 // This value is overwritten on the next line.
-                Vector2 ballVelocity = (Vector2)ball.GetVelocity();
-                ballVelocity = hitComputer.CalculateHitVelocity(hitPos, zepto, -Physics2D.gravity.y, (Vector2)ball.Transform.position, HitDirection, heightProgress);
+                Vector2 ballVelocity = ball.GetVelocity();
+                ballVelocity = hitComputer.CalculateHitVelocity(hitPos, hitTargetPoint, -Physics2D.gravity.y, ball.Transform.position, HitDirection, heightProgress);
                 ball.HitBall(ballVelocity);
                 Singleton<AudioController>.instance.Play("snd_serve_hit");
 
