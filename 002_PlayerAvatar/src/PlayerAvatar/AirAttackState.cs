@@ -192,8 +192,7 @@ namespace PlayerAvatar
         private float HitProgress()
         {
             float clampedPressTime = Mathf.Clamp01(PressTime / maxHitButtonPressTime);
-            float clampedDistance = Mathf.Clamp01((clampedPressTime-0.2f) / 0.8f);
-            return clampedDistance;
+            return Mathf.Clamp01((clampedPressTime-0.2f) / 0.8f);
         }
 
         /// <summary>

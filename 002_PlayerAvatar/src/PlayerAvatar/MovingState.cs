@@ -72,8 +72,7 @@ namespace PlayerAvatar
                 case "HitAction":
                     {
                         // The factory picks which ground hit state to use.
-                        AvatarState groundHitState = GroundHitFactory.GetGroundHitState(Player);
-                        return groundHitState;
+                        return GroundHitFactory.GetGroundHitState(Player);
                     }
                 case "JumpAction":
                     {
