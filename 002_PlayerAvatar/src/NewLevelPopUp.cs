@@ -158,7 +158,7 @@ public class NewLevelPopUp : MonoBehaviour, IBackAction
 
         // Rebuilds the layouts holding the level and prize labels right away, so their sizes
         // follow the new text in this frame.
-        LayoutRebuilder.ForceRebuildLayoutImmediate(((smallLevelText.transform.parent)).GetComponent<RectTransform>());
-        LayoutRebuilder.ForceRebuildLayoutImmediate((coinsPrizeText.transform.parent).GetComponent<RectTransform>());
+        LayoutRebuilder.ForceRebuildLayoutImmediate(smallLevelText.transform.parent.GetComponent<RectTransform>());
+        LayoutRebuilder.ForceRebuildLayoutImmediate(coinsPrizeText.transform.parent.GetComponent<RectTransform>());
     }
 }

@@ -17,7 +17,7 @@ public class OptionsPanelController : MonoBehaviour, IBackAction
     /// Names of child objects, looked up anywhere under this transform.
     /// </summary>
     string facebookTransformName = "Button_OurFacebook";
-    string buttonPrivacyTransform = "Button_Privacy";
+    string privacyButtonTransformName = "Button_Privacy";
     private Globals globals;
     private CanvasPanelAnimation panelAnimation;
     private GameObject facebook;
@@ -42,8 +42,7 @@ public class OptionsPanelController : MonoBehaviour, IBackAction
         globals = Globals.instance;
         panelAnimation = GetComponent<CanvasPanelAnimation>();
 
-        Transform destinationTransform = transform.FindDeepChild(facebookTransformName);
-        facebook = destinationTransform.gameObject;
+        facebook = transform.FindDeepChild(facebookTransformName).gameObject;
     }
 
     protected void SetPanelAspectForLanguage()
@@ -60,7 +59,7 @@ public class OptionsPanelController : MonoBehaviour, IBackAction
             {
                 // Any exception from the lookup or the activation is swallowed, so a panel without
                 // this child still opens.
-                transform.FindDeepChild(buttonPrivacyTransform).gameObject.SetActive(false);
+                transform.FindDeepChild(privacyButtonTransformName).gameObject.SetActive(false);
             }
             catch { }
          }
@@ -188,8 +187,7 @@ public class OptionsPanelController : MonoBehaviour, IBackAction
             AndroidJavaObject packageManager = activity.Call<AndroidJavaObject>("getPackageManager");
             AndroidJavaObject appInfo = packageManager.Call<AndroidJavaObject>("getPackageInfo", "com.facebook.katana", 0);
 
-            int code = appInfo.Get<int>("versionCode");
-            return code;
+            return appInfo.Get<int>("versionCode");
         }
         catch (Exception e)
         {

@@ -78,15 +78,12 @@ public class OutlineText : MonoBehaviour
 
 	TextMeshProUGUI InstantiateTextMeshProUGUI(string name)
 	{
-		GameObject gameObject = new GameObject(name, typeof(RectTransform), typeof(TextMeshProUGUI));
-		gameObject.transform.SetParent(transform);
+		GameObject textObject = new GameObject(name, typeof(RectTransform), typeof(TextMeshProUGUI));
+		textObject.transform.SetParent(transform);
 		// Last sibling draws on top, which is why the shadow must be created before the text.
-		gameObject.transform.SetAsLastSibling();
+		textObject.transform.SetAsLastSibling();
 
-		TextMeshProUGUI tmp = gameObject.GetComponent<TextMeshProUGUI>();
-		RectTransform rectTransform = tmp.GetComponent<RectTransform>();
-
-		return tmp;
+		return textObject.GetComponent<TextMeshProUGUI>();
 	}
 
 	void OnTransformParentChanged()

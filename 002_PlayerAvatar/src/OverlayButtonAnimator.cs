@@ -127,9 +127,7 @@ public class OverlayButtonAnimator : MonoBehaviour, IMainMenuNotificator {
     }
 
     void MixTextColor(Text text, float value) {
-        Color textColor = text.color;
-        textColor = Color.Lerp(inactiveTextColor, activeTextColor, value);
-        text.color = textColor;
+        text.color = Color.Lerp(inactiveTextColor, activeTextColor, value);
     }
 
     [ContextMenu("ShowNotifications")]

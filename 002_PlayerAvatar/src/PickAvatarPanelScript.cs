@@ -42,8 +42,8 @@ public class PickAvatarPanelScript : MonoBehaviour
     {
       // Each call loads the prefab from Resources; a missing path makes the cast give null and
       // Instantiate throw.
-      GameObject tmpAvatarElement = Instantiate((GameObject)Resources.Load("PickAvatarPanel/PickAvatarGridElement"));
-      tmpAvatarElement.transform.SetParent(this.gridTransform);
+      GameObject avatarElement = Instantiate((GameObject)Resources.Load("PickAvatarPanel/PickAvatarGridElement"));
+      avatarElement.transform.SetParent(this.gridTransform);
     }
   }
 
