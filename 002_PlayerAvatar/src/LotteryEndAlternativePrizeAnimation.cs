@@ -26,7 +26,7 @@ public class LotteryEndAlternativePrizeAnimation : MonoBehaviour
 	{
 		DefineConnections();
 
-		alternativePrize.gameObject.SetActive(value: true);
+		alternativePrize.gameObject.SetActive(true);
 
 		StartCoroutine(HideItemDescription());
 	}

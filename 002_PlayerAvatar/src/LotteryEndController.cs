@@ -320,7 +320,7 @@ public class LotteryEndController : MonoBehaviour
 		itemBackground.sprite = moneyBackgroundSprite;
 		itemText.text = value + " " + GetMoneySuffix(value);
 
-		itemImage.gameObject.SetActive(value: true);
+		itemImage.gameObject.SetActive(true);
 		itemImage.sprite = moneyIconSprite;
 
 		LoadSparklesParticles(moneySparkles);
@@ -336,7 +336,7 @@ public class LotteryEndController : MonoBehaviour
 		itemBackground.sprite = gemsBackgroundSprite;
 		itemText.text = value + " " + GetDiamondsSuffix(value);
 
-		itemImage.gameObject.SetActive(value: true);
+		itemImage.gameObject.SetActive(true);
 		itemImage.sprite = gemsIconSprite;
 
 		LoadSparklesParticles(gemsSparkles);
@@ -352,7 +352,7 @@ public class LotteryEndController : MonoBehaviour
 		itemBackground.sprite = cardsNormalBackgroundSprite;
 		itemText.text = GetCardText(value);
 
-		itemImage.gameObject.SetActive(value: true);
+		itemImage.gameObject.SetActive(true);
 		itemImage.sprite = cardsNormalIconSprite;
 
 		LoadSparklesParticles(cardsNormalSparkles);
@@ -368,7 +368,7 @@ public class LotteryEndController : MonoBehaviour
 		itemBackground.sprite = cardsSpecialBackgroundSprite;
 		itemText.text = GetCardText(value);
 
-		itemImage.gameObject.SetActive(value: true);
+		itemImage.gameObject.SetActive(true);
 		itemImage.sprite = cardsSpecialIconSprite;
 
 		LoadSparklesParticles(cardsSpecialSparkles);
@@ -384,7 +384,7 @@ public class LotteryEndController : MonoBehaviour
 		itemBackground.sprite = cardsLegendaryBackgroundSprite;
 		itemText.text = GetCardText(value);
 
-		itemImage.gameObject.SetActive(value: true);
+		itemImage.gameObject.SetActive(true);
 		itemImage.sprite = cardsLegendaryIconSprite;
 
 		LoadSparklesParticles(cardsLegendarySparkles);
@@ -430,7 +430,7 @@ public class LotteryEndController : MonoBehaviour
 			itemText.text = Singleton<LanguageController>.instance.GetStringWithNewLinesAndSpaces("LootBoxDrop_NoNameSkin");
 		}
 
-		itemImage.gameObject.SetActive(value: true);
+		itemImage.gameObject.SetActive(true);
 		itemImage.sprite = Resources.Load<Sprite>(skin.lootBoxImage);
 	}
 
