@@ -20,15 +20,15 @@ public partial class AdPayCallback : MonoBehaviour
         Debug.Log("+++AdPayCallback handleResult: " + result);
         if (!String.IsNullOrEmpty(result))
         {
-            String[] fields = result.Split(',');
-            if (fields[0].Equals("1"))
+            String[] array = result.Split(',');
+            if (array[0].Equals("1"))
             {
-                Debug.Log("+++AdPayCallback payid : " + fields[1]);
-                Debug.Log("+++AdPayCallback payStr : " + fields[2]);
+                Debug.Log("+++AdPayCallback payid : " + array[1]);
+                Debug.Log("+++AdPayCallback payStr : " + array[2]);
 
                 if (callback != null)
                 {
-                    callback(fields[2]);
+                    callback(array[2]);
                     callback = null;
                     PlayerPrefs.SetInt("IS_ADS_FREE", 1);
                 }
